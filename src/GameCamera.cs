@@ -50,7 +50,7 @@ public class GameCamera : MonoBehaviour {
 
     void Start()
     {
-        if (GameObject.FindObjectOfType<PlayerStartingPosition>().currentType != PlayerStartingPosition.startingType.SURVIVAL)
+        if (GameObject.FindObjectOfType<PlayerStartingPosition>().currentType == PlayerStartingPosition.StartType.SURVIVAL)
         {
             survival = true;
         }

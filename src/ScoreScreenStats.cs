@@ -123,7 +123,7 @@ public class ScoreScreenStats : MonoBehaviour {
 		
 		// Endless levels score by distance travelled; other levels score by time, doubled in
 		// single player, e.g. 90s gives 180 solo or 90 in co-op.
-		if (PlayerStartingPosition.current.currentType == PlayerStartingPosition.levelTypes.endless)
+		if (PlayerStartingPosition.current.currentType == PlayerStartingPosition.StartType.ENDLESS)
 		{
 			multi = Mathf.RoundToInt(FindObjectOfType<QuadPlacer>().totalDistanceTravelled);
 			thisText = "Distance bonus";

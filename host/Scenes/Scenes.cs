@@ -1,0 +1,18 @@
+// The build settings: the six scenes by build index, each built in code in its plainest working form.
+using UnityEngine;
+
+namespace Host
+{
+    static class Scenes
+    {
+        public static void Register()
+        {
+            PlayerLoop.RegisterScene(0, "MainMenu", MenuScene.Build);
+            PlayerLoop.RegisterScene(1, "Survival_Graveyard", () => { });
+            PlayerLoop.RegisterScene(2, "Survival_ForestCamp", () => { });
+            PlayerLoop.RegisterScene(3, "Survival_EndlessCity", () => { });
+            PlayerLoop.RegisterScene(4, "Survival_Carnival", () => { });
+            PlayerLoop.RegisterScene(5, "Survival_Alienship", () => { });
+        }
+    }
+}

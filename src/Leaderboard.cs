@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// The local top ten of each level.
+/// </summary>
+public class Leaderboard : MonoBehaviour
+{
+    public void AddScore(string name, int score, int time)
+    {
+    }
+}

@@ -34,7 +34,7 @@ namespace Host
 
         public static void Wait(float seconds) { Frames((int)Math.Round(seconds / PlayerLoop.FrameStep)); }
 
-        /// <summary>Runs one command; false on quit. Input commands are followed by one frame.</summary>
+        /// <summary>Runs one command; false on quit. Input commands are followed by one frame (a press by two: down, then up).</summary>
         public static bool Run(string line, TextWriter output)
         {
             string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -56,7 +56,7 @@ namespace Host
                     if (target && target.GetComponent<Selectable>() != null) target.GetComponent<Selectable>().Select();
                     else output.WriteLine("nothing to select named " + rest);
                     break;
-                case "press": UnityEngine.Input.Press(rest); break;
+                case "press": UnityEngine.Input.Press(rest); Frames(1); break;
                 case "hold": UnityEngine.Input.Hold(rest); break;
                 case "release": UnityEngine.Input.Release(rest); break;
                 case "axis": UnityEngine.Input.SetAxis(w[1], float.Parse(w[2], Inv)); break;
@@ -81,13 +81,16 @@ namespace Host
             }
         }
 
-        static bool Blocked(Transform t)
+        static bool Blocked(Transform t, bool offScreenOnly = false)
         {
             for (; t != null; t = t.parent)
                 foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
-                    if (!g.blocksRaycasts || !g.interactable) return true;
+                    if (!g.blocksRaycasts || (!offScreenOnly && !g.interactable)) return true;
             return false;
         }
+
+        /// <summary>On the screen: active, and not in a menu that is closed (its CanvasGroup blocks no rays).</summary>
+        static bool Shown(Component c) { return c.gameObject.activeInHierarchy && !Blocked(c.transform, true); }
 
         /// <summary>Clicks the active Button of that name (else a GUILayout button of that text).</summary>
         public static bool Click(string name)
@@ -122,13 +125,13 @@ namespace Host
             var s = new StringWriter();
             s.WriteLine("== " + Application.loadedLevelName + " (t=" + Time.timeSinceLevelLoad.ToString("0.00", Inv) + ")");
             foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
-                if (t.enabled && !(t.transform.parent && t.name == t.transform.parent.name + "Text")) s.WriteLine(t.name + ": " + t.text);
+                if (t.enabled && Shown(t) && !(t.transform.parent && t.name == t.transform.parent.name + "Text")) s.WriteLine(t.name + ": " + t.text);
             foreach (InputField f in UnityEngine.Object.FindObjectsOfType<InputField>())
-                s.WriteLine(f.name + ": [" + f.text + "]" + (f.interactable ? "" : " (locked)"));
+                if (Shown(f)) s.WriteLine(f.name + ": [" + f.text + "]" + (f.interactable ? "" : " (locked)"));
             foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
-                s.WriteLine("<" + b.name + ">" + (b.IsInteractable() && !Blocked(b.transform) ? "" : " (not interactable)"));
+                if (Shown(b)) s.WriteLine("<" + b.name + ">" + (b.IsInteractable() && !Blocked(b.transform) ? "" : " (not interactable)"));
             foreach (Image i in UnityEngine.Object.FindObjectsOfType<Image>())
-                if (i.enabled && i.fillAmount < 1f) s.WriteLine(i.name + ": fill " + i.fillAmount.ToString("0.00", Inv));
+                if (i.enabled && i.fillAmount < 1f && Shown(i)) s.WriteLine(i.name + ": fill " + i.fillAmount.ToString("0.00", Inv));
             foreach (string line in GUILayout.Lines) s.WriteLine("gui: " + line);
             foreach (Player p in UnityEngine.Object.FindObjectsOfType<Player>())
             {

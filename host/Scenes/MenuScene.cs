@@ -1,6 +1,9 @@
-// Scene 0, the main menu: EventSystem, MenuManager with the main menu, the name fields and MainMenu's buttons.
+// Scene 0, the main menu: every menu the menu scripts expect, in its plainest working form.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -8,34 +11,199 @@ namespace Host
     {
         public static void Build()
         {
-            new GameObject("EventSystem", typeof(EventSystem));
+            var eventSystem = new GameObject("EventSystem", typeof(EventSystem)).GetComponent<EventSystem>();
             new GameObject("GAv3", typeof(GoogleAnalyticsV3));
+            new GameObject("Settings", typeof(Settings));
+            new GameObject("MenuCamera", typeof(Animator), typeof(MenuIntro));
+            var audio = new GameObject("MenuAudio", typeof(AudioSource)).AddComponent<MenuButtonAudioControl>();
+            audio.audioSource = audio.GetComponent<AudioSource>();
+            audio.HighlightSound = new AudioClip("menu_highlight", 0.1f);
+            audio.PressedSound = new AudioClip("menu_pressed", 0.2f);
+
             Transform canvas = Ui.Rect("Canvas", null).transform;
+            var mainMenu = canvas.gameObject.AddComponent<MainMenu>();
+            mainMenu.loadingScreenPrefab = LoadingScreenPrefab();
+            var manager = canvas.gameObject.AddComponent<MenuManager>();
 
-            var mainMenu = Ui.Node("MainMenu", canvas).AddComponent<MainMenu>();
-            GameObject loading = PlayerLoop.NewPrefab("LoadingScreen");
-            loading.SetActive(false);
-            mainMenu.loadingScreenPrefab = loading;
-
-            var manager = Ui.Node("MenuManager", canvas).AddComponent<MenuManager>();
-            Menu main = Ui.Menu("Main Menu", canvas);
+            Menu main = Ui.Menu("MainMenu", canvas), mode = Ui.Menu("ModeMenu", canvas), levels = Ui.Menu("LevelMenu", canvas),
+                loadout = Ui.Menu("LoadoutMenu", canvas), powerUps = Ui.Menu("PowerUpSelectMenu", canvas),
+                settings = Ui.Menu("SettingsMenu", canvas), combo = Ui.Menu("ComboBoxMenu", canvas), credits = Ui.Menu("CreditsMenu", canvas);
             manager.CurrentMenu = main;
-            Ui.Button("Graveyard", main.transform, "Graveyard", mainMenu.Survival_Graveyard, mainMenu.Play);
-            Ui.Button("ForestCamp", main.transform, "Forest Camp", mainMenu.Survival_ForestCamp, mainMenu.Play);
-            Ui.Button("EndlessCity", main.transform, "Endless City", mainMenu.Survival_Endless_City, mainMenu.Play);
-            Ui.Button("Carnival", main.transform, "Carnival", mainMenu.Survival_Carnival, mainMenu.Play);
-            Ui.Button("Alienship", main.transform, "Alienship", mainMenu.Survival_Alienship, mainMenu.Play);
-            Ui.Button("Continue", main.transform, "Continue", mainMenu.Continue);
+
+            Button play = Ui.Button("Play", main.transform, "Play", () => manager.ShowMenu(mode));
+            Button loadoutButton = Ui.Button("Loadout", main.transform, "Loadout", () => manager.ShowMenu(loadout));
+            Button powerUpButton = Ui.Button("PowerUps", main.transform, "Power-ups", () => manager.ShowMenu(powerUps));
+            Button settingsButton = Ui.Button("Settings", main.transform, "Settings", () => manager.ShowMenu(settings));
+            Button creditsButton = Ui.Button("Credits", main.transform, "Credits", () => manager.ShowMenu(credits));
+            var sandbox = Ui.Button("Sandbox", main.transform, "Sandbox", mainMenu.Sandbox2).gameObject.AddComponent<ButtonDisabled>();
+            sandbox.disabled = true;
+            sandbox.disabledButtonText = "Coming soon";
             Ui.Button("Quit", main.transform, "Quit", mainMenu.Quit);
 
-            var settingsName = Ui.Button("SettingsName", main.transform, "Name");
-            manager.SettingsNameInputField = Ui.Input("SettingsNameInput", settingsName.transform, manager.savePlayerName).gameObject;
+            var greenlight = canvas.gameObject.AddComponent<Greenlight>();
+            greenlight.greenlightWindow = Ui.Rect("GreenlightBanner", canvas);
+            Ui.Button("Greenlight", greenlight.greenlightWindow.transform, "Vote for us", greenlight.OpenGreenlightPage);
+
+            Button onePlayer = Ui.Button("OnePlayer", mode.transform, "1 Player", () => Settings.singleplayerMode = true, () => manager.ShowMenu(levels));
+            Button coop = Ui.Button("Coop", mode.transform, "Co-op", () => Settings.singleplayerMode = false, () => manager.ShowMenu(levels));
+            manager.gamepadInteractables = new[] { coop };
+            manager.gamepadNotFoundTexts = new[] { Ui.Text("CoopNeedsPad", mode.transform, "Co-op needs a gamepad") };
+            Back(mode, main, play);
+
+            var boards = new List<Leaderboard>();
+            foreach (var (method, scene, select) in new (string, string, Action)[] {
+                ("Survival_Graveyard", "Survival_Graveyard", mainMenu.Survival_Graveyard),
+                ("Survival_ForestCamp", "Survival_ForestCamp", mainMenu.Survival_ForestCamp),
+                ("Survival_Endless_City", "Survival_EndlessCity", mainMenu.Survival_Endless_City),
+                ("Survival_Carnival", "Survival_Carnival", mainMenu.Survival_Carnival),
+                ("Survival_Alienship", "Survival_Alienship", mainMenu.Survival_Alienship) })
+            {
+                Ui.Button(method, levels.transform, scene, select);
+                var board = Ui.Text("Scores_" + scene, levels.transform, "").gameObject.AddComponent<Leaderboard>();
+                board.levelName = scene;
+                boards.Add(board);
+            }
+            manager.ScoreboardArray = boards.ToArray();
+            Ui.Button("Play", levels.transform, "Play", mainMenu.Play);
+            Ui.Button("Continue", levels.transform, "Continue", mainMenu.Continue);
+            Back(levels, mode, onePlayer);
+
+            BuildLoadout(loadout, eventSystem, manager, main);
+            Back(loadout, main, loadoutButton);
+            BuildPowerUps(powerUps, eventSystem);
+            Back(powerUps, main, powerUpButton);
+            BuildSettings(settings, manager, combo);
+            Back(settings, main, settingsButton);
+            BuildComboBox(combo);
+            Back(combo, settings, settingsButton);
+
+            var exit = credits.gameObject.AddComponent<CreditsExitHandler>();
+            exit.menu = main;
+            exit.menuManager = manager;
+            exit.button = creditsButton.gameObject;
+            Ui.Text("CreditsText", credits.transform, "Thanks for playing");
 
             GameObject query = Ui.Input("NameQuery", canvas).gameObject;
             Ui.Text("NameQueryTitle", query.transform, "Enter your name");
             Ui.Button("NameOK", query.transform, "OK", manager.savePlayerName2);
             query.SetActive(false);
             manager.gameStartNameQuery = query;
+        }
+
+        /// <summary>Cancel in this menu goes back to the previous one and reselects the button that led here.</summary>
+        static void Back(Menu menu, Menu previous, Button selected)
+        {
+            var handler = menu.gameObject.AddComponent<MenuCancelHandler>();
+            handler.previousMenu = previous;
+            handler.buttonSelected = selected;
+        }
+
+        static GameObject LoadingScreenPrefab()
+        {
+            GameObject loading = PlayerLoop.NewPrefab("LoadingScreen");
+            loading.AddComponent<LoadingScreen>();
+            Ui.Text("LoadingText", loading.transform, "Loading...");
+            loading.SetActive(false);
+            return loading;
+        }
+
+        static void BuildLoadout(Menu menu, EventSystem eventSystem, MenuManager manager, Menu main)
+        {
+            var select = menu.gameObject.AddComponent<GunSelect>();
+            select.es = eventSystem;
+            select.primaryWeapons = new List<Sprite> { Ui.Sprite("Rifle_ui"), Ui.Sprite("Shotgun_ui"), Ui.Sprite("SMG_ui") };
+            select.secondaryWeapons = new List<Sprite> { Ui.Sprite("Lasergun_ui"), Ui.Sprite("Minigun_ui") };
+            select.grenades = new List<Sprite> { Ui.Sprite("Grenade_ui"), Ui.Sprite("Implosion_ui"), Ui.Sprite("Molotov_ui") };
+            Func<string, Transform, Sprite, GameObject> slot = (name, panel, sprite) =>
+            {
+                Button b = Ui.Icon(name, panel, sprite);
+                b.onClick.AddListener(() => select.SetSelected(b.gameObject));
+                return b.gameObject;
+            };
+            Transform p1 = Ui.Rect("P1Loadout", menu.transform).transform;
+            select.selectedPrimaryP1 = slot("PrimaryP1", p1, select.primaryWeapons[0]);
+            select.selectedSecondaryP1 = slot("SecondaryP1", p1, select.secondaryWeapons[0]);
+            select.selectedGrenadeP1 = slot("GrenadeP1", p1, select.grenades[0]);
+            select.player2 = Ui.Rect("P2Loadout", menu.transform);
+            Transform p2 = select.player2.transform;
+            select.selectedPrimaryP2 = slot("PrimaryP2", p2, select.primaryWeapons[0]);
+            select.selectedSecondaryP2 = slot("SecondaryP2", p2, select.secondaryWeapons[0]);
+            select.selectedGrenadeP2 = slot("GrenadeP2", p2, select.grenades[0]);
+            Ui.Button("SaveLoadout", menu.transform, "Done", select.SaveWeapons, () => manager.ShowMenu(main));
+        }
+
+        static void BuildPowerUps(Menu menu, EventSystem eventSystem)
+        {
+            var select = menu.gameObject.AddComponent<PowerUp_Menu>();
+            select.es = eventSystem;
+            select.slot = PlayerLoop.NewPrefab("PowerUpSlot");
+            select.slot.AddComponent<RectTransform>();
+            select.powerUpList = PowerUps.Prefabs();
+            foreach (GameObject powerUp in select.powerUpList)
+            {
+                GameObject button = PlayerLoop.NewPrefab(powerUp.name);
+                button.AddComponent<Image>().sprite = Ui.Sprite(powerUp.name);
+                button.AddComponent<Button>().interactable = false;
+                select.powerUpButtonList.Add(button);
+            }
+            select.T1 = Ui.Rect("Tier1", menu.transform);
+            select.T2 = Ui.Rect("Tier2", menu.transform);
+            select.T3 = Ui.Rect("Tier3", menu.transform);
+            Func<string, int, int, string, GameObject> slot = (name, tier, index, id) =>
+            {
+                Button b = Ui.Button(name, menu.transform, name, () => select.SelectTier(tier), () => select.SelectSlot(index));
+                var image = Ui.Rect(id, b.transform, typeof(Image));
+                image.GetComponent<Image>().sprite = Ui.Sprite(id);
+                return image;
+            };
+            for (int i = 0; i < 3; i++) select.selectedT1[i] = slot("SlotT1_" + i, 1, i, PowerUps.Tier1[i]);
+            for (int i = 0; i < 2; i++) select.selectedT2[i] = slot("SlotT2_" + i, 2, i, PowerUps.Tier2[i]);
+            select.selectedT3 = slot("SlotT3_0", 3, 0, PowerUps.Tier3[0]);
+            Ui.Button("Randomize", menu.transform, "Randomize", select.randomizePowerups);
+        }
+
+        static void BuildSettings(Menu menu, MenuManager manager, Menu combo)
+        {
+            var inputMethod = menu.gameObject.AddComponent<InputMethodSelect>();
+            inputMethod.inputMethodGO = Ui.Text("InputMethod", menu.transform, "").gameObject;
+            inputMethod.inputMethodGO.AddComponent<Button>().onClick.AddListener(inputMethod.ChangeInputMethod);
+
+            SelectBox apply = null;
+            foreach (var (key, values) in new (string, string[])[] {
+                ("MaxFPS", new[] { "30", "30", "60", "60", "120", "120", "144", "144" }),
+                ("FilmGrain", new[] { "On", "True", "Off", "False" }),
+                ("FXAA", new[] { "On", "True", "Off", "False" }) })
+            {
+                var box = Ui.Rect(key, menu.transform).AddComponent<SelectBox>();
+                var options = new VideoSettingValues[values.Length / 2];
+                for (int i = 0; i < options.Length; i++)
+                    options[i] = new VideoSettingValues { visibleValue = values[2 * i], configValue = values[2 * i + 1] };
+                Ui.Set(box, "_values", options);
+                Ui.Set(box, "_valText", Ui.Text(key + "Value", box.transform, ""));
+                Ui.Set(box, "_videoSetting", key);
+                Ui.Button(key + "Prev", box.transform, "<", () => box.ChangeValue(false));
+                Ui.Button(key + "Next", box.transform, ">", () => box.ChangeValue(true));
+                apply = box;
+            }
+            Ui.Button("Apply", menu.transform, "Apply", apply.ApplySettings);
+
+            var settingsName = Ui.Button("SettingsName", menu.transform, "Name");
+            manager.SettingsNameInputField = Ui.Input("SettingsNameInput", settingsName.transform, manager.savePlayerName).gameObject;
+            Ui.Button("ComboBoxTest", menu.transform, "Combo box test", () => manager.ShowMenu(combo));
+        }
+
+        static void BuildComboBox(Menu menu)
+        {
+            GameObject item = PlayerLoop.NewPrefab("ComboItem");
+            item.AddComponent<RectTransform>();
+            item.AddComponent<StyledItemText>().text = item.AddComponent<Text>();
+
+            var box = Ui.Rect("ComboBox", menu.transform).AddComponent<StyledComboBox>();
+            box.containerPrefab = Ui.Rect("ComboBoxParts", box.transform).AddComponent<StyledComboBoxPrefab>();
+            box.containerPrefab.menuItem = (RectTransform)item.transform;
+            box.containerPrefab.itemRoot = (RectTransform)Ui.Rect("Items", box.containerPrefab.transform).transform;
+            box.containerPrefab.itemPanel = box.containerPrefab.gameObject.AddComponent<CanvasGroup>();
+            menu.gameObject.AddComponent<TestStyledComboBox>().comboBox = box;
         }
     }
 }

@@ -1,5 +1,6 @@
 // The host's helpers for building scene objects in code: what the scene files hold in the editor.
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -36,6 +37,15 @@ namespace Host
             return b;
         }
 
+        /// <summary>A button showing a sprite.</summary>
+        public static Button Icon(string name, Transform parent, Sprite sprite, params Action[] onClick)
+        {
+            var b = Rect(name, parent, typeof(Image)).AddComponent<Button>();
+            b.GetComponent<Image>().sprite = sprite;
+            foreach (Action a in onClick) b.onClick.AddListener(() => a());
+            return b;
+        }
+
         public static InputField Input(string name, Transform parent, params Action[] onEndEdit)
         {
             var f = Rect(name, parent, typeof(Image)).AddComponent<InputField>();
@@ -53,5 +63,11 @@ namespace Host
         }
 
         public static Sprite Sprite(string name) { return new Sprite { name = name }; }
+
+        /// <summary>Sets a private serialized field, as the scene file does.</summary>
+        public static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
     }
 }

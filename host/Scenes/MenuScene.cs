@@ -11,6 +11,7 @@ namespace Host
     {
         public static void Build()
         {
+            SteamLeaderboards steam = SteamObjects.Build();
             var eventSystem = new GameObject("EventSystem", typeof(EventSystem)).GetComponent<EventSystem>();
             new GameObject("GAv3", typeof(GoogleAnalyticsV3));
             new GameObject("Settings", typeof(Settings));
@@ -27,7 +28,8 @@ namespace Host
 
             Menu main = Ui.Menu("MainMenu", canvas), mode = Ui.Menu("ModeMenu", canvas), levels = Ui.Menu("LevelMenu", canvas),
                 loadout = Ui.Menu("LoadoutMenu", canvas), powerUps = Ui.Menu("PowerUpSelectMenu", canvas),
-                settings = Ui.Menu("SettingsMenu", canvas), combo = Ui.Menu("ComboBoxMenu", canvas), credits = Ui.Menu("CreditsMenu", canvas);
+                settings = Ui.Menu("SettingsMenu", canvas), combo = Ui.Menu("ComboBoxMenu", canvas), credits = Ui.Menu("CreditsMenu", canvas),
+                boards = Ui.Menu("LeaderboardMenu", canvas);
             manager.CurrentMenu = main;
 
             Button play = Ui.Button("Play", main.transform, "Play", () => manager.ShowMenu(mode));
@@ -35,6 +37,7 @@ namespace Host
             Button powerUpButton = Ui.Button("PowerUps", main.transform, "Power-ups", () => manager.ShowMenu(powerUps));
             Button settingsButton = Ui.Button("Settings", main.transform, "Settings", () => manager.ShowMenu(settings));
             Button creditsButton = Ui.Button("Credits", main.transform, "Credits", () => manager.ShowMenu(credits));
+            Button boardsButton = Ui.Button("Leaderboards", main.transform, "Leaderboards", () => manager.ShowMenu(boards));
             var sandbox = Ui.Button("Sandbox", main.transform, "Sandbox", mainMenu.Sandbox2).gameObject.AddComponent<ButtonDisabled>();
             sandbox.disabled = true;
             sandbox.disabledButtonText = "Coming soon";
@@ -50,7 +53,7 @@ namespace Host
             manager.gamepadNotFoundTexts = new[] { Ui.Text("CoopNeedsPad", mode.transform, "Co-op needs a gamepad") };
             Back(mode, main, play);
 
-            var boards = new List<Leaderboard>();
+            var localBoards = new List<Leaderboard>();
             foreach (var (method, scene, select) in new (string, string, Action)[] {
                 ("Survival_Graveyard", "Survival_Graveyard", mainMenu.Survival_Graveyard),
                 ("Survival_ForestCamp", "Survival_ForestCamp", mainMenu.Survival_ForestCamp),
@@ -61,13 +64,15 @@ namespace Host
                 Ui.Button(method, levels.transform, scene, select);
                 var board = Ui.Text("Scores_" + scene, levels.transform, "").gameObject.AddComponent<Leaderboard>();
                 board.levelName = scene;
-                boards.Add(board);
+                localBoards.Add(board);
             }
-            manager.ScoreboardArray = boards.ToArray();
+            manager.ScoreboardArray = localBoards.ToArray();
             Ui.Button("Play", levels.transform, "Play", mainMenu.Play);
             Ui.Button("Continue", levels.transform, "Continue", mainMenu.Continue);
             Back(levels, mode, onePlayer);
 
+            BuildLeaderboards(boards, steam);
+            Back(boards, main, boardsButton);
             BuildLoadout(loadout, eventSystem, manager, main);
             Back(loadout, main, loadoutButton);
             BuildPowerUps(powerUps, eventSystem);
@@ -107,6 +112,29 @@ namespace Host
             return loading;
         }
 
+        /// <summary>The Steam boards: a global and a friends board a level (named as Menu.cs expects), shown when its level is selected.</summary>
+        static void BuildLeaderboards(Menu menu, SteamLeaderboards steam)
+        {
+            Ui.Rect("HiScoreBg", menu.transform, typeof(Image)).GetComponent<Image>().enabled = false;
+            string[] levels = { "Graveyard", "ForestCamp", "EndlessCity", "Carnival", "Alienship" };
+            menu.scoreboards = new GameObject[10];
+            steam.scorePanels = new GameObject[5];
+            steam.friendScorePanels = new GameObject[5];
+            for (int i = 0; i < 5; i++)
+            {
+                Text global = Ui.Text(levels[i] + "Board", menu.transform, ""), friends = Ui.Text(levels[i] + "Board2", menu.transform, "");
+                global.enabled = friends.enabled = false;
+                menu.scoreboards[i] = steam.scorePanels[i] = global.gameObject;
+                menu.scoreboards[i + 5] = steam.friendScorePanels[i] = friends.gameObject;
+                Button level = Ui.Button(levels[i], menu.transform, levels[i]);
+                level.gameObject.AddComponent<SelectTrigger>().onSelect.AddListener(() => menu.showScoreboard(global.gameObject));
+            }
+            menu.Xon = Ui.Sprite("X_on");
+            menu.Xoff = Ui.Sprite("X_off");
+            menu.friendButton = Ui.Button("Friends", menu.transform, "Friends", menu.showFriendBoards).gameObject;
+            menu.friendButton.GetComponent<Image>().sprite = menu.Xoff;
+        }
+
         static void BuildLoadout(Menu menu, EventSystem eventSystem, MenuManager manager, Menu main)
         {
             var select = menu.gameObject.AddComponent<GunSelect>();
@@ -116,9 +144,9 @@ namespace Host
             select.grenades = new List<Sprite> { Ui.Sprite("Grenade_ui"), Ui.Sprite("Implosion_ui"), Ui.Sprite("Molotov_ui") };
             Func<string, Transform, Sprite, GameObject> slot = (name, panel, sprite) =>
             {
-                Button b = Ui.Icon(name, panel, sprite);
-                b.onClick.AddListener(() => select.SetSelected(b.gameObject));
-                return b.gameObject;
+                GameObject b = Ui.Icon(name, panel, sprite).gameObject;
+                b.AddComponent<SelectTrigger>().onSelect.AddListener(() => select.SetSelected(b));
+                return b;
             };
             Transform p1 = Ui.Rect("P1Loadout", menu.transform).transform;
             select.selectedPrimaryP1 = slot("PrimaryP1", p1, select.primaryWeapons[0]);

@@ -36,7 +36,11 @@ namespace UnityEngine.EventSystems
         {
             if (selecting) return;
             selecting = true;
+            // The old selection hears OnDeselect and the new one OnSelect, as Unity's select handlers do.
+            if (m_CurrentSelected != null && m_CurrentSelected != selected) m_CurrentSelected.SendMessage("OnDeselect", SendMessageOptions.DontRequireReceiver);
+            GameObject previous = m_CurrentSelected;
             m_CurrentSelected = selected;
+            if (selected != null && selected != previous) selected.SendMessage("OnSelect", SendMessageOptions.DontRequireReceiver);
             selecting = false;
         }
 

@@ -1,0 +1,42 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class SteamTests
+    {
+        [Fact]
+        public void WithSteamTheAccountNameIsStoredAndTheFieldLocked()
+        {
+            using var run = new GameRun(steam: true);
+            Assert.Equal("Player", PlayerPrefs.GetString("playerName"));
+            Assert.Null(GameObject.Find("NameQuery"));
+            Assert.Equal("Player", GameRun.Find<InputField>("SettingsNameInput").text);
+            Assert.False(GameRun.Find<Button>("SettingsName").interactable);
+        }
+
+        [Fact]
+        public void TheMenuShowsEachLevelsTopListFriendsAndOwnRank()
+        {
+            using var run = new GameRun(steam: true);
+            run.Do("wait 1");
+            SteamLeaderboards.instance.UpdateLeaderboardScore(SteamLeaderboards.LB_FOREST, 1234);
+            run.Do("frames 1");
+
+            run.Boot();
+            run.Do("wait 2");
+            run.Do("click Leaderboards");
+            run.Do("select ForestCamp");
+            Text global = GameRun.Find<Text>("ForestCampBoard");
+            Assert.True(global.enabled);
+            Assert.Equal("1. 1234 Player\n...\n1. 1234 Player", global.text);
+            Assert.Equal(1234, SteamLeaderboards.instance.getHighscore(SteamLeaderboards.LB_FOREST));
+
+            run.Do("click Friends");
+            Assert.False(global.enabled);
+            Assert.True(GameRun.Find<Text>("ForestCampBoard2").enabled);
+            Assert.Equal("1. 1234 Player\n", GameRun.Find<Text>("ForestCampBoard2").text);
+        }
+    }
+}

@@ -654,7 +654,6 @@ public class Gun : MonoBehaviour
             {
                 temp.isAggroed = true;
             }
-            h.gameObject.SetActive(false);
         }
     }
 

@@ -78,7 +78,7 @@ public class Melee : MonoBehaviour
 
 							if (checkThis.GetComponent<Enemy>())
 							{
-								e.StartCoroutine("Knockback");
+								e.StartCoroutine("Knockback", dir);
 							}
 
 							if (checkThis.GetComponent<Door>())

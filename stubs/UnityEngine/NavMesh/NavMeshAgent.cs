@@ -4,8 +4,8 @@ namespace UnityEngine
 {
     /// <summary>
     /// An agent on a ground that is walkable everywhere: a path is the straight line from the agent to
-    /// its target (two corners, complete). Keeps its settings, path, destination, velocity and whether
-    /// it is stopped; moving along the path comes in a later change. As in Unity, the path calls need an
+    /// its target (two corners, complete). While enabled, not stopped and short of its stopping
+    /// distance, it walks that line at its speed each frame, turning at its angular speed. As in Unity, the path calls need an
     /// active, enabled agent (else they log an error and do nothing), disabling the agent drops its path,
     /// and `path` hands out a copy.
     /// </summary>
@@ -26,9 +26,7 @@ namespace UnityEngine
         private bool hasCurrentPath;
         private Vector3 m_Destination;
         private Vector3 m_Velocity;
-#pragma warning disable CS0414 // read by the motion step that comes later
         private bool stopped;
-#pragma warning restore CS0414
 
         public float speed
         {
@@ -195,6 +193,24 @@ namespace UnityEngine
             hit = new NavMeshHit();
             hit.position = targetPosition;
             return false;
+        }
+
+        private void Update()
+        {
+            Vector3 to = m_Destination - transform.position;
+            to.y = 0f;
+            float distance = to.magnitude;
+            if (!hasCurrentPath || stopped || distance <= Mathf.Max(m_StoppingDistance, 0.01f))
+            {
+                m_Velocity = Vector3.zero;
+                return;
+            }
+            Vector3 direction = to / distance;
+            transform.position += direction * Mathf.Min(m_Speed * Time.deltaTime, distance);
+            m_Velocity = direction * m_Speed;
+            if (m_UpdateRotation)
+                transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(direction), m_AngularSpeed * Time.deltaTime);
+            currentPath.Set(new Vector3[] { transform.position, m_Destination }, NavMeshPathStatus.PathComplete);
         }
 
         private bool CheckActive(string method)

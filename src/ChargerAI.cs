@@ -419,5 +419,6 @@ public class ChargerAI : AI {
     public void ForceChargeStop () {
         ChargeState(false);
         StopAllCoroutines();
+        chargeCooling = false;
     }
 }

@@ -61,7 +61,7 @@ public class Powerup_charge : MonoBehaviour
 			// Only about one in five kills from a charge shows explosion gibs.
 			if (enemy.dead && gibs != null && Random.Range(0, 5) == 1)
 			{
-				gibs.ExplosionGibs();
+				StartCoroutine(gibs.ExplosionGibs());
 			}
 			
 			// The target point is lifted to 50, giving a mostly upward launch on top of the

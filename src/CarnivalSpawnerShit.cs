@@ -142,7 +142,7 @@ public class CarnivalSpawnerShit : MonoBehaviour {
         // Integer Random.Range excludes the upper bound, so the generator runs 40 to 59 whole
         // seconds.
         yield return new WaitForSeconds(Random.Range(40, 60));
-        DisableAll();
+        ToggleActive("generator", false);
     }
 
     /// <summary>

@@ -14,6 +14,29 @@ public class ForestcampSpawner : Spawner {
 	public string torchPosition;
 	public bool torchOff;
 
+	int playersInTorch;
+
+	/// <summary>
+	/// The torch's trigger counts the players standing at it; the manager recharges the torch
+	/// while one does, faster with two.
+	/// </summary>
+	void OnTriggerEnter(Collider other)
+	{
+		if (other.tag == "Player") CountPlayers(1);
+	}
+
+	void OnTriggerExit(Collider other)
+	{
+		if (other.tag == "Player") CountPlayers(-1);
+	}
+
+	void CountPlayers(int change)
+	{
+		playersInTorch += change;
+		playerInTorch = playersInTorch > 0;
+		twoPlayersInTorch = playersInTorch > 1;
+	}
+
 }
 
 [System.Serializable]

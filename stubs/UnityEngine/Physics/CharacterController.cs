@@ -1,11 +1,12 @@
 // Stand-in for Unity's CharacterController, written from the game's calls.
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
     /// <summary>
-    /// A capsule collider moved by Move. For now Move moves the object by the whole motion (no collision
-    /// yet), so isGrounded stays false and Move answers CollisionFlags.None; velocity is the last move
-    /// over that frame's deltaTime.
+    /// A capsule collider moved by Move, which stops at solid colliders (box against box, see
+    /// Physics.Sweep); isGrounded when the last Move was stopped below; velocity is the last move over
+    /// that frame's deltaTime.
     /// </summary>
     public class CharacterController : Collider
     {
@@ -49,10 +50,10 @@ namespace UnityEngine
 
         public CollisionFlags Move(Vector3 motion)
         {
-            transform.position = transform.position + motion;
+            Vector3 done = Physics.Sweep(bounds, motion, transform, new List<Collider>(), out m_CollisionFlags);
+            transform.position = transform.position + done;
             float dt = Time.deltaTime;
-            m_Velocity = dt > 0f ? motion / dt : new Vector3(0f, 0f, 0f);
-            m_CollisionFlags = CollisionFlags.None;
+            m_Velocity = dt > 0f ? done / dt : new Vector3(0f, 0f, 0f);
             return m_CollisionFlags;
         }
 

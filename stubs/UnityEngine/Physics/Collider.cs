@@ -73,7 +73,7 @@ namespace UnityEngine
         private void UpdateRegistration()
         {
             bool shouldBeLive = objectActive && m_Enabled;
-            if (shouldBeLive && !registered) { live.Add(this); registered = true; }
+            if (shouldBeLive && !registered) { live.Add(this); registered = true; Physics.Hook(); }
             else if (!shouldBeLive && registered) { live.Remove(this); registered = false; }
         }
 

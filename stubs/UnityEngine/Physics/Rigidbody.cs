@@ -7,9 +7,9 @@ namespace UnityEngine
     /// <summary>
     /// A body's settings and motion state. Forces change velocity / angularVelocity at once by their
     /// ForceMode (Force and torque act over one fixed step, as Unity applies them at the next step);
-    /// kinematic bodies ignore forces, frozen axes get no change. Integration of velocity, gravity and
-    /// contacts belong to the physics step that comes later; live bodies are kept in <see cref="live"/>.
-    /// Torque uses the mass as a uniform moment of inertia.
+    /// kinematic bodies ignore forces, frozen axes get no change. Each fixed step (Physics) moves the
+    /// live bodies (<see cref="live"/>), see Step. Torque uses the mass as a uniform moment of inertia;
+    /// the body's rotation is left as it is.
     /// </summary>
     public class Rigidbody : Component
     {
@@ -24,6 +24,7 @@ namespace UnityEngine
         private Vector3 m_Velocity;
         private Vector3 m_AngularVelocity;
         private bool registered;
+        private List<Collider> contacts = new List<Collider>();
 
         /// <summary>Bodies on active scene objects, in the order they went live.</summary>
         internal static readonly List<Rigidbody> live = new List<Rigidbody>();
@@ -145,13 +146,49 @@ namespace UnityEngine
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         }
 
+        /// <summary>
+        /// One fixed step of a non-kinematic body: gravity, drag, then the move, stopped by solid
+        /// colliders (Physics.Sweep of the box around its solid colliders) with the velocity along a
+        /// stopped axis dropped; stopped below, it comes to rest on what is below it. OnCollisionEnter
+        /// goes to both sides for each collider met that the body did not touch the step before.
+        /// </summary>
+        internal void Step(float dt)
+        {
+            if (m_IsKinematic) return;
+            if (m_UseGravity) m_Velocity = m_Velocity + Freeze(Physics.gravity * dt, 2);
+            if (m_Drag > 0f) m_Velocity = m_Velocity * Math.Max(0f, 1f - m_Drag * dt);
+            Vector3 motion = Freeze(m_Velocity, 2) * dt, done = motion;
+            Collider shape = null;
+            Bounds box = new Bounds();
+            foreach (Collider c in GetComponentsInChildren<Collider>())
+                if (c.enabled && !c.isTrigger && c.attachedRigidbody == this)
+                {
+                    if (shape == null) box = c.bounds; else box.Encapsulate(c.bounds);
+                    shape = c;
+                }
+            var met = new List<Collider>();
+            CollisionFlags flags = CollisionFlags.None;
+            if (shape != null) done = Physics.Sweep(box, motion, transform, met, out flags);
+            transform.position = transform.position + done;
+            m_Velocity = (flags & CollisionFlags.Below) != 0 ? Vector3.zero
+                : new Vector3(done.x == motion.x ? m_Velocity.x : 0f, done.y == motion.y ? m_Velocity.y : 0f, done.z == motion.z ? m_Velocity.z : 0f);
+            foreach (Collider other in met)
+                if (!contacts.Contains(other))
+                {
+                    Physics.Send(gameObject, "OnCollisionEnter", new Collision(other));
+                    Physics.Send(other.gameObject, "OnCollisionEnter", new Collision(shape));
+                }
+            contacts = met;
+        }
+
         private void OnEnable()
         {
-            if (!registered) { live.Add(this); registered = true; }
+            if (!registered) { live.Add(this); registered = true; Physics.Hook(); }
         }
 
         private void OnDisable()
         {
+            contacts.Clear();
             if (registered) { live.Remove(this); registered = false; }
         }
 

@@ -632,6 +632,7 @@ public class Player : Entity
     /// </summary>
     private void StaminaCooldowns()
     {
+        if (Player1)
         for (int i = 0; i < staminaCurrentCooldownP1.Length; i++)
         {
             if (staminaCurrentCooldownP1[i] > 0 && !staminaCooldownP1[i])
@@ -648,9 +649,8 @@ public class Player : Entity
             }
         }
 
-		// The second player's slots are only ticked outside single player mode, so playerHud2 is
-		// never touched there.
-		if (!Settings.singleplayerMode) {
+		// Each Player ticks only its own slots, so playerHud2 is never touched in single player.
+		if (!Player1) {
 			for (int i = 0; i < staminaCurrentCooldownP2.Length; i++) {
 				if (staminaCurrentCooldownP2[i] > 0 && !staminaCooldownP2[i]) {
 					staminaCurrentCooldownP2[i] -= Time.deltaTime;

@@ -8,7 +8,7 @@ namespace Host
         public static void Register()
         {
             PlayerLoop.RegisterScene(0, "MainMenu", MenuScene.Build);
-            PlayerLoop.RegisterScene(1, "Survival_Graveyard", () => { });
+            PlayerLoop.RegisterScene(1, "Survival_Graveyard", GraveyardScene.Build);
             PlayerLoop.RegisterScene(2, "Survival_ForestCamp", () => { });
             PlayerLoop.RegisterScene(3, "Survival_EndlessCity", () => { });
             PlayerLoop.RegisterScene(4, "Survival_Carnival", () => { });

@@ -1,0 +1,20 @@
+// Scene 1, the Graveyard: a survival level, the shared level parts and a gravestone ahead of the start.
+using UnityEngine;
+
+namespace Host
+{
+    static class GraveyardScene
+    {
+        public static void Build()
+        {
+            Level.Build(PlayerStartingPosition.StartType.SURVIVAL, Vector3.zero);
+            GameObject stone = new GameObject("Gravestone", typeof(Rigidbody));
+            stone.transform.position = new Vector3(0f, 0f, 8f);
+            stone.GetComponent<Rigidbody>().isKinematic = true;
+            var box = stone.AddComponent<BoxCollider>();
+            box.center = new Vector3(0f, 1f, 0f);
+            box.size = new Vector3(1.5f, 2f, 0.5f);
+            stone.AddComponent<Entity>().health = 100f;
+        }
+    }
+}

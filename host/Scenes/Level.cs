@@ -1,6 +1,5 @@
 // What every level scene holds: ground, start point, GameEngine and its prefabs (player, guns, bullet,
 // grenades, managers), the GUI, the camera, the pools and the shared managers.
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
@@ -21,6 +20,7 @@ namespace Host
         /// <summary>The shared part of a level, with the players starting at start.</summary>
         public static void Build(PlayerStartingPosition.StartType type, Vector3 start)
         {
+            SteamObjects.Build();
             Physics.IgnoreLayerCollision(BulletLayer, PlayerLayer);
             Physics.IgnoreLayerCollision(BulletLayer, BulletLayer);
             new GameObject("EventSystem", typeof(EventSystem));
@@ -38,13 +38,13 @@ namespace Host
             Gui();
 
             var engine = new GameObject("GameEngine", typeof(SaveManager)).AddComponent<GameEngine>();
-            Set(engine, "playerPrefab", PlayerPrefab(bullet));
-            Set(engine, "mobileSpawnerPrefab", Prefab("MobileSpawner", typeof(MobileSpawner)));
+            Ui.Set(engine, "playerPrefab", PlayerPrefab(bullet));
+            Ui.Set(engine, "mobileSpawnerPrefab", Prefab("MobileSpawner", typeof(MobileSpawner)));
             engine.ac = Prefab("AudioCenter", typeof(AudioSource)).AddComponent<AudioCenter>();
             engine.ac.hitWoodSound = engine.ac.hitHardSound = engine.ac.hitPlayerSound = Clips("hit");
             engine.ac.bloodSplatSound = new AudioClip("blood_splat", 0.5f);
             engine.settingsPrefab = Prefab("Settings", typeof(Settings)).GetComponent<Settings>();
-            engine.steam = Prefab("Steam", typeof(SteamManager), typeof(SteamStatsAndAchievements), typeof(SteamLeaderboards));
+            engine.steam = Prefab("SteamManager", typeof(SteamManager));
             engine.scorePopups = Prefab("ScorePopups", typeof(RectTransform), typeof(ScorePopup));
             engine.scorePopups.GetComponent<ScorePopup>().prefab = Prefab("ScorePopup", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
 
@@ -203,12 +203,10 @@ namespace Host
         static void PowerUpSystem()
         {
             var system = new GameObject("PowerUpSystem").AddComponent<PowerUpSystem>();
-            system.powerUpT1 = new[] { Prefab("powerup_damage"), Prefab("powerup_speed"), Prefab("powerup_reload") };
-            system.powerUpT2 = new[] { Prefab("powerup_bullet"), Prefab("powerup_shield") };
-            system.powerUpT3 = new[] { Prefab("powerup_cyclone") };
-            system.powerUpList.AddRange(system.powerUpT1);
-            system.powerUpList.AddRange(system.powerUpT2);
-            system.powerUpList.AddRange(system.powerUpT3);
+            system.powerUpList = PowerUps.Prefabs();
+            system.powerUpT1 = system.powerUpList.GetRange(0, PowerUps.Tier1.Length).ToArray();
+            system.powerUpT2 = system.powerUpList.GetRange(PowerUps.Tier1.Length, PowerUps.Tier2.Length).ToArray();
+            system.powerUpT3 = system.powerUpList.GetRange(PowerUps.Tier1.Length + PowerUps.Tier2.Length, PowerUps.Tier3.Length).ToArray();
         }
 
         /// <summary>The HUD canvas: GameGUI, the pause menu (InGameMenu) and Killstreak, tagged GUI.</summary>
@@ -326,10 +324,5 @@ namespace Host
             return new[] { new AudioClip(name, 0.3f) };
         }
 
-        /// <summary>Sets a private serialized field, as the scene file does.</summary>
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
     }
 }

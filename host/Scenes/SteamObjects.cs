@@ -14,7 +14,17 @@ namespace Host
             debug.statsAndAchievementsScreen = Screen("StatsAndAchievementsScreen", steam.transform);
             debug.leaderboardScreen = Screen("LeaderboardScreen", steam.transform);
             debug.leaderboardScreen.AddComponent<LeaderboardDebugScreen>();
-            return steam.GetComponent<SteamLeaderboards>();
+            // Boards nobody sees, which the menu replaces with its own; a level's downloads land here.
+            var boards = steam.GetComponent<SteamLeaderboards>();
+            GameObject hidden = Screen("Boards", steam.transform);
+            boards.scorePanels = new GameObject[5];
+            boards.friendScorePanels = new GameObject[5];
+            for (int i = 0; i < 5; i++)
+            {
+                boards.scorePanels[i] = Ui.Text("Board" + i, hidden.transform, "").gameObject;
+                boards.friendScorePanels[i] = Ui.Text("FriendsBoard" + i, hidden.transform, "").gameObject;
+            }
+            return boards;
         }
 
         static GameObject Screen(string name, Transform parent)

@@ -15,6 +15,7 @@ namespace Host
             box.center = new Vector3(0f, 1f, 0f);
             box.size = new Vector3(1.5f, 2f, 0.5f);
             stone.AddComponent<Entity>().health = 100f;
+            PowerUpEffects.HealthPack(new Vector3(-6f, 0.5f, 4f));
         }
     }
 }

@@ -34,7 +34,6 @@ namespace Host
             Pools(bullet);
             new GameObject("Vibrate", typeof(Vibrate));
             new GameObject("Leaderboard", typeof(Leaderboard));
-            PowerUpSystem();
             Gui();
 
             var engine = new GameObject("GameEngine", typeof(SaveManager)).AddComponent<GameEngine>();
@@ -48,6 +47,8 @@ namespace Host
             engine.scorePopups = Prefab("ScorePopups", typeof(RectTransform), typeof(ScorePopup));
             engine.scorePopups.GetComponent<ScorePopup>().prefab = Prefab("ScorePopup", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
 
+            // After GameEngine, so its Start finds the players' power-up GUI.
+            PowerUpSystem();
             // After GameEngine, so it sees the players when it enables.
             var cam = new GameObject("GameCamera", typeof(Camera), typeof(GameCamera), typeof(NoiseAndGrain), typeof(Antialiasing),
                 typeof(ColorCorrectionCurves), typeof(AudioSource));
@@ -63,6 +64,7 @@ namespace Host
             cc.center = new Vector3(0f, 1f, 0f);
             prefab.AddComponent<AudioSource>();
             var player = prefab.AddComponent<Player>();
+            PowerUpEffects.Equip(player);
             player.health = 100f;
             player.dashClips = Clips("dash");
             player.chargeClips = Clips("charge");
@@ -175,7 +177,7 @@ namespace Host
             list.playerBloodPool = Pool(list, Effect("PlayerBlood"), 5);
             list.explosionPool = Pool(list, Explosion("Explosion"), 3);
             list.explosiveBulletsPool = Pool(list, Explosion("ExplosiveBullet"), 3);
-            list.powerUpPool = Pool(list, Prefab("PowerUp", typeof(PowerUpPicker)), 3);
+            list.powerUpPool = Pool(list, PowerUpEffects.Pickup(), 3);
         }
 
         static ObjectPool Pool(ObjectPoolList list, GameObject item, int amount)
@@ -288,6 +290,7 @@ namespace Host
             p.scoreStreakText = Ui.Text("Streak", prefab.transform, "");
             p.bulletPowerupParent = Ui.Rect("BulletPowerups", prefab.transform);
             p.timedPowerupParent = Ui.Rect("TimedPowerups", prefab.transform);
+            PowerUpEffects.Icons(p);
             return prefab;
         }
 
@@ -312,7 +315,7 @@ namespace Host
             return s;
         }
 
-        static GameObject Prefab(string name, params System.Type[] components)
+        public static GameObject Prefab(string name, params System.Type[] components)
         {
             GameObject prefab = PlayerLoop.NewPrefab(name);
             foreach (System.Type c in components) prefab.AddComponent(c);

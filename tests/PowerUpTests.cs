@@ -1,0 +1,112 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class PowerUpTests
+    {
+        /// <summary>In the Graveyard, the power-up system drops the given power-up 3 ahead (as a kill's drop does).</summary>
+        static Player DropAhead(GameRun run, params string[] ids)
+        {
+            PlayerTests.StartLevel(run);
+            PowerUpSystem system = PowerUpSystem.current;
+            system.selectedT2 = new GameObject[0];
+            system.selectedT3 = null;
+            var spot = new GameObject("DropSpot").transform;
+            foreach (string id in ids)
+            {
+                system.selectedT1 = new[] { system.powerUpList.First(p => p.name == id) };
+                spot.position = new Vector3(0f, 0f, 3f);
+                system.CheckForDrop(spot, 1, true);
+            }
+            return Object.FindObjectOfType<Player>();
+        }
+
+        static void WalkIn(GameRun run)
+        {
+            run.Do("axis Vertical 1");
+            run.Do("wait 0.6");
+            run.Do("axis Vertical 0");
+        }
+
+        [Fact]
+        public void APickedBulletUpgradeRunsItsTimeWithItsIconThenTheGunIsRestored()
+        {
+            using var run = new GameRun();
+            Player player = DropAhead(run, "powerup_bullet");
+            Gun rifle = player.pc.primaryGun;
+            float spread = rifle.spread;
+            WalkIn(run);
+
+            Assert.False(Object.FindObjectsOfType<PowerUpPicker>().Any());
+            Assert.Equal(new[] { "powerup_bullet" }, player.powerUps);
+            Assert.True(player.bulletUpgrade);
+            Assert.Equal(3, rifle.roundsPerShot);
+            Assert.Single(player.powerupGUI.timedPowerups);
+
+            run.Do("wait 10");
+            Assert.False(player.bulletUpgrade);
+            Assert.Empty(player.powerUps);
+            Assert.Equal(1, rifle.roundsPerShot);
+            Assert.Equal(spread, rifle.spread, 3);
+            Assert.Empty(player.powerupGUI.timedPowerups);
+        }
+
+        [Fact]
+        public void TimedPowerUpsQueueAndTheirEffectsEndWithThem()
+        {
+            using var run = new GameRun();
+            Player player = DropAhead(run, "powerup_cyclone", "powerup_shield");
+            WalkIn(run);
+            Assert.Equal(new[] { "powerup_cyclone", "powerup_shield" }, player.powerUps);
+            Assert.True(player.cyclone);
+            Assert.False(player.shield);
+            Assert.NotNull(player.GetComponentInChildren<Cyclone>());
+
+            run.Do("wait 10");
+            Assert.False(player.cyclone);
+            Assert.Null(player.GetComponentInChildren<Cyclone>());
+            Assert.True(player.shield);
+            Assert.True(player.immortal);
+        }
+
+        [Fact]
+        public void AnAmmoClipAndItsIconGoTogether()
+        {
+            using var run = new GameRun();
+            Player player = DropAhead(run, "powerup_fireammo");
+            WalkIn(run);
+            Gun rifle = player.pc.primaryGun;
+            Assert.Single(rifle.ammoClips);
+            Assert.Single(player.powerupGUI.bulletPowerups);
+            Assert.Equal(rifle.ammoPerMag, rifle.ammoClips[0].GetAmmoCount());
+
+            run.Do("mouse 960 300");
+            run.Do("hold Fire1");
+            run.Do("wait 6");
+            run.Do("release Fire1");
+            Assert.Empty(rifle.ammoClips);
+            Assert.Empty(player.powerupGUI.bulletPowerups);
+        }
+
+        [Fact]
+        public void AHealthPackHealsAHurtPlayerAndIsUsedUp()
+        {
+            using var run = new GameRun();
+            PlayerTests.StartLevel(run);
+            Player player = Object.FindObjectOfType<Player>();
+            player.transform.position = new Vector3(-6f, 0f, 2f);
+            run.Do("axis Vertical 1");
+            run.Do("wait 0.3");
+            Assert.True(GameObject.Find("HealthPack"));
+
+            player.transform.position = new Vector3(-6f, 0f, 2f);
+            player.health = 40f;
+            run.Do("wait 0.3");
+            run.Do("axis Vertical 0");
+            Assert.Equal(90f, player.health);
+            Assert.Null(GameObject.Find("HealthPack"));
+        }
+    }
+}

@@ -23,7 +23,6 @@ namespace Host
             SteamObjects.Build();
             Physics.IgnoreLayerCollision(BulletLayer, PlayerLayer);
             Physics.IgnoreLayerCollision(BulletLayer, BulletLayer);
-            new GameObject("EventSystem", typeof(EventSystem));
             var ground = new GameObject("Ground").AddComponent<BoxCollider>();
             ground.center = new Vector3(0f, -0.5f, 0f);
             ground.size = new Vector3(200f, 1f, 200f);
@@ -232,21 +231,39 @@ namespace Host
             gui.playerGUIParent = Ui.Rect("PlayerGUIs", t);
             gui.playerHudPrefab = HudPrefab();
 
+            Ui.Node("EventSystem", t, typeof(EventSystem));   // under the canvas, where ScoreScreen looks for it
+            gui.nameInput = Ui.Input("NameInput", t).gameObject;
+            gui.nameInputButton = Ui.Button("NameInputOK", gui.nameInput.transform, "OK", gui.setPlayerName).gameObject;
+            gui.nameInput.SetActive(false);
+
             menu.inGameMenu = Ui.Rect("PauseMenu", t);
             Ui.Button("Continue", menu.inGameMenu.transform, "Continue", menu.Continue);
+            Ui.Button("Restart", menu.inGameMenu.transform, "Restart", menu.Restart);
             Ui.Button("Retry", menu.inGameMenu.transform, "Retry", menu.Retry);
             Ui.Button("MainMenu", menu.inGameMenu.transform, "Main menu", menu.GoMenu);
             Ui.Button("Quit", menu.inGameMenu.transform, "Quit", menu.Quit);
+            menu.infoScreenButton = Ui.Button("Info", menu.inGameMenu.transform, "Info", () => menu.infoScreen.SetActive(true)).gameObject;
             menu.inGameMenu.SetActive(false);
             menu.infoScreen = Ui.Rect("InfoScreen", t);
+            Ui.Text("InfoControls", menu.infoScreen.transform, "Move, aim, fire, reload, switch weapon, grenade, punch, dash");
             menu.infoScreen.SetActive(false);
+
+            // By the indices InGameMenu and Player use: 0 the dark backdrop of a death, 1-8 the game-over and
+            // level-complete buttons (4 is unused), 9 player 2's and 10 player 1's level-complete stats.
             menu.Buttons = new GameObject[11];
-            string[] names = { "GameOver", "Restart", "Exit", "Menu", "Unused", "RetryRun", "PlayAgain", "ToMainMenu", "PlayAgainLevel", "P2Score", "LevelComplete" };
-            for (int i = 0; i < names.Length; i++)
-            {
-                menu.Buttons[i] = Ui.Rect(names[i], t, i == 0 ? typeof(RawImage) : typeof(Image));
-                menu.Buttons[i].SetActive(false);
-            }
+            menu.Buttons[0] = Ui.Rect("GameOver", t, typeof(RawImage));
+            menu.Buttons[0].GetComponent<RawImage>().color = Color.clear;
+            menu.Buttons[1] = Ui.Button("GameOverRestart", t, "Restart", menu.Restart).gameObject;
+            menu.Buttons[2] = Ui.Button("GameOverQuit", t, "Quit", menu.Quit).gameObject;
+            menu.Buttons[3] = Ui.Button("GameOverMenu", t, "Main menu", menu.GoMenu).gameObject;
+            menu.Buttons[4] = Ui.Rect("Unused", t);
+            menu.Buttons[5] = Ui.Button("GameOverRetry", t, "Retry", menu.Retry).gameObject;
+            menu.Buttons[6] = Ui.Button("GameOverPlayAgain", t, "Play again", menu.Retry).gameObject;
+            menu.Buttons[7] = Ui.Button("CompleteMainMenu", t, "Main menu", menu.GoMenu).gameObject;
+            menu.Buttons[8] = Ui.Button("CompletePlayAgain", t, "Play again", menu.Retry).gameObject;
+            menu.Buttons[9] = Ui.Rect("P2Stats", t);
+            menu.Buttons[10] = Ui.Rect("LevelComplete", t);
+            foreach (GameObject b in menu.Buttons) b.SetActive(false);
             menu.PlayedTime = Ui.Text("PlayedTime", menu.Buttons[10].transform, "");
             menu.Kills = Ui.Text("Kills", menu.Buttons[10].transform, "");
             menu.Score = Ui.Text("Score", menu.Buttons[10].transform, "");

@@ -1,5 +1,6 @@
 // What every level scene holds: ground, start point, GameEngine and its prefabs (player, guns, bullet,
 // grenades, managers), the GUI, the camera, the pools and the shared managers.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
@@ -319,12 +320,28 @@ namespace Host
             s.highscore = Ui.Text("Highscore", t, "");
             s.totalscore = Ui.Text("TotalScore", t, "");
             s.rank = Ui.Text("Rank", t, "");
-            s.retry = Ui.Button("ScoreRetry", t, "Retry");
-            s.mainMenu = Ui.Button("ScoreMainMenu", t, "Main menu");
             s.miniBeep = new AudioClip("mini_beep", 0.1f);
+            s.killedByImages = new[] { "zombie", "charger", "drone", "fatzo", "liche", "explosion" }.Select(Ui.Sprite).ToArray();
             s.P1killedBy = Ui.Rect("P1KilledBy", t, typeof(Image)).GetComponent<Image>();
             s.P2killedBy = Ui.Rect("P2KilledBy", t, typeof(Image)).GetComponent<Image>();
             s.P2killedBy.gameObject.SetActive(false);
+
+            // The tally's column; player 2's is its copy. Retry and main menu show when the tally ends.
+            var stats = Ui.Rect("ScoreScreenStats", t).AddComponent<ScoreScreenStats>();
+            GameObject panel = Prefab("ScorePanel", typeof(RectTransform), typeof(CanvasGroup), typeof(Image));
+            stats.panelPrefab = panel.AddComponent<ScorePanel>();
+            stats.panelPrefab.text = Ui.Text("PanelLabel", panel.transform, "");
+            stats.panelPrefab.value = Ui.Text("PanelValue", panel.transform, "");
+            stats.xenokillBonus = 100;
+            stats.xenoblastBonus = 250;
+            stats.xenomassacreBonus = 500;
+            stats.xenomayhemBonus = 1000;
+            stats.massxenocideBonus = 2500;
+            stats.newHighscore = new AudioClip("new_highscore", 2f);
+            stats.retry = s.retry = Ui.Button("ScoreRetry", t, "Retry");
+            stats.mainMenu = s.mainMenu = Ui.Button("ScoreMainMenu", t, "Main menu");
+            s.retry.gameObject.SetActive(false);
+            s.mainMenu.gameObject.SetActive(false);
             prefab.SetActive(false);
             return s;
         }

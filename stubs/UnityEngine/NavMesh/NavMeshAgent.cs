@@ -185,14 +185,20 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Whether the straight line on the mesh to targetPosition is blocked; nothing blocks it for now,
-        /// so hit is targetPosition and the answer false.
+        /// Whether the straight line on the ground to targetPosition is blocked: true when a solid
+        /// collider (not a trigger, an agent's or a character's) crosses it half a unit above the
+        /// ground; hit is where it is blocked, else targetPosition.
         /// </summary>
         public bool Raycast(Vector3 targetPosition, out NavMeshHit hit)
         {
             hit = new NavMeshHit();
             hit.position = targetPosition;
-            return false;
+            Vector3 lift = new Vector3(0f, 0.5f, 0f), from = transform.position + lift;
+            RaycastHit blocked;
+            if (!Physics.Raycast(from, targetPosition + lift - from, out blocked, (targetPosition + lift - from).magnitude, ~0,
+                c => c.isTrigger || c is CharacterController || c.GetComponentInParent<NavMeshAgent>() != null)) return false;
+            hit.position = blocked.point - lift;
+            return true;
         }
 
         private void Update()

@@ -56,13 +56,19 @@ namespace UnityEngine
         /// <summary>The nearest collider the ray enters within maxDistance (not one it starts inside).</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
+            return Raycast(origin, direction, out hitInfo, maxDistance, layerMask, null);
+        }
+
+        /// <summary>As Raycast, passing over the colliders that skip answers true for.</summary>
+        internal static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, Predicate<Collider> skip)
+        {
             hitInfo = new RaycastHit();
             if (direction.sqrMagnitude < 1e-12f) return false;
             Vector3 d = direction.normalized;
             bool found = false;
             foreach (Collider c in Collider.live)
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if ((layerMask & (1 << c.gameObject.layer)) == 0 || (skip != null && skip(c))) continue;
                 float near = 0f, far = float.PositiveInfinity;
                 Bounds b = c.bounds;
                 foreach (Vector3 ax in Axes)

@@ -8,6 +8,7 @@ namespace UnityEngine
     public enum RigidbodyConstraints
     {
         None = 0,
+        FreezePositionY = 4,
         FreezeRotation = 112,
         FreezeAll = 126
     }

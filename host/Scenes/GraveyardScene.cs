@@ -1,4 +1,4 @@
-// Scene 1, the Graveyard: a survival level, the shared level parts and a gravestone ahead of the start.
+// Scene 1, the Graveyard: a survival level, the shared level parts, waves of enemies, props and a gravestone ahead of the start.
 using UnityEngine;
 
 namespace Host
@@ -7,7 +7,8 @@ namespace Host
     {
         public static void Build()
         {
-            Level.Build(PlayerStartingPosition.StartType.SURVIVAL, Vector3.zero);
+            Enemies.Waves(Level.Build(PlayerStartingPosition.StartType.SURVIVAL, Vector3.zero));
+            Props.Build();
             GameObject stone = new GameObject("Gravestone", typeof(Rigidbody));
             stone.transform.position = new Vector3(0f, 0f, 8f);
             stone.GetComponent<Rigidbody>().isKinematic = true;

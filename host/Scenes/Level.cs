@@ -11,14 +11,14 @@ namespace Host
     static class Level
     {
         // The project's layers; bullets and shells pass through players and each other.
-        public const int PlayerLayer = 8, BulletLayer = 9, AggroLayer = 10;
-        const int SolidMask = ~((1 << 2) | (1 << PlayerLayer) | (1 << BulletLayer) | (1 << AggroLayer));
+        public const int PlayerLayer = 8, BulletLayer = 9, GroundLayer = 10;
+        const int SolidMask = ~((1 << 2) | (1 << PlayerLayer) | (1 << BulletLayer));
 
         public static readonly RuntimeAnimatorController PlayerAnimator =
             new RuntimeAnimatorController("PlayerController").AddLayer("Base Layer", "Idle").WhileBool("Dead", "Dead");
 
-        /// <summary>The shared part of a level, with the players starting at start.</summary>
-        public static void Build(PlayerStartingPosition.StartType type, Vector3 start)
+        /// <summary>The shared part of a level, with the players starting at start; answers the mobile spawner prefab.</summary>
+        public static MobileSpawner Build(PlayerStartingPosition.StartType type, Vector3 start)
         {
             SteamObjects.Build();
             Physics.IgnoreLayerCollision(BulletLayer, PlayerLayer);
@@ -27,6 +27,7 @@ namespace Host
             var ground = new GameObject("Ground").AddComponent<BoxCollider>();
             ground.center = new Vector3(0f, -0.5f, 0f);
             ground.size = new Vector3(200f, 1f, 200f);
+            ground.gameObject.layer = GroundLayer;
             var startPoint = new GameObject("PlayerStart").AddComponent<PlayerStartingPosition>();
             startPoint.transform.position = start;
             startPoint.currentType = type;
@@ -39,7 +40,8 @@ namespace Host
 
             var engine = new GameObject("GameEngine", typeof(SaveManager)).AddComponent<GameEngine>();
             Ui.Set(engine, "playerPrefab", PlayerPrefab(bullet));
-            Ui.Set(engine, "mobileSpawnerPrefab", Prefab("MobileSpawner", typeof(MobileSpawner)));
+            var spawner = Prefab("MobileSpawner").AddComponent<MobileSpawner>();
+            Ui.Set(engine, "mobileSpawnerPrefab", spawner.gameObject);
             engine.ac = Prefab("AudioCenter", typeof(AudioSource)).AddComponent<AudioCenter>();
             engine.ac.hitWoodSound = engine.ac.hitHardSound = engine.ac.hitPlayerSound = Clips("hit");
             engine.ac.bloodSplatSound = new AudioClip("blood_splat", 0.5f);
@@ -52,6 +54,7 @@ namespace Host
             var cam = new GameObject("GameCamera", typeof(Camera), typeof(GameCamera), typeof(NoiseAndGrain), typeof(Antialiasing),
                 typeof(ColorCorrectionCurves), typeof(AudioSource));
             cam.tag = "MainCamera";
+            return spawner;
         }
 
         static GameObject PlayerPrefab(GameObject bullet)
@@ -113,7 +116,7 @@ namespace Host
             gun.penetrationSoft = 2f;
             gun.bullet = bullet;
             gun.gunLaserLayer = SolidMask;
-            gun.enemyMask = 1 << AggroLayer;
+            gun.enemyMask = 1 << Enemies.Live;
             gun.shootSound = Clips(name + "_shot");
             gun.reloadSound = Clips(name + "_reload");
             gun.noAmmoSound = new AudioClip("no_ammo", 0.2f);
@@ -132,7 +135,11 @@ namespace Host
             var body = prefab.GetComponent<Rigidbody>();
             body.mass = 0.1f;
             body.useGravity = false;
-            prefab.AddComponent<Bullet>().layerMask = SolidMask;
+            var b = prefab.AddComponent<Bullet>();
+            b.layerMask = SolidMask;
+            b.flames = Props.Flames();
+            b.sparks = Props.Sparks();
+            b.woodFX = Effect("WoodChips");
             return prefab;
         }
 
@@ -176,6 +183,7 @@ namespace Host
             list.explosionPool = Pool(list, Explosion("Explosion"), 3);
             list.explosiveBulletsPool = Pool(list, Explosion("ExplosiveBullet"), 3);
             list.powerUpPool = Pool(list, Prefab("PowerUp", typeof(PowerUpPicker)), 3);
+            Enemies.Pools(list, Pool);
         }
 
         static ObjectPool Pool(ObjectPoolList list, GameObject item, int amount)
@@ -187,7 +195,7 @@ namespace Host
         }
 
         /// <summary>A pooled particle effect that puts itself away after a second.</summary>
-        static GameObject Effect(string name)
+        internal static GameObject Effect(string name)
         {
             return Prefab(name, typeof(ParticleSystem), typeof(SelfDeactivate));
         }
@@ -312,14 +320,14 @@ namespace Host
             return s;
         }
 
-        static GameObject Prefab(string name, params System.Type[] components)
+        internal static GameObject Prefab(string name, params System.Type[] components)
         {
             GameObject prefab = PlayerLoop.NewPrefab(name);
             foreach (System.Type c in components) prefab.AddComponent(c);
             return prefab;
         }
 
-        static AudioClip[] Clips(string name)
+        internal static AudioClip[] Clips(string name)
         {
             return new[] { new AudioClip(name, 0.3f) };
         }

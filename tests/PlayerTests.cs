@@ -9,7 +9,7 @@ namespace Tests
     public class PlayerTests
     {
         /// <summary>From the menu (pads given by the commands, polled by the menu) into the Graveyard, as one player or two.</summary>
-        static void StartLevel(GameRun run, string padCommands = "", bool coop = false, bool gamepad = false)
+        internal static void StartLevel(GameRun run, string padCommands = "", bool coop = false, bool gamepad = false)
         {
             foreach (string command in padCommands.Split(';').Where(c => c.Length > 0)) run.Do(command);
             run.Do("wait 1.1");

@@ -1,0 +1,153 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class EnemyTests
+    {
+        /// <summary>
+        /// The Graveyard with its wave loop stopped (as the level managers stop it), one player or two,
+        /// once the camera has settled 5 ahead of player 1, 10 up: "mouse 960 40" then aims back (-z).
+        /// </summary>
+        static void StartLevel(GameRun run, bool coop = false)
+        {
+            PlayerTests.StartLevel(run, coop ? "pad 1 connect" : "", coop);
+            MobileSpawner.current.spawnForever = false;
+            run.Do("wait 0.5");
+        }
+
+        /// <summary>One enemy of the wave kind so named, through the spawner's pool, put at a point.</summary>
+        static Enemy Spawn(string kind, Vector3 at)
+        {
+            MobileSpawner spawner = MobileSpawner.current;
+            spawner.SurvivalSpawn(spawner.waveEnemies.First(e => e.name == kind));
+            Enemy enemy = spawner.enemyList.Last().GetComponent<Enemy>();
+            enemy.transform.position = at;
+            return enemy;
+        }
+
+        [Fact]
+        public void AShotBarrelBlowsUpWithTheNextOneAndTheZombieBesideItBurstsIntoGibs()
+        {
+            using var run = new GameRun();
+            StartLevel(run);
+            Enemy zombie = Spawn("BasicZombie", new Vector3(-8f, 0f, -4f));   // the barrels stand at (-8, -6) and (-9.5, -6)
+
+            run.Do("mouse 885 16");   // towards them
+            run.Do("press Fire1");
+            run.Do("wait 0.3");
+            Assert.Empty(Object.FindObjectsOfType<BarrelExplode>());
+            Assert.True(zombie.dead);
+            Assert.False(zombie.gameObject.activeSelf);
+            Assert.Contains(ObjectPoolList.current.gibsPool.objects, g => g.activeSelf);
+        }
+
+        [Fact]
+        public void WavesSpawnAroundThePlayerAndAZombieHitsOnceASwing()
+        {
+            using var run = new GameRun();
+            PlayerTests.StartLevel(run);
+            run.Do("wait 8.05");
+            Assert.Equal(3, MobileSpawner.current.enemyList.Count);
+            Assert.All(MobileSpawner.current.enemyList, e => Assert.InRange(e.transform.position.magnitude, 14.5f, 15f));
+
+            MobileSpawner.current.DespawnAllZombies();
+            MobileSpawner.current.spawnForever = false;
+            Player player = Object.FindObjectOfType<Player>();
+            Spawn("BasicZombie", new Vector3(1.2f, 0f, 0f));   // within reach; a swing lasts a second
+            for (int i = 0; i < 90 && player.health == 100f; i++) run.Do("frames 1");
+            Assert.Equal((90f, "BasicZombie(Clone)"), (player.health, player.lastAttacker));
+            run.Do("wait 0.9");
+            Assert.Equal(90f, player.health);
+            run.Do("wait 0.2");
+            Assert.Equal(80f, player.health);
+        }
+
+        [Fact]
+        public void ARifleBulletPassesThroughOneZombieAndStopsInTheSecond()
+        {
+            using var run = new GameRun();
+            StartLevel(run);
+            Enemy[] line = { Spawn("BasicZombie", new Vector3(0f, 0f, -3f)), Spawn("BasicZombie", new Vector3(0f, 0f, -6f)),
+                Spawn("BasicZombie", new Vector3(0f, 0f, -9f)) };
+
+            run.Do("mouse 960 40");
+            run.Do("press Fire1");
+            run.Do("wait 0.2");
+            Assert.Equal(new[] { 75f, 75f, 100f }, line.Select(z => z.health));
+        }
+
+        [Fact]
+        public void AKillPopsItsPointsThatReachTheHudScoreWhenTheStreakEnds()
+        {
+            using var run = new GameRun();
+            StartLevel(run);
+            Spawn("BasicZombie", new Vector3(0f, 0f, -8f));
+
+            run.Do("mouse 960 40");
+            run.Do("hold Fire1");
+            run.Do("wait 1");
+            run.Do("release Fire1");
+            Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.name == "ScorePopup(Clone)" && t.text == "50");
+            Assert.Equal("+50 x1", GameGUI.current.streakText.text);
+            run.Do("wait 5");
+            Assert.Equal("50", GameGUI.current.scoreText.text);
+            Assert.Equal(1, GameGUI.current.ks.killed);
+        }
+
+        [Fact]
+        public void AKillNobodyMadeIsSharedInCoopAndAShotKillGoesToTheShooter()
+        {
+            using var run = new GameRun();
+            StartLevel(run, coop: true);
+            Spawn("BasicZombie", new Vector3(0f, 0f, -30f));
+            MobileSpawner.current.KillAllZombies();
+            Spawn("BasicZombie", new Vector3(0f, 0f, -8f));
+
+            run.Do("mouse 913 40");   // back, from a camera half-way between the players
+            run.Do("hold Fire1");
+            run.Do("wait 1.5");
+            run.Do("release Fire1");
+            run.Do("wait 5.2");
+            Assert.Equal((75, 25), (GameGUI.current.ks.score, GameGUI.current.ks.score2));
+        }
+
+        [Fact]
+        public void TenQuickKillsCountTheSecondStreakTier()
+        {
+            using var run = new GameRun();
+            StartLevel(run);
+            for (int i = 0; i < 10; i++) Spawn("BasicZombie", new Vector3(i * 2f - 9f, 0f, -30f));
+            MobileSpawner.current.KillAllZombies();
+
+            run.Do("wait 5.2");
+            Assert.Equal(new[] { 0, 1, 0, 0, 0 }, GameGUI.current.pc[0].player.killstreaks);
+            Assert.Equal(500, GameGUI.current.ks.score);
+        }
+
+        [Fact]
+        public void AZombiePutAwayAfterDeathComesBackWhole()
+        {
+            using var run = new GameRun();
+            StartLevel(run);
+            Enemy zombie = Spawn("BasicZombie", new Vector3(0f, 0f, -8f));
+            run.Do("mouse 960 40");
+            run.Do("hold Fire1");
+            run.Do("wait 1");
+            run.Do("release Fire1");
+            Assert.True(zombie.dead);
+            run.Do("wait 12");
+            Assert.False(zombie.gameObject.activeSelf);
+
+            Assert.Same(zombie, Spawn("BasicZombie", new Vector3(0f, 0f, -12f)));
+            run.Do("wait 0.5");
+            Assert.Equal((100f, false, 14), (zombie.health, zombie.dead, zombie.gameObject.layer));
+            Assert.True(zombie.GetComponent<Rigidbody>().isKinematic);
+            Assert.True(zombie.GetComponent<Collider>().enabled);
+            Assert.True(zombie.GetComponent<NavMeshAgent>().enabled);
+            Assert.Contains(zombie.gameObject, MobileSpawner.current.enemyList);
+        }
+    }
+}

@@ -1,3 +1,5 @@
+using System.Linq;
+using Steamworks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -37,6 +39,34 @@ namespace Tests
             Assert.False(global.enabled);
             Assert.True(GameRun.Find<Text>("ForestCampBoard2").enabled);
             Assert.Equal("1. 1234 Player\n", GameRun.Find<Text>("ForestCampBoard2").text);
+        }
+    
+        [Fact]
+        public void KillsAreStoredAtLevelEndScoresGrantAchievementsAndTheDebugScreenShowsTheBoard()
+        {
+            using var run = new GameRun(steam: true);
+            PlayerTests.StartLevel(run);
+            run.Do("wait 9");
+            int killed = MobileSpawner.current.enemyList.Count;
+            Assert.True(killed > 0);
+            MobileSpawner.current.KillAllZombies();
+            Object.FindObjectOfType<Player>().TakeDamage(1000f);
+            run.Do("wait 8");
+
+            int kills;
+            SteamUserStats.GetStat("NumKills", out kills);
+            Assert.Equal(killed, kills);
+            bool achieved;
+            SteamUserStats.GetAchievement("ACH_SCORE_GRAVEYARD", out achieved);
+            Assert.False(achieved);
+            SteamLeaderboards.instance.UpdateLeaderboardScore(SteamLeaderboards.LB_GRAVE, 12000);
+            SteamUserStats.GetAchievement("ACH_SCORE_GRAVEYARD", out achieved);
+            Assert.True(achieved);
+
+            run.Do("press .");
+            Assert.Contains("GetLeaderboardName(m_SteamLeaderboard) : AlienShip", GUILayout.Lines);
+            run.Do("press .");
+            Assert.DoesNotContain(GUILayout.Lines, line => line.StartsWith("GetLeaderboardName"));
         }
     }
 }

@@ -9,9 +9,11 @@ namespace UnityEngine
     /// Keeps the animator's parameters (by name hash) and the current state of each layer. The layers
     /// and their default states come from the controller (without one there is a single "Base Layer"
     /// in no state); every parameter is accepted; a trigger stays set until a state machine consumes it;
-    /// Play sets a layer's state. Each frame a layer at rest enters a state whose trigger is set (consumed)
-    /// or whose bool is true; a trigger's state lasts its length, sending its events, a bool's state
-    /// holds while the bool is true; then the layer returns to its default state.
+    /// Play sets a layer's state. Each frame a layer at rest enters a state whose trigger is set (consumed),
+    /// whose bool is true or whose float is above its value (a set trigger also cuts a held bool or float
+    /// state short); a trigger's state lasts its length, sending its events, a bool's or float's state
+    /// holds while its condition does (a float's repeating its events every length); then the layer
+    /// returns to its default state.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -119,26 +121,36 @@ namespace UnityEngine
             {
                 RuntimeAnimatorController.Layer layer = m_Controller.layers[i];
                 RuntimeAnimatorController.State state = layer.states.Find(s => s.name == layerStates[i]);
-                if (state == null)
+                // A set trigger leads from rest or from a held state; at rest a held state's condition leads too.
+                RuntimeAnimatorController.State next = state != null && state.trigger != null ? null
+                    : layer.states.Find(s => s.trigger != null ? triggers.Contains(StringToHash(s.trigger)) : state == null && Holds(s));
+                if (next != null)
                 {
-                    foreach (RuntimeAnimatorController.State next in layer.states)
-                    {
-                        bool go = next.trigger != null ? triggers.Remove(StringToHash(next.trigger)) : GetBool(next.whileBool);
-                        if (go) { layerStates[i] = next.name; stateTimes[i] = 0f; break; }
-                    }
+                    if (next.trigger != null) triggers.Remove(StringToHash(next.trigger));
+                    layerStates[i] = next.name;
+                    stateTimes[i] = 0f;
                     continue;
                 }
-                if (state.whileBool != null)
+                if (state == null) continue;
+                if (state.trigger == null && !Holds(state))
                 {
-                    if (!GetBool(state.whileBool)) layerStates[i] = layer.defaultState;
+                    layerStates[i] = layer.defaultState;
                     continue;
                 }
                 float before = stateTimes[i], after = before + Time.deltaTime;
                 stateTimes[i] = after;
                 foreach (var e in state.events)
                     if (e.time > before && e.time <= after) gameObject.SendMessage(e.message, SendMessageOptions.DontRequireReceiver);
-                if (after >= state.length && layerStates[i] == state.name) layerStates[i] = layer.defaultState;
+                if (state.trigger == null) { if (after >= state.length) stateTimes[i] = after - state.length; }
+                else if (after >= state.length && layerStates[i] == state.name) layerStates[i] = layer.defaultState;
             }
+        }
+
+        /// <summary>Whether a bool or float state's condition holds.</summary>
+        private bool Holds(RuntimeAnimatorController.State state)
+        {
+            float value;
+            return state.whileBool != null ? GetBool(state.whileBool) : floats.TryGetValue(StringToHash(state.whileFloat), out value) && value > state.above;
         }
 
         /// <summary>Disabling drops pending events and triggers and puts every layer back in its default state.</summary>

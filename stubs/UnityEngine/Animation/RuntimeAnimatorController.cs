@@ -7,8 +7,8 @@ namespace UnityEngine
     {
         public class State
         {
-            public string name, trigger, whileBool;
-            public float length;
+            public string name, trigger, whileBool, whileFloat;
+            public float length, above;
             public List<(float time, string message)> events = new List<(float, string)>();
         }
 
@@ -33,6 +33,13 @@ namespace UnityEngine
         public RuntimeAnimatorController OnTrigger(string trigger, string state, float length, params (float time, string message)[] events)
         {
             layers[layers.Count - 1].states.Add(new State { name = state, trigger = trigger, length = length, events = new List<(float, string)>(events) });
+            return this;
+        }
+
+        /// <summary>On the last layer: the state holds while the float parameter is above the value, its events repeating every length (a walk cycle's steps).</summary>
+        public RuntimeAnimatorController WhileAbove(string parameter, float value, string state, float length, params (float time, string message)[] events)
+        {
+            layers[layers.Count - 1].states.Add(new State { name = state, whileFloat = parameter, above = value, length = length, events = new List<(float, string)>(events) });
             return this;
         }
 

@@ -12,16 +12,23 @@ namespace Host
         /// <summary>What enemies see and aim at: the default layer (walls, props) and the players.</summary>
         const int Sight = 1 | (1 << Level.PlayerLayer);
 
-        // A melee enemy: the Attack trigger leads from "def" on the upper body to a swing that hits at its middle.
-        static readonly RuntimeAnimatorController Melee = new RuntimeAnimatorController("ZombieController")
-            .AddLayer("Base Layer", "Run").AddLayer("Upper body", "def").OnTrigger("Attack", "attack", 1f, (0.5f, "HitPlayer"));
-        static readonly RuntimeAnimatorController ChargerAnimator = new RuntimeAnimatorController("ChargerController")
-            .AddLayer("Base Layer", "Run").OnTrigger("Activate", "roar", 1.2f).AddLayer("Upper body", "def").OnTrigger("Attack", "attack", 1f, (0.5f, "HitPlayer"));
-        static readonly RuntimeAnimatorController FatZoAnimator = new RuntimeAnimatorController("FatZombieController")
-            .AddLayer("Base Layer", "Run").OnTrigger("Puke", "puke", 1.5f, (0.6f, "Puke")).AddLayer("Upper body", "def").OnTrigger("Attack", "attack", 1f, (0.5f, "HitPlayer"));
+        // A melee enemy: the Attack trigger leads from "def" on the upper body to a swing that hits at its middle;
+        // on the base layer its steps sound while it runs.
+        static readonly RuntimeAnimatorController Melee = Walker("ZombieController")
+            .AddLayer("Upper body", "def").OnTrigger("Attack", "attack", 1f, (0.5f, "HitPlayer"));
+        static readonly RuntimeAnimatorController ChargerAnimator = Walker("ChargerController").OnTrigger("Activate", "roar", 1.2f)
+            .AddLayer("Upper body", "def").OnTrigger("Attack", "attack", 1f, (0.5f, "HitPlayer"));
+        static readonly RuntimeAnimatorController FatZoAnimator = Walker("FatZombieController").OnTrigger("Puke", "puke", 1.5f, (0.6f, "Puke"))
+            .AddLayer("Upper body", "def").OnTrigger("Attack", "attack", 1f, (0.5f, "HitPlayer"));
         static readonly RuntimeAnimatorController DroneAnimator = new RuntimeAnimatorController("DroneController")
-            .AddLayer("Base Layer", "Fly").OnTrigger("Attack", "fire", 1f, (0.5f, "FireWeapons"));
+            .AddLayer("Base Layer", "Fly").OnTrigger("Attack", "fire", 2f, (1f, "FireWeapons"));
         static readonly RuntimeAnimatorController LichAnimator = new RuntimeAnimatorController("LichController").AddLayer("Base Layer", "Float");
+
+        static RuntimeAnimatorController Walker(string name)
+        {
+            return new RuntimeAnimatorController(name).AddLayer("Base Layer", "Idle")
+                .WhileAbove("Speed", 0.5f, "Run", 0.6f, (0.15f, "PlayFootstep"), (0.45f, "PlayFootstep"));
+        }
 
         /// <summary>The Graveyard has no manager: the mobile spawner's own loop brings mixed waves around player 1 for ever.</summary>
         public static void Waves(MobileSpawner spawner)
@@ -29,8 +36,6 @@ namespace Host
             Enemy zombie = BasicZombie();
             spawner.waveEnemies = new[] { zombie, zombie, zombie, zombie, zombie, zombie, zombie, zombie, Charger(), Drone(), FatZombie(), Lich() };
             spawner.spawnForever = true;
-            spawner.enemiesPerWave = 3;
-            spawner.timeBetweenWaves = 8f;
             spawner.spawnRadius = 15f;
         }
 
@@ -65,7 +70,6 @@ namespace Host
             ChargerAI ai = Body<ChargerAI>("Charger", 300f, ChargerAnimator);
             ai.GetComponent<Enemy>().fasterTurning = false;   // else Enemy sets the speed back each frame and a charge is a walk
             ai.startAggroed = true;
-            ai.damage = 15f;
             ai.attackRange = 3f;   // a charge ends with the charger stopping 3 short (ChargeState)
             ai.chargingSpeed = 14f;
             ai.chargeMask = 1;
@@ -97,7 +101,7 @@ namespace Host
         {
             FatZo_AI ai = Body<FatZo_AI>("FatZombie", 400f, FatZoAnimator);
             ai.startAggroed = true;
-            ai.damage = 20f;
+            ai.damage = 10f;
             ai.pukeMinRange = 3f;
             ai.pukeMaxRange = 12f;
             ai.pukeRechargeTime = 5f;
@@ -161,8 +165,9 @@ namespace Host
             capsule.center = new Vector3(0f, 1f, 0f);
             capsule.radius = 0.4f;
             capsule.height = 2f;
-            prefab.AddComponent<NavMeshAgent>().stoppingDistance = 1f;
+            prefab.AddComponent<NavMeshAgent>().stoppingDistance = 1.5f;   // clear of a gun's muzzle, a metre ahead of the player
             prefab.AddComponent<Animator>().runtimeAnimatorController = controller;
+            prefab.AddComponent<Footsteps>().footsteps = Level.Clips("step");
             Ui.Node("Model", prefab.transform, typeof(Renderer)).GetComponent<Renderer>().material =
                 new Material(new Shader("Toon", "_Color", "_MainTex", "_OutlineColor"));
             var enemy = prefab.AddComponent<Enemy>();
@@ -173,8 +178,7 @@ namespace Host
             enemy.aggroSounds = Level.Clips("zombie_aggro");
             enemy.maxSpeed = 6f;
             var ai = prefab.AddComponent<T>();
-            ai.attackRange = 1.5f;
-            ai.damage = 10f;
+            ai.attackRange = 2f;
             ai.visionIgnoreMask = Sight;
             return ai;
         }

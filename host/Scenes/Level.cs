@@ -140,6 +140,7 @@ namespace Host
             b.flames = Props.Flames();
             b.sparks = Props.Sparks();
             b.woodFX = Effect("WoodChips");
+            b.explosionDamage = 50f;   // an explosive round's blast goes off where the bullet is, past what it hit
             return prefab;
         }
 

@@ -32,6 +32,7 @@ namespace Host
             GameObject transformer = Prop("Transformer", new Vector3(-14f, 0f, 10f), new Vector3(1f, 1f, 1f));
             var load = transformer.AddComponent<ObjectExplodeEnable>();
             load.health = 100f;
+            load.flashOutline = false;   // it is put away in the same hit that kills it
             load.brokenVersion = Ui.Node("TransformerBroken", transformer.transform);
             load.brokenVersion.SetActive(false);
             GameObject pylon = Prop("Pylon", new Vector3(-14f, 0f, 8f), new Vector3(0.5f, 6f, 0.5f));

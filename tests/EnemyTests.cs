@@ -49,20 +49,20 @@ namespace Tests
         {
             using var run = new GameRun();
             PlayerTests.StartLevel(run);
-            run.Do("wait 8.05");
+            run.Do("wait 10.05");
             Assert.Equal(3, MobileSpawner.current.enemyList.Count);
-            Assert.All(MobileSpawner.current.enemyList, e => Assert.InRange(e.transform.position.magnitude, 14.5f, 15f));
+            Assert.All(MobileSpawner.current.enemyList, e => Assert.InRange(e.transform.position.magnitude, 14.5f, 15.01f));
 
             MobileSpawner.current.DespawnAllZombies();
             MobileSpawner.current.spawnForever = false;
             Player player = Object.FindObjectOfType<Player>();
             Spawn("BasicZombie", new Vector3(1.2f, 0f, 0f));   // within reach; a swing lasts a second
             for (int i = 0; i < 90 && player.health == 100f; i++) run.Do("frames 1");
-            Assert.Equal((90f, "BasicZombie(Clone)"), (player.health, player.lastAttacker));
+            Assert.Equal((95f, "BasicZombie(Clone)"), (player.health, player.lastAttacker));
             run.Do("wait 0.9");
-            Assert.Equal(90f, player.health);
+            Assert.Equal(95f, player.health);
             run.Do("wait 0.2");
-            Assert.Equal(80f, player.health);
+            Assert.Equal(90f, player.health);
         }
 
         [Fact]

@@ -207,7 +207,7 @@ namespace Host
             return prefab;
         }
 
-        /// <summary>A drone's bolt: flies 1.5 s, hurts players (and what else it meets) once.</summary>
+        /// <summary>A drone's bolt: flies 1.5 s, hurts the player it meets, stops at walls.</summary>
         static GameObject DroneLaser()
         {
             GameObject prefab = Level.Prefab("DroneLaser", typeof(Rigidbody));
@@ -227,7 +227,7 @@ namespace Host
             GameObject prefab = Level.Prefab("FatZombieLog", typeof(Rigidbody));
             prefab.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
             var box = prefab.AddComponent<BoxCollider>();
-            box.center = new Vector3(0f, 0.5f, 1.2f);
+            box.center = new Vector3(0f, 0.5f, 0f);
             box.size = new Vector3(1.5f, 1f, 1f);
             Ui.Node("Trail", prefab.transform, typeof(ParticleSystem));
             var log = prefab.AddComponent<FatZoLogController>();

@@ -10,7 +10,7 @@ namespace Host
 {
     static class Level
     {
-        // The project's layers; bullets and shells pass through players and each other.
+        // The project's layers; bullets and shells pass through players and each other; the ground is out of the enemies' sight.
         public const int PlayerLayer = 8, BulletLayer = 9, GroundLayer = 10;
         const int SolidMask = ~((1 << 2) | (1 << PlayerLayer) | (1 << BulletLayer));
 

@@ -11,7 +11,7 @@ namespace Host
 {
     static class Level
     {
-        // The project's layers; bullets and shells pass through players and each other.
+        // The project's layers; bullets and shells pass through players and each other; the ground is out of the enemies' sight.
         public const int PlayerLayer = 8, BulletLayer = 9, GroundLayer = 10;
         const int SolidMask = ~((1 << 2) | (1 << PlayerLayer) | (1 << BulletLayer));
 
@@ -142,6 +142,7 @@ namespace Host
             b.flames = Props.Flames();
             b.sparks = Props.Sparks();
             b.woodFX = Effect("WoodChips");
+            b.explosionDamage = 50f;   // an explosive round's blast goes off where the bullet is, past what it hit
             return prefab;
         }
 

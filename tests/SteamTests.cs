@@ -46,7 +46,7 @@ namespace Tests
         {
             using var run = new GameRun(steam: true);
             PlayerTests.StartLevel(run);
-            run.Do("wait 9");
+            run.Do("wait 10.5");
             int killed = MobileSpawner.current.enemyList.Count;
             Assert.True(killed > 0);
             MobileSpawner.current.KillAllZombies();

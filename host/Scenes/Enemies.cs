@@ -173,6 +173,7 @@ namespace Host
             var enemy = prefab.AddComponent<Enemy>();
             enemy.health = health;
             enemy.isEnemy = true;
+            enemy.dropLoot = true;
             enemy.hitSounds = Level.Clips("zombie_hit");
             enemy.deathSounds = Level.Clips("zombie_death");
             enemy.aggroSounds = Level.Clips("zombie_aggro");

@@ -30,27 +30,62 @@ namespace Tests
             run.Do("axis Vertical 0");
         }
 
-        [Fact]
-        public void APickedBulletUpgradeRunsItsTimeWithItsIconThenTheGunIsRestored()
+        [Theory]
+        [InlineData("Rifle", 3)]
+        [InlineData("Shotgun", 5)]
+        [InlineData("SMG", 2)]
+        public void APickedBulletUpgradeRunsItsTimeWithItsIconThenTheGunIsRestored(string gunName, int upgradedRounds)
         {
             using var run = new GameRun();
+            PlayerPrefs.SetString("primaryWeaponP1", gunName);
             Player player = DropAhead(run, "powerup_bullet");
-            Gun rifle = player.pc.primaryGun;
-            float spread = rifle.spread;
+            Gun gun = player.pc.primaryGun;
+            var before = (gun.spread, gun.roundsPerShot, gun.gunType, gun.secondsBetweenShots, gun.damage);
             WalkIn(run);
 
             Assert.False(Object.FindObjectsOfType<PowerUpPicker>().Any());
             Assert.Equal(new[] { "powerup_bullet" }, player.powerUps);
             Assert.True(player.bulletUpgrade);
-            Assert.Equal(3, rifle.roundsPerShot);
+            Assert.Equal(upgradedRounds, gun.roundsPerShot);
             Assert.Single(player.powerupGUI.timedPowerups);
 
             run.Do("wait 10");
             Assert.False(player.bulletUpgrade);
             Assert.Empty(player.powerUps);
-            Assert.Equal(1, rifle.roundsPerShot);
-            Assert.Equal(spread, rifle.spread, 3);
+            Assert.Equal(before, (gun.spread, gun.roundsPerShot, gun.gunType, gun.secondsBetweenShots, gun.damage));
             Assert.Empty(player.powerupGUI.timedPowerups);
+        }
+
+        [Fact]
+        public void AtMostFiveTimedPowerUpsWaitWithTheirIcons()
+        {
+            using var run = new GameRun();
+            Player player = DropAhead(run, "powerup_shield", "powerup_shield", "powerup_shield", "powerup_shield", "powerup_shield", "powerup_shield");
+            WalkIn(run);
+            Assert.Equal(5, player.powerUps.Count);
+            Assert.Equal(5, player.powerupGUI.timedPowerups.Count);
+        }
+
+        [Fact]
+        public void HeldPowerUpsMakeDropsRarer()
+        {
+            using var run = new GameRun();
+            PlayerTests.StartLevel(run);
+            PowerUpSystem system = PowerUpSystem.current;
+            Powerup_GUI gui = Object.FindObjectOfType<Powerup_GUI>();
+            var spot = new GameObject("DropSpot").transform;
+            System.Func<int> drops = () =>
+            {
+                for (int i = 0; i < 300; i++) system.CheckForDrop(spot, 1);
+                int n = system.powerUpPool.objects.Count(o => o.activeSelf);
+                system.powerUpPool.objects.ForEach(o => o.SetActive(false));
+                return n;
+            };
+            int withNone = drops();
+            for (int i = 0; i < 5; i++) gui.timedPowerups.Add(new GameObject("held"));
+            int withFive = drops();
+            Assert.InRange(withNone, 25, 42);
+            Assert.True(withFive < withNone * 0.8f, withFive + " drops with five held, " + withNone + " with none");
         }
 
         [Fact]

@@ -42,6 +42,26 @@ namespace Tests
         }
     
         [Fact]
+        public void TheFindAndDownloadChainReachesAllFiveBoardsAndKeepsTheBestScore()
+        {
+            using var run = new GameRun(steam: true);
+            run.Do("wait 1");
+            for (int level = 0; level < 5; level++) SteamLeaderboards.instance.UpdateLeaderboardScore(level, 100 * (level + 1));
+            run.Do("frames 1");
+            SteamLeaderboards.instance.UpdateLeaderboardScore(SteamLeaderboards.LB_GRAVE, 50);
+            run.Do("frames 1");
+
+            run.Boot();
+            run.Do("wait 3");
+            string[] boards = { "Graveyard", "ForestCamp", "EndlessCity", "Carnival", "Alienship" };
+            for (int level = 0; level < 5; level++)
+            {
+                Assert.StartsWith("1. " + 100 * (level + 1) + " Player\n", GameRun.Find<Text>(boards[level] + "Board").text);
+                Assert.Equal(100 * (level + 1), SteamLeaderboards.instance.getHighscore(level));
+            }
+        }
+
+        [Fact]
         public void KillsAreStoredAtLevelEndScoresGrantAchievementsAndTheDebugScreenShowsTheBoard()
         {
             using var run = new GameRun(steam: true);

@@ -18,6 +18,37 @@ namespace Host
             stone.AddComponent<Entity>().health = 100f;
             PowerUpEffects.HealthPack(new Vector3(-6f, 0.5f, 4f));
             Checkpoint(new Vector3(6f, 0f, 0f));
+            Tombs(new Vector3(16f, 0f, 16f), new Vector3(-18f, 0f, 14f));
+        }
+
+        /// <summary>
+        /// Raisers of a tomb that rises out of the ground and then wakes the dead inside (a spawner that
+        /// brings out two zombies once); a hit breaks the tomb (its Switch destroys it) and a new one rises.
+        /// </summary>
+        static void Tombs(params Vector3[] at)
+        {
+            GameObject tomb = Level.Prefab("Tomb", typeof(Rigidbody), typeof(AudioSource));
+            tomb.GetComponent<Rigidbody>().isKinematic = true;
+            var box = tomb.AddComponent<BoxCollider>();
+            box.center = new Vector3(0f, 1f, 0f);
+            box.size = new Vector3(1f, 2f, 2f);
+            var crumble = tomb.AddComponent<Switch>();
+            crumble.health = 1000f;
+            crumble.destroyObject = tomb;
+            var dead = Ui.Node("Dead", tomb.transform).AddComponent<Spawner>();
+            dead.waveEnemies = new[] { Enemies.BasicZombie() };
+            dead.enemiesPerWave = 2;
+            dead.spawnLoopAmount = 1;
+            dead.spawnRadius = 2f;
+            dead.gameObject.SetActive(false);
+            foreach (Vector3 p in at)
+            {
+                var raiser = new GameObject("TombRaiser").AddComponent<TombRaiser>();
+                raiser.transform.position = p;
+                raiser.tomb = tomb;
+                raiser.minRiseTime = 3f;
+                raiser.maxRiseTime = 5f;
+            }
         }
 
         /// <summary>A trigger that saves on the first touch, its red decal turning green.</summary>

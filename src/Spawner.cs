@@ -22,7 +22,8 @@ public class Spawner : MonoBehaviour
 
     /// <summary>
     /// One pool per enemy prefab, shared by every spawner, so QuadPlacer shifts the enemies with
-    /// the other pooled objects.
+    /// the other pooled objects. QuadPlacer finds the pools at its start, so a level that shifts
+    /// holds its enemies' pools in the scene; one is made here only when the scene has none.
     /// </summary>
     static readonly Dictionary<Enemy, ObjectPool> pools = new Dictionary<Enemy, ObjectPool>();
 
@@ -70,9 +71,13 @@ public class Spawner : MonoBehaviour
         ObjectPool pool;
         if (!pools.TryGetValue(enemy, out pool) || !pool)
         {
-            pool = new GameObject("EnemyPool_" + enemy.name).AddComponent<ObjectPool>();
-            pool.pooledObject = enemy.gameObject;
-            pool.pooledAmount = 0;
+            pool = System.Array.Find(FindObjectsOfType<ObjectPool>(), p => p.pooledObject == enemy.gameObject);
+            if (!pool)
+            {
+                pool = new GameObject("EnemyPool_" + enemy.name).AddComponent<ObjectPool>();
+                pool.pooledObject = enemy.gameObject;
+                pool.pooledAmount = 0;
+            }
             pools[enemy] = pool;
         }
         GameObject spawned = pool.GetNextObject();

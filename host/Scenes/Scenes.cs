@@ -10,7 +10,7 @@ namespace Host
             PlayerLoop.RegisterScene(0, "MainMenu", MenuScene.Build);
             PlayerLoop.RegisterScene(1, "Survival_Graveyard", GraveyardScene.Build);
             PlayerLoop.RegisterScene(2, "Survival_ForestCamp", ForestCampScene.Build);
-            PlayerLoop.RegisterScene(3, "Survival_EndlessCity", () => { });
+            PlayerLoop.RegisterScene(3, "Survival_EndlessCity", EndlessCityScene.Build);
             PlayerLoop.RegisterScene(4, "Survival_Carnival", () => { });
             PlayerLoop.RegisterScene(5, "Survival_Alienship", () => { });
         }

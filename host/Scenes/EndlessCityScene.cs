@@ -21,8 +21,8 @@ namespace Host
 
             var spawner = new GameObject("EndlessSpawner").AddComponent<EndlessSpawner>();
             spawner.spawnRadius = 3f;
-            spawner.enemyIntroMeters = new[] { Intro(Enemies.BasicZombie(), 0f), Intro(Enemies.Charger(), 150f), Intro(Enemies.Drone(), 300f),
-                Intro(Enemies.FatZombie(), 500f), Intro(Enemies.Lich(), 800f) };
+            spawner.enemyIntroMeters = new[] { Intro(Enemies.BasicZombie(), 0f), Intro(Enemies.Charger(), 50f), Intro(Enemies.Drone(), 150f),
+                Intro(Enemies.FatZombie(), 300f), Intro(Enemies.Lich(), 500f) };
             foreach (EnemyIntroMeters intro in spawner.enemyIntroMeters)   // in the scene, for QuadPlacer to shift
             {
                 var pool = new GameObject("EnemyPool_" + intro.enemyPrefab.name).AddComponent<ObjectPool>();

@@ -20,7 +20,7 @@ namespace Host
             Ui.Rect("TorchMeter", manager.torchGUIPrefab.transform, typeof(Image));
             manager.enemyIntroTimes = new[] { Intro(Enemies.BasicZombie(), 0f), Intro(Enemies.Charger(), 1f), Intro(Enemies.Drone(), 2f),
                 Intro(Enemies.FatZombie(), 4f), Intro(Enemies.Lich(), 6f) };
-            Torch("East", new Vector3(6f, 0f, 0f), 30f);
+            Torch("East", new Vector3(6f, 0f, 0f), 40f);
             Torch("North", new Vector3(0f, 0f, 16f), 60f);
             Torch("West", new Vector3(-16f, 0f, 0f), 45f);
             Torch("South", new Vector3(0f, 0f, -16f), 15f);

@@ -8,14 +8,14 @@ namespace Tests
 {
     public class PlayerTests
     {
-        /// <summary>From the menu (pads given by the commands, polled by the menu) into the Graveyard, as one player or two.</summary>
-        internal static void StartLevel(GameRun run, string padCommands = "", bool coop = false, bool gamepad = false)
+        /// <summary>From the menu (pads given by the commands, polled by the menu) into the level (the Graveyard unless said), as one player or two.</summary>
+        internal static void StartLevel(GameRun run, string padCommands = "", bool coop = false, bool gamepad = false, int level = 1)
         {
             foreach (string command in padCommands.Split(';').Where(c => c.Length > 0)) run.Do(command);
             run.Do("wait 1.1");
             Settings.singleplayerMode = !coop;
             Settings.useGamepad = gamepad;
-            PlayerLoop.LoadSceneNow(1);
+            PlayerLoop.LoadSceneNow(level);
             run.Do("frames 1");
         }
 

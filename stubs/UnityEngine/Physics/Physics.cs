@@ -141,7 +141,12 @@ namespace UnityEngine
                     if ((ra != null && ra == rb) || Ignored(a.gameObject, b.gameObject) || !a.bounds.Intersects(b.bounds)) continue;
                     now.Add((a, b));
                 }
-            foreach (var pair in now) Trigger(pair, touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
+            foreach (var pair in now)
+            {
+                if (!touching.Contains(pair)) Trigger(pair, "OnTriggerEnter");
+                // From the step it enters on, as Unity, unless the enter put one side away.
+                if (Collider.live.Contains(pair.Item1) && Collider.live.Contains(pair.Item2)) Trigger(pair, "OnTriggerStay");
+            }
             foreach (var pair in touching)
                 if (!now.Contains(pair) && Collider.live.Contains(pair.Item1) && Collider.live.Contains(pair.Item2)) Trigger(pair, "OnTriggerExit");
             touching = now;

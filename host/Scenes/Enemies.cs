@@ -52,7 +52,7 @@ namespace Host
             list.fatzombieLogPool = pool(list, Log(), 1);
         }
 
-        static Enemy BasicZombie()
+        internal static Enemy BasicZombie()
         {
             AI ai = Body<AI>("BasicZombie", 100f, Melee);
             ai.isAggroed = true;   // AI's own loop never looks for the players: a zombie comes at them from the start
@@ -60,7 +60,7 @@ namespace Host
             return ai.GetComponent<Enemy>();
         }
 
-        static Enemy Charger()
+        internal static Enemy Charger()
         {
             ChargerAI ai = Body<ChargerAI>("Charger", 300f, ChargerAnimator);
             ai.GetComponent<Enemy>().fasterTurning = false;   // else Enemy sets the speed back each frame and a charge is a walk
@@ -78,7 +78,7 @@ namespace Host
             return ai.GetComponent<Enemy>();
         }
 
-        static Enemy Drone()
+        internal static Enemy Drone()
         {
             DroneAI ai = Body<DroneAI>("Drone", 60f, DroneAnimator);
             ai.startAggroed = true;

@@ -11,7 +11,7 @@ namespace Host
             PlayerLoop.RegisterScene(1, "Survival_Graveyard", GraveyardScene.Build);
             PlayerLoop.RegisterScene(2, "Survival_ForestCamp", () => { });
             PlayerLoop.RegisterScene(3, "Survival_EndlessCity", () => { });
-            PlayerLoop.RegisterScene(4, "Survival_Carnival", () => { });
+            PlayerLoop.RegisterScene(4, "Survival_Carnival", CarnivalScene.Build);
             PlayerLoop.RegisterScene(5, "Survival_Alienship", () => { });
         }
     }

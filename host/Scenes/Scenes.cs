@@ -12,7 +12,7 @@ namespace Host
             PlayerLoop.RegisterScene(2, "Survival_ForestCamp", () => { });
             PlayerLoop.RegisterScene(3, "Survival_EndlessCity", () => { });
             PlayerLoop.RegisterScene(4, "Survival_Carnival", CarnivalScene.Build);
-            PlayerLoop.RegisterScene(5, "Survival_Alienship", () => { });
+            PlayerLoop.RegisterScene(5, "Survival_Alienship", AlienshipScene.Build);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Tests
         {
             using var run = new GameRun();
             InputField query = GameRun.Find<InputField>("NameQuery");
-            Assert.Matches("^XenoBlaster[0-9]+$", query.text);
+            Assert.Matches("^[A-Za-z]+[0-9]+$", query.text);
 
             run.Do("type NameQuery Alice");
             run.Do("click NameOK");

@@ -53,7 +53,7 @@ namespace Host
             carTrigger.radius = 1f;
             car.GetComponent<collisionDamage>().enabled = false;
 
-            rides.xenoblaster = Ui.Node("Xenoblaster", rides.transform);
+            rides.xenoblaster = Ui.Node("DropRide", rides.transform);
             rides.xenoblaster.transform.position = new Vector3(0f, 0f, -12f);
             var drop = Ui.Node("Tower", rides.xenoblaster.transform, typeof(xenoblasterDrop)).GetComponent<xenoblasterDrop>();
             drop.gondola = Ui.Node("Gondola", drop.transform).transform;

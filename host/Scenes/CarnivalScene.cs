@@ -47,10 +47,7 @@ namespace Host
             GameObject car = Ui.Node("Car", arm.transform, typeof(collisionDamage));
             car.layer = 2;   // triggers let bullets through
             car.transform.localPosition = new Vector3(3f, 0f, 0f);
-            var carTrigger = car.AddComponent<SphereCollider>();
-            carTrigger.isTrigger = true;
-            carTrigger.center = new Vector3(0f, 1f, 0f);
-            carTrigger.radius = 1f;
+            Level.Trigger(car, 1f).center = new Vector3(0f, 1f, 0f);
             car.GetComponent<collisionDamage>().enabled = false;
 
             rides.xenoblaster = Ui.Node("DropRide", rides.transform);

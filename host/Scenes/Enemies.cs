@@ -49,7 +49,7 @@ namespace Host
             GameObject puddle = Level.Effect("PukePuddle");
             puddle.layer = 2;
             puddle.GetComponent<SelfDeactivate>().selfDeactivateTime = 8f;
-            Trigger(puddle, 1.5f);
+            Level.Trigger(puddle, 1.5f);
             var puke = puddle.AddComponent<PukeEffect>();
             puke.damageOverTime = 5f;
             list.fatzombiePukePuddlePool = pool(list, puddle, 1);
@@ -77,7 +77,7 @@ namespace Host
             ai.chargeStop = Level.Clips("charger_stop");
             ai.stopEffect = Level.Effect("ChargeStop");
             ai.runSmoke = Ui.Node("RunSmoke", ai.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-            Trigger(ai.gameObject, 1f).center = new Vector3(0f, 1f, 0f);   // what a charge runs into
+            Level.Trigger(ai.gameObject, 1f).center = new Vector3(0f, 1f, 0f);   // what a charge runs into
             ai.GetComponent<Enemy>().points = 150f;
             return ai.GetComponent<Enemy>();
         }
@@ -182,14 +182,6 @@ namespace Host
             ai.attackRange = 2f;
             ai.visionIgnoreMask = Sight;
             return ai;
-        }
-
-        static SphereCollider Trigger(GameObject go, float radius)
-        {
-            var trigger = go.AddComponent<SphereCollider>();
-            trigger.isTrigger = true;
-            trigger.radius = radius;
-            return trigger;
         }
 
         /// <summary>The pieces a zombie bursts into (on the bullet layer, so players walk through them).</summary>

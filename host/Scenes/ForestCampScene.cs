@@ -39,9 +39,7 @@ namespace Host
             torch.torchPosition = position;
             torch.timerStartValue = charge;
             torch.spawnRadius = 5f;
-            var reach = torch.gameObject.AddComponent<SphereCollider>();
-            reach.isTrigger = true;
-            reach.radius = 2.5f;
+            Level.Trigger(torch.gameObject, 2.5f);
             GameObject flame = Ui.Node("Flame", torch.transform, typeof(ParticleSystem));
             flame.transform.localPosition = new Vector3(0f, 1.5f, 0f);
             torch.myTorchLight = Ui.Node("TorchLight", flame.transform, typeof(Light)).GetComponent<Light>();

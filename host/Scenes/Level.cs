@@ -159,9 +159,7 @@ namespace Host
             if (type == GrenadeObject.GrenadeType.Implosion)
             {
                 grenade.ExplosionEffect = Prefab("ImplosionEffect", typeof(Light), typeof(AudioSource), typeof(SelfDeactivate));
-                var field = grenade.ExplosionEffect.AddComponent<SphereCollider>();
-                field.isTrigger = true;
-                field.radius = 5f;
+                Trigger(grenade.ExplosionEffect, 5f);
                 var implosion = grenade.ExplosionEffect.AddComponent<ImplosionGrenade>();
                 implosion.wooshClips = Clips("woosh");
                 implosion.mask = ~0;
@@ -368,6 +366,15 @@ namespace Host
         internal static AudioClip[] Clips(string name)
         {
             return new[] { new AudioClip(name, 0.3f) };
+        }
+
+        /// <summary>A trigger sphere of that radius on the object.</summary>
+        internal static SphereCollider Trigger(GameObject go, float radius)
+        {
+            var trigger = go.AddComponent<SphereCollider>();
+            trigger.isTrigger = true;
+            trigger.radius = radius;
+            return trigger;
         }
 
     }

@@ -12,11 +12,11 @@ namespace Host
             player.bulletDuration = player.cycloneDuration = player.shieldDuration = player.kunaishieldDuration = player.frostshockDuration = 10f;
             player.cycloneObj = Level.Prefab("CycloneEffect", typeof(AutoMoveAndRotate));
             player.cycloneObj.GetComponent<AutoMoveAndRotate>().rotateDegreesPerSecond.value = new Vector3(0f, 360f, 0f);
-            Trigger(Ui.Node("CycloneCollider", player.cycloneObj.transform, typeof(Cyclone)), 3f);
+            Level.Trigger(Ui.Node("CycloneCollider", player.cycloneObj.transform, typeof(Cyclone)), 3f);
             player.shieldObj = Level.Prefab("ShieldEffect", typeof(ParticleSystem));
 
             player.frostshockObj = Level.Prefab("FrostshockEffect", typeof(AudioSource));
-            Trigger(player.frostshockObj, 0.5f);
+            Level.Trigger(player.frostshockObj, 0.5f);
             var burst = player.frostshockObj.AddComponent<ParticleSystem>();
             burst.loop = false;
             burst.duration = burst.startLifetime = 1f;
@@ -26,7 +26,7 @@ namespace Host
             player.frostshockObj.AddComponent<Frostshock>().frostrocks = new[] { rock };
 
             player.kunaishieldObj = Level.Prefab("KunaiShieldEffect");
-            Trigger(player.kunaishieldObj, 2f);
+            Level.Trigger(player.kunaishieldObj, 2f);
             player.kunaishieldObj.AddComponent<KunaiShield>();
         }
 
@@ -35,24 +35,24 @@ namespace Host
         {
             GameObject pickup = Level.Prefab("PowerUp", typeof(Rigidbody));
             pickup.GetComponent<Rigidbody>().useGravity = false;
-            Trigger(pickup, 1f);
+            Level.Trigger(pickup, 1f);
             var picker = pickup.AddComponent<PowerUpPicker>();
 
             picker.chargeEffect = Level.Prefab("ChargeEffect");
-            Trigger(picker.chargeEffect, 1.5f);
+            Level.Trigger(picker.chargeEffect, 1.5f);
             picker.chargeEffect.AddComponent<Powerup_charge>().distanceEffect = Ui.Node("Distance", picker.chargeEffect.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 
             picker.fireCircleEffect = Level.Prefab("FireCircle", typeof(ParticleSystem), typeof(SelfDeactivate));
             picker.fireCircleEffect.GetComponent<SelfDeactivate>().selfDeactivateTime = 5f;
-            Trigger(picker.fireCircleEffect, 4f);
+            Level.Trigger(picker.fireCircleEffect, 4f);
             GameObject flames = Level.Prefab("Flames", typeof(ParticleSystem));
-            Trigger(flames, 1f);
+            Level.Trigger(flames, 1f);
             flames.AddComponent<Firedamage>().flames = flames;
             picker.fireCircleEffect.AddComponent<Powerup_Firecircle>().flames = flames;
 
             picker.areaHealingEffect = Level.Prefab("AreaHealing", typeof(ParticleSystem), typeof(SelfDeactivate), typeof(PowerUp_AreaHealing));
             picker.areaHealingEffect.GetComponent<SelfDeactivate>().selfDeactivateTime = 8f;
-            Trigger(picker.areaHealingEffect, 4f);
+            Level.Trigger(picker.areaHealingEffect, 4f);
             return pickup;
         }
 
@@ -74,14 +74,7 @@ namespace Host
             GameObject pack = Ui.Node("HealthPack", null, typeof(Healthpack));
             pack.transform.position = position;
             pack.GetComponent<Healthpack>().healAmount = 50;
-            Trigger(pack, 1f);
-        }
-
-        static void Trigger(GameObject go, float radius)
-        {
-            var sphere = go.AddComponent<SphereCollider>();
-            sphere.isTrigger = true;
-            sphere.radius = radius;
+            Level.Trigger(pack, 1f);
         }
     }
 }

@@ -137,9 +137,7 @@ namespace Host
         public static GameObject Sparks()
         {
             GameObject prefab = Level.Prefab("Sparks", typeof(ParticleSystem), typeof(AudioSource));
-            var field = prefab.AddComponent<SphereCollider>();
-            field.isTrigger = true;
-            field.radius = 2f;
+            Level.Trigger(prefab, 2f);
             prefab.AddComponent<Lightningdamage>().sparks = prefab;
             return prefab;
         }

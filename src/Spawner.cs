@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Base of the level spawners. Its wave loop runs while spawnLoopAmount or spawnForever says so;
@@ -19,13 +18,6 @@ public class Spawner : MonoBehaviour
     public int enemiesPerWave = 3;
     public float timeBetweenWaves = 10f;
     public float spawnRadius;
-
-    /// <summary>
-    /// One pool per enemy prefab, shared by every spawner, so QuadPlacer shifts the enemies with
-    /// the other pooled objects. QuadPlacer finds the pools at its start, so a level that shifts
-    /// holds its enemies' pools in the scene; one is made here only when the scene has none.
-    /// </summary>
-    static readonly Dictionary<Enemy, ObjectPool> pools = new Dictionary<Enemy, ObjectPool>();
 
     public virtual void Awake()
     {
@@ -64,21 +56,19 @@ public class Spawner : MonoBehaviour
     }
 
     /// <summary>
-    /// Spawns one enemy of the given prefab at this spawner, reusing one put away earlier.
+    /// Spawns one enemy of the given prefab at this spawner, reusing one put away earlier. Each
+    /// prefab has one pool in the scene, shared by every spawner, so QuadPlacer shifts the enemies
+    /// with the other pooled objects (a level that shifts holds its enemies' pools from the start,
+    /// since QuadPlacer finds the pools once); one is made here when the scene has none.
     /// </summary>
     public void SurvivalSpawn(Enemy enemy)
     {
-        ObjectPool pool;
-        if (!pools.TryGetValue(enemy, out pool) || !pool)
+        ObjectPool pool = System.Array.Find(FindObjectsOfType<ObjectPool>(), p => p.pooledObject == enemy.gameObject);
+        if (!pool)
         {
-            pool = System.Array.Find(FindObjectsOfType<ObjectPool>(), p => p.pooledObject == enemy.gameObject);
-            if (!pool)
-            {
-                pool = new GameObject("EnemyPool_" + enemy.name).AddComponent<ObjectPool>();
-                pool.pooledObject = enemy.gameObject;
-                pool.pooledAmount = 0;
-            }
-            pools[enemy] = pool;
+            pool = new GameObject("EnemyPool_" + enemy.name).AddComponent<ObjectPool>();
+            pool.pooledObject = enemy.gameObject;
+            pool.pooledAmount = 0;
         }
         GameObject spawned = pool.GetNextObject();
         float angle = Random.Range(0f, 360f) * Mathf.Deg2Rad;

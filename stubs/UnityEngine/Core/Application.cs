@@ -43,7 +43,5 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static void LoadScene(int sceneBuildIndex) { PlayerLoop.RequestLoad(sceneBuildIndex); }
-
-        public static void LoadScene(string sceneName) { PlayerLoop.RequestLoad(PlayerLoop.SceneIndex(sceneName)); }
     }
 }

@@ -3,12 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode
-    {
-        None, Backspace, Tab, Return, Escape, Space, Period, Minus, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow, DownArrow, RightArrow, LeftArrow, F1, F2, F3, F4, LeftShift, LeftControl, Mouse0, Mouse1, Mouse2
-    }
+    public enum KeyCode { F1, F2 }
 
     public static class Input
     {
@@ -22,18 +17,7 @@ namespace UnityEngine
 
         static string Key(string name) { return name.Trim().ToLowerInvariant(); }
 
-        static string Key(KeyCode key)
-        {
-            switch (key)
-            {
-                case KeyCode.Period: return ".";
-                case KeyCode.Minus: return "-";
-                case KeyCode.Mouse0: return "mouse0";
-                case KeyCode.Mouse1: return "mouse1";
-                case KeyCode.Mouse2: return "mouse2";
-                default: return Key(key.ToString());
-            }
-        }
+        static string Key(KeyCode key) { return Key(key.ToString()); }
 
         /// <summary>Host: down on the next frame, up the frame after.</summary>
         public static void Press(string name) { queued.Add((Key(name), true)); releaseNext.Add(Key(name)); }
@@ -66,23 +50,15 @@ namespace UnityEngine
         }
 
         public static bool anyKey { get { return held.Count > 0; } }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
 
         public static float GetAxis(string axisName) { return axes.TryGetValue(Key(axisName), out float v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
         public static bool GetButton(string buttonName) { return held.Contains(Key(buttonName)); }
         public static bool GetButtonDown(string buttonName) { return down.Contains(Key(buttonName)); }
         public static bool GetButtonUp(string buttonName) { return up.Contains(Key(buttonName)); }
 
-        public static bool GetKey(KeyCode key) { return held.Contains(Key(key)); }
-        public static bool GetKey(string name) { return held.Contains(Key(name)); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(Key(key)); }
         public static bool GetKeyDown(string name) { return down.Contains(Key(name)); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(Key(key)); }
 
-        public static bool GetMouseButton(int button) { return held.Contains("mouse" + button); }
-        public static bool GetMouseButtonDown(int button) { return down.Contains("mouse" + button); }
-        public static bool GetMouseButtonUp(int button) { return up.Contains("mouse" + button); }
     }
 }

@@ -46,8 +46,6 @@ namespace UnityEngine
             foreach (Coroutine co in PlayerLoop.coroutines) if (co.owner == this && co.methodName == methodName) co.Stop();
         }
 
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in PlayerLoop.coroutines) if (co.owner == this) co.Stop();
@@ -63,16 +61,6 @@ namespace UnityEngine
         public void CancelInvoke()
         {
             PlayerLoop.invokes.RemoveAll(i => i.owner == this);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            PlayerLoop.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return PlayerLoop.invokes.Exists(i => i.owner == this && i.method == methodName);
         }
 
         public static void print(object message) { Debug.Log(message); }

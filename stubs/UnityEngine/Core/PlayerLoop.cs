@@ -40,12 +40,6 @@ namespace UnityEngine
             scenes[index] = new Scene { name = name, build = build };
         }
 
-        internal static int SceneIndex(string name)
-        {
-            foreach (var pair in scenes) if (pair.Value.name == name) return pair.Key;
-            return -1;
-        }
-
         internal static void Register(GameObject go) { objects.Add(go); }
 
         /// <summary>The GameObjects of the loaded scenes (and those kept across loads), in creation order.</summary>

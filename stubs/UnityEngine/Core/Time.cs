@@ -3,13 +3,11 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float scaledTime, unscaledNow, frameDelta, frameUnscaledDelta;
+        static float scaledTime, frameDelta, frameUnscaledDelta;
         internal static float levelLoadTime;
         internal static bool inFixedStep;
 
         public static float time { get { return scaledTime; } }
-        public static float unscaledTime { get { return unscaledNow; } }
-        public static float realtimeSinceStartup { get { return unscaledNow; } }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
         public static float unscaledDeltaTime { get { return frameUnscaledDelta; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -22,13 +20,12 @@ namespace UnityEngine
             frameCount++;
             frameUnscaledDelta = step;
             frameDelta = step * timeScale;
-            unscaledNow += step;
             scaledTime += frameDelta;
         }
 
         internal static void ResetClock()
         {
-            scaledTime = unscaledNow = frameDelta = frameUnscaledDelta = levelLoadTime = 0f;
+            scaledTime = frameDelta = frameUnscaledDelta = levelLoadTime = 0f;
             frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f; inFixedStep = false;
         }
     }

@@ -17,7 +17,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
@@ -141,6 +140,5 @@ namespace UnityEngine
     {
         public Vector2 offsetMin;
         public Vector2 offsetMax;
-        public Vector2 sizeDelta;
     }
 }

@@ -24,8 +24,6 @@ namespace Steamworks
             if (hAPICall != SteamAPICall_t.Invalid) SteamAPI.Await(hAPICall, this);
         }
 
-        public bool IsActive() { return m_hAPICall != SteamAPICall_t.Invalid; }
-
         public void Cancel()
         {
             if (m_hAPICall != SteamAPICall_t.Invalid) SteamAPI.StopAwaiting(m_hAPICall, this);

@@ -8,7 +8,6 @@ namespace UnityEngine.UI
         [SerializeField] private string m_Text = "";
         // What the scene wires to the end of an edit (Unity's On End Edit in the inspector).
         [SerializeField] private UnityEvent m_OnEndEdit = new UnityEvent();
-        private bool focused;
 
         public string text
         {
@@ -22,20 +21,14 @@ namespace UnityEngine.UI
             set { m_OnEndEdit = value; }
         }
 
-        public bool isFocused
-        {
-            get { return focused; }
-        }
-
+        // Headless, there is no caret to focus: typing comes from the host.
         public void ActivateInputField()
         {
-            focused = true;
         }
 
-        // Host: the player finished typing (Enter or leaving the field): the field loses focus and its end-edit listeners run.
+        // Host: the player finished typing (Enter or leaving the field): its end-edit listeners run.
         public void EndEdit()
         {
-            focused = false;
             m_OnEndEdit.Invoke();
         }
     }

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
-        public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-
         public Vector3 position
         {
             get { return parentValue == null ? localPos : parentValue.TransformPoint(localPos); }

@@ -187,8 +187,6 @@ namespace UnityEngine
             return LerpCore(a, b, t);
         }
 
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return LerpCore(a, b, Mathf.Clamp01(t)); }
-
         static Quaternion LerpCore(Quaternion a, Quaternion b, float t)
         {
             if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);

@@ -17,7 +17,6 @@ namespace UnityEngine
         private static readonly List<Camera> enabledCameras = new List<Camera>();
 
         [SerializeField] private float m_FieldOfView = 60f;
-        [SerializeField] private bool m_Orthographic;
 
         /// <summary>The first enabled camera tagged "MainCamera" on an active object; null when there is none.</summary>
         public static Camera main
@@ -35,12 +34,6 @@ namespace UnityEngine
         {
             get { return m_FieldOfView; }
             set { m_FieldOfView = value; }
-        }
-
-        public bool orthographic
-        {
-            get { return m_Orthographic; }
-            set { m_Orthographic = value; }
         }
 
         /// <summary>

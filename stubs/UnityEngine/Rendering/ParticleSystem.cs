@@ -103,11 +103,6 @@ namespace UnityEngine
             set { m_MaxParticles = value; }
         }
 
-        public int particleCount
-        {
-            get { return particles.Count; }
-        }
-
         public bool isPlaying
         {
             get { return playing; }

@@ -131,14 +131,17 @@ namespace UnityEngine
 
             var now = new HashSet<(Collider, Collider)>();
             Collider[] all = Collider.live.ToArray();
+            // Each collider's box and body, found once a step rather than once a pair.
+            Bounds[] box = all.Select(c => c.bounds).ToArray();
+            Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
             for (int i = 0; i < all.Length; i++)
                 for (int j = 0; j < all.Length; j++)
                 {
                     Collider a = all[i], b = all[j];
                     if (!a.isTrigger || i == j || (b.isTrigger && j < i)) continue;
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
                     if (ra == null && rb == null && !(a is CharacterController) && !(b is CharacterController)) continue;
-                    if ((ra != null && ra == rb) || Ignored(a.gameObject, b.gameObject) || !a.bounds.Intersects(b.bounds)) continue;
+                    if ((ra != null && ra == rb) || Ignored(a.gameObject, b.gameObject) || !box[i].Intersects(box[j])) continue;
                     now.Add((a, b));
                 }
             foreach (var pair in now)

@@ -28,9 +28,9 @@ namespace UnityEngine
         internal float resumeAt;
         internal Coroutine child;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            this.owner = owner; this.routine = routine; this.methodName = methodName;
+            this.owner = owner; this.routine = routine;
         }
 
         internal void Stop() { done = true; }

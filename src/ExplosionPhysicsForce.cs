@@ -77,6 +77,7 @@ public class ExplosionPhysicsForce : MonoBehaviour
         // Reset on every enable. The overlap test runs a frame later, so a caller can set this
         // right after enabling.
         moveCars = false;
+        previousTargets.Clear();
     }
 
 	Light explosionLight;
@@ -216,7 +217,7 @@ public class ExplosionPhysicsForce : MonoBehaviour
 				return;
 		}
 		
-		// The list is never cleared, so a transform is hit at most once for this component's life.
+		// The list is cleared on each enable, so a transform is hit at most once a blast.
 		previousTargets.Add(hitTransform);
 		Enemy enemy = hitTransform.GetComponent<Enemy>();
 		

@@ -591,18 +591,17 @@ public class Gun : MonoBehaviour
     public void FinishReload()
     {
         reloading = false;
-        currentAmmoInMag = ammoPerMag;
 
         if (!infiniteAmmo)
         {
-            // The whole magazine size is taken from reserve even when the magazine was partly
-            // full. If the reserve goes negative, the shortfall is taken back out of the magazine
-            // below.
-            totalAmmo -= ammoPerMag;
+            // Only what the magazine lacks is taken from reserve. If the reserve goes negative,
+            // the shortfall is taken back out of the magazine below.
+            totalAmmo -= ammoPerMag - currentAmmoInMag;
         }
+        currentAmmoInMag = ammoPerMag;
 
-        // Example: ammoPerMag 10 and totalAmmo 4 leave totalAmmo at -6, so the magazine ends with
-        // 10 - 6 = 4 and the reserve with 0.
+        // Example: ammoPerMag 10, an empty magazine and totalAmmo 4 leave totalAmmo at -6, so the
+        // magazine ends with 10 - 6 = 4 and the reserve with 0.
         if (totalAmmo < 0)
         {
             currentAmmoInMag += totalAmmo;

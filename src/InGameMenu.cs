@@ -123,10 +123,9 @@ public class InGameMenu : MonoBehaviour
 		}
 
 		Time.timeScale = 1;
-		// Stores the current scene and loads scene 1, which presumably reads Settings.sceneToLoad
-		// to reload it.
+		// Stores the current scene and reloads it.
 		Settings.sceneToLoad = Application.loadedLevel;
-		Application.LoadLevel(1);
+		Application.LoadLevel(Settings.sceneToLoad);
 	}
 
 	public void Retry()

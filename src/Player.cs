@@ -53,7 +53,6 @@ public class Player : Entity
 	public float shieldDuration;
 	public float shieldTimer;
 	public GameObject shieldObj;
-	GameObject cycloneEffect, shieldEffect;
 
 	public bool frostshock;
 	public float frostshockDuration;
@@ -435,7 +434,6 @@ public class Player : Entity
 				if (cycloneTimer <= 0)
 				{
 					cyclone = false;
-					Destroy(cycloneEffect);
 					cycloneTimer = 0;
 					powerUps.RemoveAt(0); //Remove powerup from list(PowerUp has ended)
                     Destroy(powerupGUI.timedPowerups[0]);
@@ -449,7 +447,6 @@ public class Player : Entity
 				if (shieldTimer <= 0)
 				{
 					shield = false;
-					Destroy(shieldEffect);
 					shieldTimer = 0;
 					// The shield is what gives immortality, so ending it clears immortal,
 					// including any immortality that was set by something else.
@@ -505,7 +502,7 @@ public class Player : Entity
 			cyclone = true;
 			cycloneTimer = cycloneDuration;
 
-            GameObject effect = cycloneEffect = Instantiate(cycloneObj);
+            GameObject effect = Instantiate(cycloneObj);
             effect.transform.SetParent(transform);
             effect.transform.position = new Vector3(transform.position.x, transform.position.y + 1, transform.position.z);
         }
@@ -515,7 +512,7 @@ public class Player : Entity
 			immortal = true;
 			shieldTimer = shieldDuration;
 
-            GameObject effect = shieldEffect = Instantiate(shieldObj);
+            GameObject effect = Instantiate(shieldObj);
             effect.transform.SetParent(transform);
             effect.transform.position = new Vector3(transform.position.x, transform.position.y + 1, transform.position.z);
         }

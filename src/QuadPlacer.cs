@@ -114,7 +114,7 @@ public class QuadPlacer : MonoBehaviour {
 	public void PlaceQuad (Vector3 quadPos, bool spawnStuff = true) {
 		// Taking the number out of the available list keeps one instance from filling both slots
 		// at once.
-		int pieceChooser = availablePieceNumbers [UnityEngine.Random.Range (0, availablePieceNumbers.Count - 1)];
+		int pieceChooser = availablePieceNumbers [UnityEngine.Random.Range (0, availablePieceNumbers.Count)];
 		availablePieceNumbers.Remove (pieceChooser);
 		currentPieceNumbers.Add (pieceChooser);
 		piecePool [pieceChooser].SetActive (true);

@@ -10,10 +10,11 @@ namespace Host
         public static void Equip(Player player)
         {
             player.bulletDuration = player.cycloneDuration = player.shieldDuration = player.kunaishieldDuration = player.frostshockDuration = 10f;
-            player.cycloneObj = Level.Prefab("CycloneEffect", typeof(AutoMoveAndRotate));
+            player.cycloneObj = Level.Prefab("CycloneEffect", typeof(AutoMoveAndRotate), typeof(Cyclone));
             player.cycloneObj.GetComponent<AutoMoveAndRotate>().rotateDegreesPerSecond.value = new Vector3(0f, 360f, 0f);
-            Level.Trigger(Ui.Node("CycloneCollider", player.cycloneObj.transform, typeof(Cyclone)), 3f);
-            player.shieldObj = Level.Prefab("ShieldEffect", typeof(ParticleSystem));
+            Level.Trigger(player.cycloneObj, 3f);
+            player.shieldObj = Level.Prefab("ShieldEffect", typeof(ParticleSystem), typeof(SelfDeactivate));
+            player.shieldObj.GetComponent<SelfDeactivate>().selfDeactivateTime = player.shieldDuration;
 
             player.frostshockObj = Level.Prefab("FrostshockEffect", typeof(AudioSource));
             Level.Trigger(player.frostshockObj, 0.5f);

@@ -92,11 +92,14 @@ namespace Host
         /// <summary>On the screen: active, and not in a menu that is closed (its CanvasGroup blocks no rays).</summary>
         static bool Shown(Component c) { return c.gameObject.activeInHierarchy && !Blocked(c.transform, true); }
 
+        /// <summary>Takes input: enabled, interactable and in a menu that is open.</summary>
+        static bool Usable(Selectable s) { return s.enabled && s.IsInteractable() && !Blocked(s.transform); }
+
         /// <summary>Clicks the active Button of that name (else a GUILayout button of that text).</summary>
         public static bool Click(string name)
         {
             Button button = UnityEngine.Object.FindObjectsOfType<Button>()
-                .FirstOrDefault(b => b.name == name && b.enabled && b.IsInteractable() && !Blocked(b.transform));
+                .FirstOrDefault(b => b.name == name && Usable(b));
             if (button == null)
             {
                 if (!GUILayout.Lines.Contains("[" + name + "]")) return false;
@@ -108,10 +111,10 @@ namespace Host
             return true;
         }
 
-        /// <summary>Types the text into the active InputField of that name and ends the edit.</summary>
+        /// <summary>Types the text into the active InputField of that name, as Click takes a button, and ends the edit.</summary>
         public static bool Type(string name, string text)
         {
-            InputField input = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(f => f.name == name);
+            InputField input = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(f => f.name == name && Usable(f));
             if (input == null) return false;
             input.Select();
             input.text = text;

@@ -14,9 +14,17 @@ public class LoadingScreen : MonoBehaviour
         StartCoroutine(HideAfterLoad());
     }
 
+    /// <summary>
+    /// The load finishes at the end of a frame; the screen stays over the new level until the
+    /// frame after that.
+    /// </summary>
     IEnumerator HideAfterLoad()
     {
         yield return null;
+        while (Application.loadedLevel != Settings.sceneToLoad)
+        {
+            yield return null;
+        }
         gameObject.SetActive(false);
     }
 }

@@ -61,6 +61,7 @@ namespace Host
         {
             AI ai = Body<AI>("BasicZombie", 100f, Melee);
             ai.isAggroed = true;   // AI's own loop never looks for the players: a zombie comes at them from the start
+            ai.startAggroed = true;   // and wakes wherever it is (re)spawned, as the other kinds do
             ai.gameObject.AddComponent<DeathGibs>();
             return ai.GetComponent<Enemy>();
         }

@@ -47,7 +47,7 @@ namespace Host
             engine.settingsPrefab = Prefab("Settings", typeof(Settings)).GetComponent<Settings>();
             engine.steam = Prefab("SteamManager", typeof(SteamManager));
             engine.scorePopups = Prefab("ScorePopups", typeof(RectTransform), typeof(ScorePopup));
-            engine.scorePopups.GetComponent<ScorePopup>().prefab = Prefab("ScorePopup", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+            engine.scorePopups.GetComponent<ScorePopup>().prefab = Prefab("ScorePopup", typeof(RectTransform), typeof(Text), typeof(SelfDeactivate)).GetComponent<Text>();
 
             // After GameEngine, so its Start finds the players' power-up GUI.
             PowerUpSystem();
@@ -204,7 +204,9 @@ namespace Host
         static GameObject Explosion(string name)
         {
             GameObject prefab = Prefab(name, typeof(ParticleSystem), typeof(Light), typeof(ParticleSystemMultiplier), typeof(SelfDeactivate));
-            prefab.AddComponent<ExplosionPhysicsForce>().mask = ~0;
+            var force = prefab.AddComponent<ExplosionPhysicsForce>();
+            force.mask = ~0;
+            force.player1 = true;
             prefab.GetComponent<SelfDeactivate>().selfDeactivateTime = 2f;
             return prefab;
         }

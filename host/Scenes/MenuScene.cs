@@ -145,7 +145,9 @@ namespace Host
             Func<string, Transform, Sprite, GameObject> slot = (name, panel, sprite) =>
             {
                 GameObject b = Ui.Icon(name, panel, sprite).gameObject;
-                b.AddComponent<SelectTrigger>().onSelect.AddListener(() => select.SetSelected(b));
+                var trigger = b.AddComponent<SelectTrigger>();
+                trigger.onSelect.AddListener(() => select.SetSelected(b));
+                trigger.onDeselect.AddListener(select.Deselect);
                 return b;
             };
             Transform p1 = Ui.Rect("P1Loadout", menu.transform).transform;

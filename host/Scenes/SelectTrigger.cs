@@ -1,4 +1,4 @@
-// The scene's event triggers: what runs when a UI element is selected (by the pointer or a pad), as Unity's EventTrigger does.
+// The scene's event triggers: what runs when a UI element is selected (by the pointer or a pad) or deselected, as Unity's EventTrigger does.
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -6,8 +6,10 @@ namespace Host
 {
     public class SelectTrigger : MonoBehaviour
     {
-        public UnityEvent onSelect = new UnityEvent();
+        public UnityEvent onSelect = new UnityEvent(), onDeselect = new UnityEvent();
 
         void OnSelect() { onSelect.Invoke(); }
+
+        void OnDeselect() { onDeselect.Invoke(); }
     }
 }

@@ -33,7 +33,9 @@ namespace Steamworks
                 IPendingResultTarget target;
                 if (!s_waiting.TryGetValue(done.Key, out target)) continue;
                 s_waiting.Remove(done.Key);
-                target.Deliver(done.Value);
+                // As Steamworks.NET, an exception in one callback is logged and the rest still run.
+                try { target.Deliver(done.Value); }
+                catch (Exception e) { UnityEngine.Debug.LogError(e); }
             }
         }
 

@@ -149,7 +149,7 @@ namespace UnityEngine
         /// <summary>
         /// One fixed step of a non-kinematic body: gravity, drag, then the move, stopped by solid
         /// colliders (Physics.Sweep of the box around its solid colliders) with the velocity along a
-        /// stopped axis dropped; stopped below, it comes to rest on what is below it. OnCollisionEnter
+        /// stopped axis dropped; stopped below, it slides on what is below it until friction stops it. OnCollisionEnter
         /// goes to both sides for each collider met that the body did not touch the step before.
         /// </summary>
         internal void Step(float dt)
@@ -170,15 +170,21 @@ namespace UnityEngine
             CollisionFlags flags = CollisionFlags.None;
             if (shape != null) done = Physics.Sweep(box, motion, transform, met, out flags);
             transform.position = transform.position + done;
-            m_Velocity = (flags & CollisionFlags.Below) != 0 ? Vector3.zero
-                : new Vector3(done.x == motion.x ? m_Velocity.x : 0f, done.y == motion.y ? m_Velocity.y : 0f, done.z == motion.z ? m_Velocity.z : 0f);
+            m_Velocity = new Vector3(done.x == motion.x ? m_Velocity.x : 0f, done.y == motion.y ? m_Velocity.y : 0f, done.z == motion.z ? m_Velocity.z : 0f);
+            if ((flags & CollisionFlags.Below) != 0)
+            {
+                // On the ground the sideways motion goes on, slowed by friction (0.6 of the weight).
+                float speed = m_Velocity.magnitude, slowing = 0.6f * -Physics.gravity.y * dt;
+                m_Velocity = speed > slowing ? m_Velocity * (1f - slowing / speed) : Vector3.zero;
+            }
+            List<Collider> before = contacts;
+            contacts = met;
             foreach (Collider other in met)
-                if (!contacts.Contains(other))
+                if (!before.Contains(other))
                 {
                     Physics.Send(gameObject, "OnCollisionEnter", new Collision(other));
                     Physics.Send(other.gameObject, "OnCollisionEnter", new Collision(shape));
                 }
-            contacts = met;
         }
 
         private void OnEnable()
@@ -188,7 +194,7 @@ namespace UnityEngine
 
         private void OnDisable()
         {
-            contacts.Clear();
+            contacts = new List<Collider>();
             if (registered) { live.Remove(this); registered = false; }
         }
 

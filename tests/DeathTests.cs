@@ -38,8 +38,9 @@ namespace Tests
         public void ThePauseMenuStopsTimeAndItsButtonsDoWhatInGameMenuSays()
         {
             using var run = new GameRun();
-            PlayerTests.StartLevel(run);
+            PlayerTests.StartLevel(run, level: 2);
             run.Do("press Cancel");
+            Assert.Equal(0f, Time.timeScale);
             run.Do("click Info");
             Assert.True(GameObject.Find("InfoScreen"));
             run.Do("press Submit");
@@ -55,9 +56,8 @@ namespace Tests
                 run.Do("click " + button);
                 run.Do("frames 1");
                 Assert.InRange(Time.timeSinceLevelLoad, 0f, 0.1f);
-                Assert.Equal(1f, Time.timeScale);
+                Assert.Equal((1f, 2), (Time.timeScale, Application.loadedLevel));
             }
-            Assert.Equal(1, Settings.sceneToLoad);
 
             run.Do("press Cancel");
             run.Do("click Quit");

@@ -19,7 +19,7 @@ namespace Tests
         }
 
         /// <summary>One enemy of the wave kind so named, through the spawner's pool, put at a point.</summary>
-        static Enemy Spawn(string kind, Vector3 at)
+        internal static Enemy Spawn(string kind, Vector3 at)
         {
             MobileSpawner spawner = MobileSpawner.current;
             spawner.SurvivalSpawn(spawner.waveEnemies.First(e => e.name == kind));
@@ -42,6 +42,35 @@ namespace Tests
             Assert.True(zombie.dead);
             Assert.False(zombie.gameObject.activeSelf);
             Assert.Contains(ObjectPoolList.current.gibsPool.objects, g => g.activeSelf);
+            run.Do("wait 5");
+            Assert.Equal((50, 0), (GameGUI.current.ks.score, GameGUI.current.ks.score2));   // the barrel's kill is player 1's
+        }
+
+        [Fact]
+        public void ACarTakesEachCloseShotAndEachBlastOfAPooledExplosion()
+        {
+            using var run = new GameRun();
+            StartLevel(run);
+            Entity car = GameRun.Find<Entity>("Car");   // at (12, -8), 2 across
+            Transform player = Object.FindObjectOfType<Player>().transform;
+            player.position = new Vector3(12f, 0f, -12f);
+            run.Do("wait 0.5");
+            run.Do("mouse 960 540");   // ahead, at the car
+            for (int i = 0; i < 2; i++)
+            {
+                run.Do("press Fire1");
+                run.Do("wait 0.3");
+            }
+            Assert.Equal(50f, car.health);
+
+            player.position = new Vector3(12f, 0f, -20f);
+            run.Do("wait 0.5");
+            run.Do("press Grenade");
+            run.Do("wait 2.5");   // the blast is put away after 2 s, and the next grenade takes it again
+            float first = car.health;
+            run.Do("press Grenade");
+            run.Do("wait 2.5");
+            Assert.InRange(car.health, 0.1f, first - 10f);
         }
 
         [Fact]
@@ -93,6 +122,7 @@ namespace Tests
             Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.name == "ScorePopup(Clone)" && t.text == "50");
             Assert.Equal("+50 x1", GameGUI.current.streakText.text);
             run.Do("wait 5");
+            Assert.DoesNotContain(Object.FindObjectsOfType<Text>(), t => t.name == "ScorePopup(Clone)");
             Assert.Equal("50", GameGUI.current.scoreText.text);
             Assert.Equal(1, GameGUI.current.ks.killed);
         }
@@ -141,7 +171,7 @@ namespace Tests
             run.Do("wait 12");
             Assert.False(zombie.gameObject.activeSelf);
 
-            Assert.Same(zombie, Spawn("BasicZombie", new Vector3(0f, 0f, -12f)));
+            Assert.Same(zombie, Spawn("BasicZombie", new Vector3(0f, 0f, -30f)));   // out of aggro range
             run.Do("wait 0.5");
             Assert.Equal((100f, false, 14), (zombie.health, zombie.dead, zombie.gameObject.layer));
             Assert.True(zombie.GetComponent<Rigidbody>().isKinematic);

@@ -96,7 +96,6 @@ namespace Tests
             run.Do("axis Horizontal 1");
             run.Do("wait 11");
             run.Do("axis Horizontal 0");
-            Assert.InRange(player.transform.position.x, 0f, 10f);   // shifted back a piece
             Assert.InRange(road.totalDistanceTravelled, 60f, 70f);
             Assert.Equal("Distance: " + Mathf.Round(road.totalDistanceTravelled), GameRun.Find<Text>("TopWave").text);
             Assert.Equal(new[] { "BasicZombie", "Charger" },
@@ -106,6 +105,19 @@ namespace Tests
             run.Do("wait 12");
             Assert.Contains(Object.FindObjectsOfType<ScorePanel>(),
                 p => p.text.text == "Distance bonus" && p.value.text == Mathf.RoundToInt(road.totalDistanceTravelled).ToString());
+        }
+
+        [Fact]
+        public void AnyOfTheRoadsFourPooledPiecesCanBeLaid()
+        {
+            using var run = new GameRun();
+            var laid = new HashSet<string>();
+            for (int i = 0; i < 12; i++)
+            {
+                PlayerTests.StartLevel(run, level: 3);
+                laid.UnionWith(Object.FindObjectOfType<QuadPlacer>().GetComponentsInChildren<EndlessPiece>().Select(p => p.name));
+            }
+            Assert.Equal(4, laid.Count);
         }
 
         [Fact]

@@ -18,6 +18,8 @@ namespace Tests
             using var run = new GameRun();
             InputField query = GameRun.Find<InputField>("NameQuery");
             Assert.Matches("^[A-Za-z]+[0-9]+$", query.text);
+            run.Do("type SettingsNameInput Ghost");   // behind the query, in a closed menu
+            Assert.Equal("", PlayerPrefs.GetString("playerName"));
 
             run.Do("type NameQuery Alice");
             run.Do("click NameOK");
@@ -132,6 +134,8 @@ namespace Tests
             run.Do("click GrenadeP1");
             run.Do("press RB_1");
             run.Do("click SaveLoadout");
+            run.Do("press RB_1");   // in the main menu no slot steps
+            Assert.Equal("Implosion_ui", SpriteOf("GrenadeP1"));
 
             Assert.Equal("Shotgun", PlayerPrefs.GetString("primaryWeaponP1"));
             Assert.Equal("Lasergun", PlayerPrefs.GetString("secondaryWeaponP1"));
@@ -177,7 +181,7 @@ namespace Tests
             run.Do("click Survival_ForestCamp");
             run.Do("click Play");
             Assert.Equal("Survival_ForestCamp", Application.loadedLevelName);
-            Assert.True(Settings.singleplayerMode);
+            Assert.True(MainMenu.loadingScreen.activeSelf);   // over the new level for its first frame
             run.Do("frames 1");
             Assert.False(MainMenu.loadingScreen.activeSelf);
         }

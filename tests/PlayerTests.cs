@@ -48,7 +48,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PlayerShootsPunchesThrowsAGrenadeAndPauses()
+        public void PlayerShootsPunchesAndThrowsAGrenade()
         {
             using var run = new GameRun();
             StartLevel(run);
@@ -76,12 +76,6 @@ namespace Tests
             run.Do("wait 1");
             Assert.True(stone.dead);
             Assert.Empty(Object.FindObjectsOfType<GrenadeObject>());
-
-            run.Do("press Cancel");
-            Assert.Equal(0f, Time.timeScale);
-            run.Do("frames 1");
-            run.Do("press Cancel");
-            Assert.Equal(1f, Time.timeScale);
         }
 
         [Fact]
@@ -111,7 +105,7 @@ namespace Tests
             Assert.Equal(2, rifle.currentAmmoInMag);
             run.Do("wait 0.6");
             Assert.False(rifle.reloading);
-            Assert.Equal(4, rifle.currentAmmoInMag);   // the whole magazine is drawn: what was in it is lost
+            Assert.Equal(6, rifle.currentAmmoInMag);   // what was in it stays, the reserve fills what it can
             Assert.Equal(0, rifle.totalAmmo);
 
             run.Do("press Reload");

@@ -99,11 +99,23 @@ namespace Tests
             Assert.False(player.shield);
             Assert.NotNull(player.GetComponentInChildren<Cyclone>());
 
-            run.Do("wait 10");
+            MobileSpawner.current.spawnForever = false;
+            Enemy zombie = EnemyTests.Spawn("BasicZombie", player.transform.position + new Vector3(0f, 0f, 5f));
+            Rigidbody body = zombie.GetComponent<Rigidbody>();
+            for (int i = 0; i < 120 && body.isKinematic; i++) run.Do("frames 1");   // it walks into the cyclone
+            float thrownAt = (zombie.transform.position - player.transform.position).magnitude;
+            run.Do("wait 0.5");
+            Assert.True((zombie.transform.position - player.transform.position).magnitude > thrownAt + 0.05f);   // thrown back
+            Assert.Equal(Vector3.zero, body.velocity);   // and stopped by the ground
+
+            run.Do("wait 9");
             Assert.False(player.cyclone);
             Assert.Null(player.GetComponentInChildren<Cyclone>());
             Assert.True(player.shield);
             Assert.True(player.immortal);
+            run.Do("wait 10");
+            Assert.False(player.shield);
+            Assert.DoesNotContain(player.GetComponentsInChildren<Transform>(), t => t.name == "ShieldEffect(Clone)");
         }
 
         [Fact]

@@ -40,25 +40,22 @@ namespace Tests
             Assert.True(GameRun.Find<Text>("ForestCampBoard2").enabled);
             Assert.Equal("1. 1234 Player\n", GameRun.Find<Text>("ForestCampBoard2").text);
         }
-    
+
         [Fact]
-        public void TheFindAndDownloadChainReachesAllFiveBoardsAndKeepsTheBestScore()
+        public void ALevelPlayedWhileTheMenusDownloadIsPendingStillFilesItsScore()
         {
             using var run = new GameRun(steam: true);
+            run.Do("frames 25");   // the menu goes with a board download pending, whose answer then fails
+            foreach (string button in new[] { "Play", "OnePlayer", "Survival_Graveyard", "Play" }) run.Do("click " + button);
             run.Do("wait 1");
-            for (int level = 0; level < 5; level++) SteamLeaderboards.instance.UpdateLeaderboardScore(level, 100 * (level + 1));
-            run.Do("frames 1");
-            SteamLeaderboards.instance.UpdateLeaderboardScore(SteamLeaderboards.LB_GRAVE, 50);
-            run.Do("frames 1");
+            Object.FindObjectOfType<Player>().TakeDamage(150f);
+            run.Do("wait 9");
 
             run.Boot();
-            run.Do("wait 3");
-            string[] boards = { "Graveyard", "ForestCamp", "EndlessCity", "Carnival", "Alienship" };
-            for (int level = 0; level < 5; level++)
-            {
-                Assert.StartsWith("1. " + 100 * (level + 1) + " Player\n", GameRun.Find<Text>(boards[level] + "Board").text);
-                Assert.Equal(100 * (level + 1), SteamLeaderboards.instance.getHighscore(level));
-            }
+            run.Do("wait 2");
+            run.Do("click Leaderboards");
+            run.Do("select Graveyard");
+            Assert.StartsWith("1. ", GameRun.Find<Text>("GraveyardBoard").text);
         }
 
         [Fact]

@@ -23,26 +23,14 @@ namespace Steamworks
         public int m_cEntryCount;
     }
 
-    public struct LeaderboardScoreUploaded_t
-    {
-        public byte m_bSuccess;
-        public SteamLeaderboard_t m_hSteamLeaderboard;
-        public int m_nScore;
-        public byte m_bScoreChanged;
-        public int m_nGlobalRankNew;
-        public int m_nGlobalRankPrevious;
-    }
+    public struct LeaderboardScoreUploaded_t { }
 
     public struct LeaderboardUGCSet_t
     {
         public SteamLeaderboard_t m_hSteamLeaderboard;
     }
 
-    public struct NumberOfCurrentPlayers_t
-    {
-        public byte m_bSuccess;
-        public int m_cPlayers;
-    }
+    public struct NumberOfCurrentPlayers_t { }
 
     public struct GlobalAchievementPercentagesReady_t { }
 

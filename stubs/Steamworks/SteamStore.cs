@@ -127,13 +127,5 @@ namespace Steamworks
             });
             return list;
         }
-
-        internal static int RankOf(Board board, ulong user)
-        {
-            List<Entry> ranked = Ranked(board);
-            for (int i = 0; i < ranked.Count; i++)
-                if (ranked[i].user == user) return i + 1;
-            return 0;
-        }
     }
 }

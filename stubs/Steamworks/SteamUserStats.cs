@@ -77,7 +77,6 @@ namespace Steamworks
             SteamStore.Board board = SteamStore.BoardOf(hSteamLeaderboard);
             if (board == null) return SteamAPICall_t.Invalid;
 
-            int previousRank = SteamStore.RankOf(board, SteamStore.LocalId);
             SteamStore.Entry entry = board.entries.Find(e => e.user == SteamStore.LocalId);
             bool change = entry == null
                 || eLeaderboardUploadScoreMethod == ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodForceUpdate
@@ -96,15 +95,7 @@ namespace Steamworks
                 if (count > 0) Array.Copy(pScoreDetails, entry.details, count);
                 SteamStore.Save();
             }
-            return SteamAPI.Complete(new LeaderboardScoreUploaded_t
-            {
-                m_bSuccess = 1,
-                m_hSteamLeaderboard = hSteamLeaderboard,
-                m_nScore = nScore,
-                m_bScoreChanged = (byte)(change ? 1 : 0),
-                m_nGlobalRankNew = SteamStore.RankOf(board, SteamStore.LocalId),
-                m_nGlobalRankPrevious = previousRank,
-            });
+            return SteamAPI.Complete(new LeaderboardScoreUploaded_t());
         }
 
         /// <summary>
@@ -205,10 +196,9 @@ namespace Steamworks
 
         // ---- Players, global achievement percentages, global stats ----
 
-        /// <summary>The local client is the only player.</summary>
         public static SteamAPICall_t GetNumberOfCurrentPlayers()
         {
-            return SteamAPI.Complete(new NumberOfCurrentPlayers_t { m_bSuccess = 1, m_cPlayers = 1 });
+            return SteamAPI.Complete(new NumberOfCurrentPlayers_t());
         }
 
         /// <summary>After this, the percentages read from the local achievements: 100 if achieved, else 0.</summary>

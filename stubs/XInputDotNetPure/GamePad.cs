@@ -24,8 +24,7 @@ namespace XInputDotNetPure
 
     public struct GamePadTriggers
     {
-        internal GamePadTriggers(float left, float right) { Left = left; Right = right; }
-        public float Left { get; }
+        internal GamePadTriggers(float right) { Right = right; }
         public float Right { get; }
     }
 
@@ -39,22 +38,7 @@ namespace XInputDotNetPure
         public ButtonState X { get { return Of("x"); } }
         public ButtonState Y { get { return Of("y"); } }
         public ButtonState Start { get { return Of("start"); } }
-        public ButtonState Back { get { return Of("back"); } }
-        public ButtonState LeftShoulder { get { return Of("leftshoulder"); } }
         public ButtonState RightShoulder { get { return Of("rightshoulder"); } }
-        public ButtonState LeftStick { get { return Of("leftstick"); } }
-        public ButtonState RightStick { get { return Of("rightstick"); } }
-    }
-
-    public struct GamePadDPad
-    {
-        private readonly HashSet<string> pressed;
-        internal GamePadDPad(HashSet<string> pressed) { this.pressed = pressed; }
-        private ButtonState Of(string name) { return pressed != null && pressed.Contains(name) ? ButtonState.Pressed : ButtonState.Released; }
-        public ButtonState Up { get { return Of("up"); } }
-        public ButtonState Down { get { return Of("down"); } }
-        public ButtonState Left { get { return Of("left"); } }
-        public ButtonState Right { get { return Of("right"); } }
     }
 
     /// <summary>A snapshot of one pad; a disconnected pad reads all zero and released.</summary>
@@ -66,34 +50,30 @@ namespace XInputDotNetPure
             ThumbSticks = sticks;
             Triggers = triggers;
             Buttons = new GamePadButtons(pressed);
-            DPad = new GamePadDPad(pressed);
         }
 
         public bool IsConnected { get; }
         public GamePadThumbSticks ThumbSticks { get; }
         public GamePadTriggers Triggers { get; }
         public GamePadButtons Buttons { get; }
-        public GamePadDPad DPad { get; }
     }
 
     /// <summary>
     /// Four pad slots that the host connects and moves (Connect, SetStick, SetButton, SetTrigger);
-    /// the game reads them with GetState and its SetVibration calls are recorded (LastVibration).
+    /// the game reads them with GetState; SetVibration has no motors to drive.
     /// </summary>
     public static class GamePad
     {
         private sealed class Pad
         {
             public bool connected;
-            public float lx, ly, rx, ry, lt, rt;
+            public float lx, ly, rx, ry, rt;
             public readonly HashSet<string> pressed = new HashSet<string>();
-            public float vibrationLeft, vibrationRight;
         }
 
         private static readonly string[] ButtonNames =
         {
-            "a", "b", "x", "y", "start", "back", "leftshoulder", "rightshoulder", "leftstick", "rightstick",
-            "up", "down", "left", "right",
+            "a", "b", "x", "y", "start", "rightshoulder",
         };
 
         private static readonly Pad[] pads = { new Pad(), new Pad(), new Pad(), new Pad() };
@@ -111,16 +91,11 @@ namespace XInputDotNetPure
             if (!pad.connected) return new GamePadState(false, new GamePadThumbSticks(), new GamePadTriggers(), null);
             return new GamePadState(true,
                 new GamePadThumbSticks(new GamePadStick(pad.lx, pad.ly), new GamePadStick(pad.rx, pad.ry)),
-                new GamePadTriggers(pad.lt, pad.rt),
+                new GamePadTriggers(pad.rt),
                 new HashSet<string>(pad.pressed));
         }
 
-        public static void SetVibration(PlayerIndex playerIndex, float leftMotor, float rightMotor)
-        {
-            Pad pad = PadOf(playerIndex);
-            pad.vibrationLeft = Clamp(leftMotor, 0f, 1f);
-            pad.vibrationRight = Clamp(rightMotor, 0f, 1f);
-        }
+        public static void SetVibration(PlayerIndex playerIndex, float leftMotor, float rightMotor) { }
 
         // ---- Host side ----
 
@@ -131,7 +106,7 @@ namespace XInputDotNetPure
             pad.connected = connected;
             if (!connected)
             {
-                pad.lx = pad.ly = pad.rx = pad.ry = pad.lt = pad.rt = 0f;
+                pad.lx = pad.ly = pad.rx = pad.ry = pad.rt = 0f;
                 pad.pressed.Clear();
             }
         }
@@ -147,8 +122,7 @@ namespace XInputDotNetPure
         }
 
         /// <summary>
-        /// Presses or releases a button by name (any case): A, B, X, Y, Start, Back, LeftShoulder,
-        /// RightShoulder, LeftStick, RightStick, or the DPad's Up, Down, Left, Right.
+        /// Presses or releases a button by name (any case): A, B, X, Y, Start, RightShoulder.
         /// </summary>
         public static void SetButton(PlayerIndex playerIndex, string name, bool pressed)
         {
@@ -159,23 +133,14 @@ namespace XInputDotNetPure
             else pad.pressed.Remove(key);
         }
 
-        /// <summary>Sets the left (or right) trigger, clamped to 0..1.</summary>
+        /// <summary>Sets the right trigger, clamped to 0..1 (the game reads no left trigger).</summary>
         public static void SetTrigger(PlayerIndex playerIndex, bool left, float value)
         {
             Pad pad = PadOf(playerIndex);
-            value = Clamp(value, 0f, 1f);
-            if (left) pad.lt = value;
-            else pad.rt = value;
+            if (!left) pad.rt = Clamp(value, 0f, 1f);
         }
 
-        /// <summary>The motor speeds the game last set on this pad.</summary>
-        public static (float left, float right) LastVibration(PlayerIndex playerIndex)
-        {
-            Pad pad = PadOf(playerIndex);
-            return (pad.vibrationLeft, pad.vibrationRight);
-        }
-
-        /// <summary>All pads unplugged and still, no vibration recorded (a fresh start for a test).</summary>
+        /// <summary>All pads unplugged and still (a fresh start for a test).</summary>
         public static void Reset()
         {
             for (int i = 0; i < pads.Length; i++) pads[i] = new Pad();

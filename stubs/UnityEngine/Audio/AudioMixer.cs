@@ -2,19 +2,8 @@
 
 namespace UnityEngine.Audio
 {
-    /// <summary>A named mixer (name set after new); it records the snapshot last transitioned to and the time asked for.</summary>
+    /// <summary>A named mixer (name set after new).</summary>
     public class AudioMixer : Object
     {
-        /// <summary>The snapshot of the latest TransitionTo call (null before any).</summary>
-        public AudioMixerSnapshot currentSnapshot { get; private set; }
-
-        /// <summary>The timeToReach of that call, in seconds.</summary>
-        public float transitionTime { get; private set; }
-
-        internal void RecordTransition(AudioMixerSnapshot snapshot, float timeToReach)
-        {
-            currentSnapshot = snapshot;
-            transitionTime = timeToReach;
-        }
     }
 }

@@ -58,11 +58,6 @@ namespace UnityEngine
             PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = repeatRate });
         }
 
-        public void CancelInvoke()
-        {
-            PlayerLoop.invokes.RemoveAll(i => i.owner == this);
-        }
-
         public static void print(object message) { Debug.Log(message); }
     }
 }

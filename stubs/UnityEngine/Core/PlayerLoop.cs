@@ -29,9 +29,6 @@ namespace UnityEngine
         /// <summary>Raised after the FixedUpdate messages of every fixed step.</summary>
         public static event Action FixedStepped;
 
-        /// <summary>Raised once a frame after LateUpdate and OnGUI.</summary>
-        public static event Action FrameEnded;
-
         public static int LoadedLevel { get; private set; } = -1;
         public static string LoadedLevelName { get { return scenes.TryGetValue(LoadedLevel, out Scene s) ? s.name : ""; } }
 
@@ -115,7 +112,6 @@ namespace UnityEngine
             RunStarts();
             Broadcast("LateUpdate");
             Broadcast("OnGUI");
-            FrameEnded?.Invoke();
             ResumeCoroutines(Coroutine.Wait.EndOfFrame);
             coroutines.RemoveAll(c => c.done);
             RunDestroys();
@@ -206,7 +202,7 @@ namespace UnityEngine
             if (c.destroyed) return;
             if (c.live) { c.live = false; Messages.Send(c, "OnDisable"); }
             if (c.awoken) Messages.Send(c, "OnDestroy");
-            if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); mb.CancelInvoke(); }
+            if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); invokes.RemoveAll(i => i.owner == mb); }
             c.destroyed = true;
         }
     }

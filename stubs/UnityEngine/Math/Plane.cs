@@ -12,9 +12,6 @@ namespace UnityEngine
             m_Distance = -Vector3.Dot(m_Normal, inPoint);
         }
 
-        public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-        public float distance { get { return m_Distance; } set { m_Distance = value; } }
-
         // enter = distance along the ray to the plane; true only when the ray hits it ahead of its origin.
         public bool Raycast(Ray ray, out float enter)
         {

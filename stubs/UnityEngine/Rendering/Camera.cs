@@ -29,17 +29,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Vertical field of view in degrees.</summary>
-        public float fieldOfView
-        {
-            get { return m_FieldOfView; }
-            set { m_FieldOfView = value; }
-        }
-
         /// <summary>
         /// Plain top-down mapping, as if the camera looked straight down (its rotation is ignored): the
         /// centre of a 1920 x 1080 screen is under the camera, screen x runs along world +x and screen y
-        /// along world +z, and one pixel covers h * tan(fieldOfView / 2) / 540 world units, h being the
+        /// along world +z, and one pixel covers h * tan(m_FieldOfView / 2) / 540 world units, h being the
         /// camera's height above y = 0 (the view's half height at the ground). The ray starts at the
         /// camera's height above that ground point and points straight down.
         /// </summary>

@@ -66,7 +66,7 @@ public class Killstreak : MonoBehaviour
         if (i == 0) score += Mathf.RoundToInt(streakPoints[i]); else score2 += Mathf.RoundToInt(streakPoints[i]);
         for (int tier = tierKills.Length - 1; tier >= 0; tier--)
         {
-            if (streakKills[i] >= tierKills[tier] && gui.pc != null && i < gui.pc.Length)
+            if (streakKills[i] >= tierKills[tier])
             {
                 gui.pc[i].player.killstreaks[tier]++;
                 break;

@@ -32,12 +32,6 @@ public class ObjectPool : MonoBehaviour
     {
         for (int i = 0; i < objects.Count; i++)
         {
-            // Items destroyed along with a former parent are dropped from the list.
-            if (!objects[i])
-            {
-                objects.RemoveAt(i--);
-                continue;
-            }
             if (!objects[i].activeSelf)
             {
                 return objects[i];

@@ -74,10 +74,6 @@ public class PlayerController : MonoBehaviour
         currentGun = primaryGun;
 
         selectedGrenade = PlayerPrefs.GetInt("grenade" + p);
-        if (selectedGrenade < 0 || selectedGrenade >= grenades.Length)
-        {
-            selectedGrenade = 0;
-        }
         gui.SetGrenadeVisible(selectedGrenade, true, Player1);
     }
 

@@ -69,12 +69,7 @@ public class Vibrate : MonoBehaviour
     /// </summary>
     PlayerController PadPlayer(int p)
     {
-        GameGUI gui = GameGUI.current;
-        if (!gui || gui.pc == null || gui.pc.Length <= p)
-        {
-            return null;
-        }
-        PlayerController pc = gui.pc[p];
+        PlayerController pc = GameGUI.current.pc[p];
         if (!pc || pc.MouseAndKeyboard || !GamePad.GetState(pc.playerIndex).IsConnected)
         {
             return null;

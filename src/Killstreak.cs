@@ -54,7 +54,14 @@ public class Killstreak : MonoBehaviour
         streakPoints[i] += p;
         if (isEnemy)
         {
-            if (i == 0) killed++; else killed2++;
+            if (i == 0)
+            {
+                killed++;
+            }
+            else
+            {
+                killed2++;
+            }
             streakKills[i]++;
         }
         streakTimer[i] = gui.stopStreakTime;
@@ -63,7 +70,14 @@ public class Killstreak : MonoBehaviour
 
     void Fold(int i)
     {
-        if (i == 0) score += Mathf.RoundToInt(streakPoints[i]); else score2 += Mathf.RoundToInt(streakPoints[i]);
+        if (i == 0)
+        {
+            score += Mathf.RoundToInt(streakPoints[i]);
+        }
+        else
+        {
+            score2 += Mathf.RoundToInt(streakPoints[i]);
+        }
         for (int tier = tierKills.Length - 1; tier >= 0; tier--)
         {
             if (streakKills[i] >= tierKills[tier])
@@ -82,9 +96,13 @@ public class Killstreak : MonoBehaviour
     {
         for (int i = 0; i < 2; i++)
         {
-            if (streakTimer[i] > 0 && (streakTimer[i] -= Time.deltaTime) <= 0)
+            if (streakTimer[i] > 0)
             {
-                Fold(i);
+                streakTimer[i] -= Time.deltaTime;
+                if (streakTimer[i] <= 0)
+                {
+                    Fold(i);
+                }
             }
         }
         DrawTexts();
@@ -102,6 +120,16 @@ public class Killstreak : MonoBehaviour
     void Draw(Text scoreText, Text streakText, int value, int i)
     {
         if (scoreText) scoreText.text = value.ToString();
-        if (streakText) streakText.text = streakPoints[i] > 0 ? "+" + Mathf.RoundToInt(streakPoints[i]) + " x" + streakKills[i] : string.Empty;
+        if (streakText)
+        {
+            if (streakPoints[i] > 0)
+            {
+                streakText.text = "+" + Mathf.RoundToInt(streakPoints[i]) + " x" + streakKills[i];
+            }
+            else
+            {
+                streakText.text = string.Empty;
+            }
+        }
     }
 }

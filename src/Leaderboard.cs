@@ -36,7 +36,11 @@ public class Leaderboard : MonoBehaviour
         List<string[]> entries = Load(level);
         // Placed below every score at least as high, so the list stays best first.
         int at = entries.FindIndex(e => int.Parse(e[1]) < score);
-        entries.Insert(at < 0 ? entries.Count : at, new[] { name, score.ToString(), time.ToString() });
+        if (at < 0)
+        {
+            at = entries.Count;
+        }
+        entries.Insert(at, new[] { name, score.ToString(), time.ToString() });
         if (entries.Count > maxEntries) entries.RemoveRange(maxEntries, entries.Count - maxEntries);
 
         List<string> lines = new List<string>();

@@ -40,7 +40,15 @@ public class MobileSpawner : Spawner
     {
         foreach (GameObject enemy in new List<GameObject>(enemyList))
         {
-            Enemy e = enemy ? enemy.GetComponent<Enemy>() : null;
+            Enemy e;
+            if (enemy)
+            {
+                e = enemy.GetComponent<Enemy>();
+            }
+            else
+            {
+                e = null;
+            }
             if (e && !e.dead)
             {
                 e.Die();

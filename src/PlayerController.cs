@@ -67,7 +67,15 @@ public class PlayerController : MonoBehaviour
         gui = GameGUI.current;
         menu = GameObject.FindGameObjectWithTag("GUI").GetComponent<InGameMenu>();
 
-        string p = Player1 ? "P1" : "P2";
+        string p;
+        if (Player1)
+        {
+            p = "P1";
+        }
+        else
+        {
+            p = "P2";
+        }
         primaryGun = MakeGun(primaryWeapons, PlayerPrefs.GetString("primaryWeapon" + p));
         secondaryGun = MakeGun(secondaryWeapons, PlayerPrefs.GetString("secondaryWeapon" + p));
         secondaryGun.gameObject.SetActive(false);
@@ -100,7 +108,14 @@ public class PlayerController : MonoBehaviour
         ReadInput();
         if (pause)
         {
-            if (menu.menuOn) menu.MenuOff(); else menu.MenuOn();
+            if (menu.menuOn)
+            {
+                menu.MenuOff();
+            }
+            else
+            {
+                menu.MenuOn();
+            }
         }
         if (menu.menuOn || player.dead)
         {
@@ -116,7 +131,15 @@ public class PlayerController : MonoBehaviour
         {
             move = move.normalized;
         }
-        float slow = Time.time < slowedUntil ? slowFactor : 1f;
+        float slow;
+        if (Time.time < slowedUntil)
+        {
+            slow = slowFactor;
+        }
+        else
+        {
+            slow = 1f;
+        }
         controller.Move((move * speed * player.runMulti * slow + Vector3.down * fallSpeed) * Time.deltaTime);
 
         if (fire) currentGun.Shoot();
@@ -139,7 +162,14 @@ public class PlayerController : MonoBehaviour
             move = new Vector3(Input.GetAxis("Horizontal"), 0f, Input.GetAxis("Vertical"));
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             float enter;
-            look = new Plane(Vector3.up, transform.position).Raycast(ray, out enter) ? ray.GetPoint(enter) - transform.position : Vector3.zero;
+            if (new Plane(Vector3.up, transform.position).Raycast(ray, out enter))
+            {
+                look = ray.GetPoint(enter) - transform.position;
+            }
+            else
+            {
+                look = Vector3.zero;
+            }
             fire = Input.GetButtonDown("Fire1");
             fireHeld = Input.GetButton("Fire1");
             reload = Input.GetButtonDown("Reload");
@@ -187,9 +217,23 @@ public class PlayerController : MonoBehaviour
     void SwitchWeapon()
     {
         currentGun.gameObject.SetActive(false);
-        currentGun = currentGun == primaryGun ? secondaryGun : primaryGun;
+        if (currentGun == primaryGun)
+        {
+            currentGun = secondaryGun;
+        }
+        else
+        {
+            currentGun = primaryGun;
+        }
         currentGun.gameObject.SetActive(true);
-        gui.WeaponSwitch(Player1 ? 0 : 1);
+        if (Player1)
+        {
+            gui.WeaponSwitch(0);
+        }
+        else
+        {
+            gui.WeaponSwitch(1);
+        }
         currentGun.UpdateAmmoGui();
     }
 
@@ -244,7 +288,15 @@ public class PlayerController : MonoBehaviour
         {
             player.audioSource.PlayOneShot(clips[Random.Range(0, clips.Length)]);
         }
-        Vector3 dir = move.sqrMagnitude > 0.01f ? move.normalized : transform.forward;
+        Vector3 dir;
+        if (move.sqrMagnitude > 0.01f)
+        {
+            dir = move.normalized;
+        }
+        else
+        {
+            dir = transform.forward;
+        }
         for (float t = 0f; t < dashTime; t += Time.deltaTime)
         {
             controller.Move(dir * dashSpeed * Time.deltaTime);

@@ -67,7 +67,15 @@ public class Settings : MonoBehaviour
     static Configuration LoadConfig()
     {
         string path = ConfigPath();
-        Configuration cfg = File.Exists(path) ? Configuration.LoadFromFile(path) : new Configuration();
+        Configuration cfg;
+        if (File.Exists(path))
+        {
+            cfg = Configuration.LoadFromFile(path);
+        }
+        else
+        {
+            cfg = new Configuration();
+        }
         SetDefault(cfg, "MaxFPS", "60");
         SetDefault(cfg, "FilmGrain", "True");
         SetDefault(cfg, "FXAA", "True");

@@ -21,7 +21,14 @@ public class xenoblasterDrop : MonoBehaviour
     void Update()
     {
         Vector3 p = gondola.localPosition;
-        p.y += rising ? riseSpeed * Time.deltaTime : -dropSpeed * Time.deltaTime;
+        if (rising)
+        {
+            p.y += riseSpeed * Time.deltaTime;
+        }
+        else
+        {
+            p.y -= dropSpeed * Time.deltaTime;
+        }
         if (p.y >= bottom + height) rising = false;
         if (p.y <= bottom)
         {

@@ -35,6 +35,16 @@ public class Settings : MonoBehaviour
         useGamepad = false;
     }
 
+    public void EnableSingleplayerMode()
+    {
+        singleplayerMode = true;
+    }
+
+    public void DisableSingleplayerMode()
+    {
+        singleplayerMode = false;
+    }
+
     /// <summary>
     /// Applies the frame cap, and film grain and FXAA when the main camera has those effects,
     /// then saves client.cfg.

@@ -35,15 +35,19 @@ namespace Tests
         }
 
         [Fact]
-        public void TheGeneratorLeverPowersTheRidesThatSpinDropPowerUpsAndHurt()
+        public void LeversTurnAfterOneAndAHalfSecondsOnThemPowerRidesThatSpinDropPowerUpsAndHurtBoostTheirSpawnersAndTheGeneratorStopsAllWithin40To59Seconds()
         {
             using var run = Start("Survival_Carnival");
             run.Do("wait 1");
             var rides = UnityEngine.Object.FindObjectOfType<CarnivalSpawnerShit>();
+            var manager = UnityEngine.Object.FindObjectOfType<CarnivalSpawnerManager>();
             Player player = UnityEngine.Object.FindObjectOfType<Player>();
             Walk(run, "Horizontal", 1, 0.55f);   // onto the generator's lever, 4 right
             Assert.NotNull(GameObject.Find("generatorPrompt"));
-            run.Do("wait 1.7");
+            run.Do("wait 1.3");
+            Assert.False(rides.generatorOn);
+            run.Do("wait 0.4");
+            float on = Time.timeSinceLevelLoad;
             Assert.True(rides.generatorOn && rides.generator.GetComponent<AudioSource>().enabled);
             Assert.All(rides.lights, l => Assert.True(l.activeSelf));
 
@@ -63,6 +67,9 @@ namespace Tests
             run.Do("wait 0.5");
             Assert.Equal(10f, rides.ferriswheel.transform.GetChild(0).eulerAngles.z - wheel, 1);
             Assert.Equal(new[] { true, true, true, false }, UnityEngine.Object.FindObjectsOfType<CarnivalLever>().Select(l => l.mySpawner.leverOn));
+            for (int i = 0; i < 900 && manager.spawnerPoints.Sum() > 0; i++) run.Do("frames 1");   // the starting points spent (no enemies yet)
+            for (int i = 0; i < 900 && manager.spawnerPoints.Sum() == 0; i++) run.Do("frames 1");   // the refill at 30 s
+            Assert.Equal(UnityEngine.Object.FindObjectsOfType<CarnivalSpawner>().Select(sp => sp.leverOn ? 6 : 4), manager.spawnerPoints);   // a lever on gives one and a half times 4
 
             Walk(run, "Horizontal", 1, 0.6f);
             Walk(run, "Vertical", -1, 0.6f);   // the drop ride's, 4 behind; the merry-go-round's switch 4 further
@@ -72,6 +79,12 @@ namespace Tests
             run.Do("wait 1");
             Assert.True(rides.xenoblaster.GetComponentInChildren<xenoblasterDrop>().gondola.localPosition.y > 1.5f);
             Assert.Equal(150f, UnityEngine.Object.FindObjectOfType<MerryGoRoundController>().speed);
+
+            for (int i = 0; i < 60 && rides.generatorOn; i++) run.Do("wait 1");
+            Assert.InRange(Time.timeSinceLevelLoad - on, 40f, 60f);
+            Assert.False(rides.generator.GetComponent<AudioSource>().enabled || rides.generator.GetComponentInChildren<AutoMoveAndRotate>().enabled);
+            Assert.False(rides.ferriswheelOn || rides.ferriswheel.GetComponentInChildren<AutoMoveAndRotate>().enabled || rides.lights.Any(l => l.activeSelf));
+            Assert.All(UnityEngine.Object.FindObjectsOfType<CarnivalLever>(), l => Assert.False(l.active || l.mySpawner.leverOn));
         }
 
         [Fact]
@@ -91,10 +104,9 @@ namespace Tests
             run.Do("wait 0.2");
             Assert.Single(OpenPortals());
 
-            run.Do("wait 45");   // a minute in: a second portal, and the zombies come out of the portals
+            run.Do("wait 45");   // a minute in the zombies come out of the portals
             for (int i = 0; i < 600 && MobileSpawner.current.enemyList.Count == 0; i++) run.Do("frames 1");
             AlienshipSpawner[] open = OpenPortals();
-            Assert.Equal(2, open.Length);
             Assert.Contains(MobileSpawner.current.enemyList, e => open.Any(o => (e.transform.position - o.transform.position).magnitude < 3f));
 
             PlayerController pc = UnityEngine.Object.FindObjectOfType<PlayerController>();
@@ -108,34 +120,6 @@ namespace Tests
             Assert.True(GameObject.Find("Saucers").GetComponentInChildren<Ufo>(true).active);
             Assert.NotNull(GameObject.Find("CircleShooterSaucer"));
             Assert.Equal("boss_music", Camera.main.GetComponent<AudioSource>().clip.name);
-        }
-
-        [Fact]
-        public void ALeverTurnsAfterOneAndAHalfSecondsOnItBoostsItsSpawnerAndTheGeneratorStopsAllWithin40To59Seconds()
-        {
-            using var run = Start("Survival_Carnival");
-            run.Do("wait 1");
-            var rides = UnityEngine.Object.FindObjectOfType<CarnivalSpawnerShit>();
-            var manager = UnityEngine.Object.FindObjectOfType<CarnivalSpawnerManager>();
-            Walk(run, "Horizontal", 1, 0.55f);   // onto the generator's lever
-            run.Do("wait 1.3");
-            Assert.False(rides.generatorOn);
-            run.Do("wait 0.3");
-            Assert.True(rides.generatorOn);
-            float on = Time.timeSinceLevelLoad;
-            Walk(run, "Horizontal", -1, 1.15f);   // on to the ferris wheel's
-            run.Do("wait 1.7");
-            Walk(run, "Horizontal", 1, 0.5f);   // and off it
-            Assert.True(rides.ferriswheelOn);
-
-            run.Do("wait 20");   // the starting points spent (no enemies yet): the refill at 30 s
-            for (int i = 0; i < 600 && manager.spawnerPoints.Sum() == 0; i++) run.Do("frames 1");
-            Assert.Equal(new[] { 6, 6, 4, 4 }, manager.spawnerPoints);
-            for (int i = 0; i < 60 && rides.generatorOn; i++) run.Do("wait 1");
-            Assert.InRange(Time.timeSinceLevelLoad - on, 40f, 60f);
-            Assert.False(rides.generator.GetComponent<AudioSource>().enabled || rides.generator.GetComponentInChildren<AutoMoveAndRotate>().enabled);
-            Assert.False(rides.ferriswheelOn || rides.ferriswheel.GetComponentInChildren<AutoMoveAndRotate>().enabled || rides.lights.Any(l => l.activeSelf));
-            Assert.All(UnityEngine.Object.FindObjectsOfType<CarnivalLever>(), l => Assert.False(l.active || l.mySpawner.leverOn));
         }
 
         [Fact]

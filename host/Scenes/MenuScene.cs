@@ -14,7 +14,7 @@ namespace Host
             SteamLeaderboards steam = SteamObjects.Build();
             var eventSystem = new GameObject("EventSystem", typeof(EventSystem)).GetComponent<EventSystem>();
             new GameObject("GAv3", typeof(GoogleAnalyticsV3));
-            new GameObject("Settings", typeof(Settings));
+            var gameSettings = new GameObject("Settings", typeof(Settings)).GetComponent<Settings>();
             new GameObject("MenuCamera", typeof(Animator), typeof(MenuIntro));
             var audio = new GameObject("MenuAudio", typeof(AudioSource)).AddComponent<MenuButtonAudioControl>();
             audio.audioSource = audio.GetComponent<AudioSource>();
@@ -47,8 +47,8 @@ namespace Host
             greenlight.greenlightWindow = Ui.Rect("GreenlightBanner", canvas);
             Ui.Button("Greenlight", greenlight.greenlightWindow.transform, "Vote for us", greenlight.OpenGreenlightPage);
 
-            Button onePlayer = Ui.Button("OnePlayer", mode.transform, "1 Player", () => Settings.singleplayerMode = true, () => manager.ShowMenu(levels));
-            Button coop = Ui.Button("Coop", mode.transform, "Co-op", () => Settings.singleplayerMode = false, () => manager.ShowMenu(levels));
+            Button onePlayer = Ui.Button("OnePlayer", mode.transform, "1 Player", gameSettings.EnableSingleplayerMode, () => manager.ShowMenu(levels));
+            Button coop = Ui.Button("Coop", mode.transform, "Co-op", gameSettings.DisableSingleplayerMode, () => manager.ShowMenu(levels));
             manager.gamepadInteractables = new[] { coop };
             manager.gamepadNotFoundTexts = new[] { Ui.Text("CoopNeedsPad", mode.transform, "Co-op needs a gamepad") };
             Back(mode, main, play);

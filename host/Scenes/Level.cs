@@ -88,7 +88,7 @@ namespace Host
                 Gun("Lasergun", 3, global::Gun.GunType.Semi, 120f, 10, 40, 1.5f, 1, 0f, 40f, bullet),
                 Gun("Minigun", 4, global::Gun.GunType.Auto, 1200f, 100, 200, 3f, 1, 4f, 8f, bullet) };
             pc.grenades = new[] { Grenade("Grenade", GrenadeObject.GrenadeType.Grenade), Grenade("Implosion", GrenadeObject.GrenadeType.Implosion),
-                Grenade("Molotov", GrenadeObject.GrenadeType.Molotov) };
+                Grenade("TNT", GrenadeObject.GrenadeType.TNT) };
 
             var melee = prefab.AddComponent<Melee>();
             melee.damage = 50f;

@@ -141,7 +141,7 @@ namespace Host
             select.es = eventSystem;
             select.primaryWeapons = new List<Sprite> { Ui.Sprite("Rifle_ui"), Ui.Sprite("Shotgun_ui"), Ui.Sprite("SMG_ui") };
             select.secondaryWeapons = new List<Sprite> { Ui.Sprite("Lasergun_ui"), Ui.Sprite("Minigun_ui") };
-            select.grenades = new List<Sprite> { Ui.Sprite("Grenade_ui"), Ui.Sprite("Implosion_ui"), Ui.Sprite("Molotov_ui") };
+            select.grenades = new List<Sprite> { Ui.Sprite("Grenade_ui"), Ui.Sprite("Implosion_ui"), Ui.Sprite("TNT_ui") };
             Func<string, Transform, Sprite, GameObject> slot = (name, panel, sprite) =>
             {
                 GameObject b = Ui.Icon(name, panel, sprite).gameObject;

@@ -52,9 +52,8 @@ public class BarrelExplode : Entity
         }
         if(barrelDestroyed != null)
         {
-            // The AudioSource is on this object, which is destroyed right after, so the clip may
-            // be cut off.
-            audioSourceBarrell.PlayOneShot(barrelDestroyed);
+            // Played at the spot, not on this object's AudioSource, which is destroyed right after.
+            AudioSource.PlayClipAtPoint(barrelDestroyed, transform.position);
         }
         Destroy(gameObject);
     }

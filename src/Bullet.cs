@@ -135,6 +135,11 @@ public class Bullet : MonoBehaviour
 	void OnCollisionEnter(Collision hitCollision)
 	{
 		Transform hitTransform = hitCollision.collider.transform;
+		// A plain collision records no ray hit, and its step is the one that led here, even when it
+		// was too short for the ray cast.
+		hitInfo = new RaycastHit();
+		movementThisStep = myRigidbody.position - previousPosition;
+		movementMagnitude = movementThisStep.magnitude;
 		if (bazooka) {
 			BazookaExplosion();
 		}
@@ -348,9 +353,13 @@ public class Bullet : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Also disables the bullet, so later SetActive(false) calls on the same path are repeats.
+	/// Also disables the bullet, so later SetActive(false) calls on the same path are repeats, and a
+	/// later call on the same hit (a collision goes on into HitEntity) spawns no second explosion.
 	/// </summary>
 	public void BazookaExplosion() {
+		if (!gameObject.activeSelf) {
+			return;
+		}
 		explosion = explosiveBulletsPool.GetNextObject();
 		explosion.transform.position = transform.position;
 		explosion.transform.rotation = transform.rotation;

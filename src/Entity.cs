@@ -113,7 +113,9 @@ public class Entity : MonoBehaviour
                 int soundToPlay = UnityEngine.Random.Range (0, hitSounds.Length);
                 audioSource.PlayOneShot (hitSounds [soundToPlay], hitSoundVolume);
             }
-            StartCoroutine (FlashOutline ());
+            if (flashOutline) {
+                StartCoroutine (FlashOutline ());
+            }
         }
     }
 

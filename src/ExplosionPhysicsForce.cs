@@ -78,6 +78,7 @@ public class ExplosionPhysicsForce : MonoBehaviour
         // right after enabling.
         moveCars = false;
         previousTargets.Clear();
+        hitEnemyAmount = 0;
     }
 
 	Light explosionLight;
@@ -173,8 +174,8 @@ public class ExplosionPhysicsForce : MonoBehaviour
 			
 			Time.timeScale = 1f;
 			Time.fixedDeltaTime = 0.01f;
-			// Cleared only here, so kills from explosions below the threshold carry into the next
-			// one.
+			// Also cleared on each enable, so kills from an explosion below the threshold do not
+			// carry into the next one.
 			hitEnemyAmount = 0;
 		}
 		

@@ -146,7 +146,8 @@ public class GrenadeObject : MonoBehaviour {
 				explosion = Instantiate(ExplosionEffect, transform.position, transform.rotation) as GameObject;
 			}
 
-			audioSource.PlayOneShot(explosionSound);
+			// Played at the spot, not on this object's source, which goes with the object below.
+			AudioSource.PlayClipAtPoint(explosionSound, transform.position);
 		}
 		
 		Destroy(gameObject);

@@ -302,8 +302,12 @@ public class Gun : MonoBehaviour
     {
         if (!infiniteAmmo)
         {
-            // A timer of zero means no recharge is running yet. The first call with a magazine
-            // that is not full starts it.
+            // A timer of zero means no recharge is running yet. A full magazine stops it, so time
+            // spent full does not count, and the first call with a magazine that is not full starts it.
+            if (currentAmmoInMag >= ammoPerMag)
+            {
+                rechargeTimer = 0;
+            }
             if (rechargeTimer == 0 && currentAmmoInMag < ammoPerMag)
             {
                 rechargeTimer = Time.time;

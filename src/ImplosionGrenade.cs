@@ -33,6 +33,7 @@ public class ImplosionGrenade : MonoBehaviour {
 	public AudioClip[] wooshClips;
 	private AudioSource audioSource;
 	public bool giveScore = true;
+	private float enableTime;
 
 	// Use this for initialization
 	void Start()
@@ -47,6 +48,7 @@ public class ImplosionGrenade : MonoBehaviour {
 
 	void OnEnable()
 	{
+		enableTime = Time.time;
 		GetComponent<Light>().intensity = 5;
 		StartCoroutine(StartExplosion());
 	}
@@ -119,14 +121,14 @@ public class ImplosionGrenade : MonoBehaviour {
 
 	void OnTriggerEnter(Collider col)
 	{
+		distance = Vector3.Distance(col.ClosestPointOnBounds(transform.position), transform.position);
 		HitEntity(col.transform);
 	}
 
 	void Update()
 	{
-		// Time.time counts from game start, so past the first second this always gives 0, not a
-		// fade from each explosion.
-		impLight.intensity = Mathf.Lerp(5, 0, Time.time);
+		// Lerp clamps t, so the light fades from 5 to 0 over one second after enable.
+		impLight.intensity = Mathf.Lerp(5, 0, Time.time - enableTime);
 	}
 
 	void HitEntity(Transform hitTransform)
@@ -178,8 +180,7 @@ public class ImplosionGrenade : MonoBehaviour {
             DeathGibs deathGibs = hitTransform.GetComponent<DeathGibs>();
             if (enemy.dead && deathGibs != null)
 			{
-				// distance holds the value from the last collider checked in StartExplosion, not
-				// this target's distance.
+				// distance is this target's, set as it entered the trigger.
 				if (distance < 2)
 				{
 					StartCoroutine(deathGibs.ExplosionGibs());

@@ -209,9 +209,8 @@ public class Player : Entity
                 {
                     GameObject obj = playerBloodPool.GetNextObject();
                     obj.transform.position = transform.position + Vector3.up;
-                    // The y component of a quaternion is not an angle in degrees, so this only
-                    // gives a small yaw.
-                    obj.transform.eulerAngles = new Vector3(0, transform.rotation.y, 0);
+                    // The blood takes the player's yaw.
+                    obj.transform.eulerAngles = new Vector3(0, transform.eulerAngles.y, 0);
                     obj.SetActive(true);
                 }
             }

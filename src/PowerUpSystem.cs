@@ -77,13 +77,15 @@ public class PowerUpSystem : MonoBehaviour
                 // Detaching first keeps a reused pooled item from staying under its previous
                 // parent.
                 item.transform.parent = null;
+                // A pooled item keeps its body, so a normal drop after a parented one moves again.
+                item.GetComponentInChildren<Rigidbody>().isKinematic = false;
 
                 if (setParent)
                 {
                     item.transform.parent = pos;
-                    // Removing the body stops physics from pulling the item off the parent it now
+                    // A kinematic body stops physics from pulling the item off the parent it now
                     // follows.
-                    Destroy(item.GetComponentInChildren<Rigidbody>());
+                    item.GetComponentInChildren<Rigidbody>().isKinematic = true;
                 }
 
                 break;

@@ -179,5 +179,22 @@ namespace Tests
             Assert.True(zombie.GetComponent<NavMeshAgent>().enabled);
             Assert.Contains(zombie.gameObject, MobileSpawner.current.enemyList);
         }
+
+        [Fact]
+        public void ABazookaRoundThatHitsGoesOffOnce()
+        {
+            using var run = new GameRun();
+            StartLevel(run);
+            Entity stone = GameRun.Find<Entity>("Gravestone");   // 8 ahead
+            ObjectPoolList.current.bulletPool.objects.ForEach(b => b.GetComponent<Bullet>().bazooka = true);
+            Object.FindObjectOfType<Player>().transform.position = new Vector3(0f, 0f, 1f);   // the round's step ends in the stone: it meets it by collision
+            run.Do("wait 0.5");
+
+            run.Do("mouse 960 540");
+            run.Do("press Fire1");
+            run.Do("wait 0.3");
+            Assert.Single(ObjectPoolList.current.explosiveBulletsPool.objects, e => e.activeSelf);
+            Assert.False(stone.dead);
+        }
     }
 }

@@ -76,6 +76,28 @@ namespace Tests
             run.Do("wait 1");
             Assert.True(stone.dead);
             Assert.Empty(Object.FindObjectsOfType<GrenadeObject>());
+            Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying && a.clip.name == "explosion");   // the blast is heard past the grenade
+        }
+
+        [Fact]
+        public void ARechargingGunRefillsFromItsShotNotFromTheTimeItSatFull()
+        {
+            using var run = new GameRun();
+            StartLevel(run);
+            Gun rifle = Player(1).currentGun;
+            rifle.rechargingAmmo = true;
+            rifle.secondsPerAmmo = 0.5f;
+
+            run.Do("mouse 960 540");
+            run.Do("press Fire1");
+            run.Do("wait 1.2");
+            Assert.Equal(30, rifle.currentAmmoInMag);
+            run.Do("wait 3");   // full, idle
+            run.Do("press Fire1");
+            run.Do("wait 0.5");
+            Assert.Equal(29, rifle.currentAmmoInMag);
+            run.Do("wait 0.6");
+            Assert.Equal(30, rifle.currentAmmoInMag);
         }
 
         [Fact]

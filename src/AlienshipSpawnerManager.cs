@@ -29,7 +29,7 @@ public class AlienshipSpawnerManager : MonoBehaviour
     private float portalTimer;
 
     public int maxActivePortals = 2; // how many can be active at the same time?
-    public int activePortals = 1;
+    public int activePortals = 0;
 
     public EnemyIntroTimes[] enemyIntroTimes; // list all the enemies that can appear in this map and at what time they are allowed to begin spawning
     List<Enemy> currentEnemies = new List<Enemy>();
@@ -169,11 +169,11 @@ public class AlienshipSpawnerManager : MonoBehaviour
 
     /// <summary>
     /// Spends the bank in batches of roughly a tenth to a third of it, at least 1. It relaunches
-    /// after the bank runs dry and waits again while enemy types are still locked.
+    /// after the bank runs dry, and while enemy types are still locked it keeps the bank and waits.
     /// </summary>
     IEnumerator SpawnStuff(int spawnerNumber)
     {
-        while (spawnerPoints[spawnerNumber] > 0) // aslong as there are points in our bank, keep going. we only check it here to make it more readable, but last batch would actually be below 0
+        while (spawnerPoints[spawnerNumber] > 0 && currentEnemies.Count > 0) // aslong as there are points in our bank and enemy types to spend them on, keep going. we only check it here to make it more readable, but last batch would actually be below 0
         {
             List<Enemy> currentBatch = new List<Enemy>(); // enemies to be spawned at once
             // Integer division with an exclusive max, e.g. a bank of 30 gives 3..9; for banks

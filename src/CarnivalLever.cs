@@ -87,7 +87,8 @@ public class CarnivalLever : MonoBehaviour {
 
     void OnTriggerStay(Collider col)
     {
-        if (col.tag == "Player")
+        // Gated as OnTriggerEnter is, so a ride lever cannot be pulled while the generator is off.
+        if (col.tag == "Player" && (leverName == "generator" || spawner.generatorOn))
         {
             timer = .5f;
         }

@@ -117,9 +117,9 @@ public class CarnivalSpawnerManager : MonoBehaviour
     
     IEnumerator SpawnStuff(int spawnerNumber)
     {
-        while (spawnerPoints[spawnerNumber] > 0)
+        while (spawnerPoints[spawnerNumber] > 0 && currentEnemies.Count > 0)
         {
-            //Runs until we dont have any spending points
+            //Runs until we dont have any spending points or nothing to spend them on
 			List<Enemy> currentBatch = new List<Enemy>();
             // With 30 points the batch costs 3 to 9 (the upper bound is exclusive), and never less
             // than 1.
@@ -172,8 +172,8 @@ public class CarnivalSpawnerManager : MonoBehaviour
 			}
 			
         }
-		// When the budget is spent the spawner checks again each second until the refill adds
-		// points.
+		// When the budget is spent, or no enemy type has joined yet, the spawner checks again each
+		// second.
 		yield return new WaitForSeconds(1);
         StartCoroutine(SpawnStuff(spawnerNumber));
     }
@@ -193,8 +193,8 @@ public class CarnivalSpawnerManager : MonoBehaviour
     }
     private IEnumerator IntroEnemies(EnemyIntroTimes eit)
     {
-        // Enemy types join the spawn list after their set minute; before any have joined, batches
-        // stay empty and the points are still spent.
+        // Enemy types join the spawn list after their set minute; before any have joined, no batch
+        // is made and the points stay in the bank.
         yield return new WaitForSeconds(eit.minute*60);
         currentEnemies.Add(eit.enemyPrefab);
         Debug.Log("Added " + eit.enemyPrefab.name + " to spawning list. Minutes since loaded: " + Time.timeSinceLevelLoad / 60);

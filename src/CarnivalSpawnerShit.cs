@@ -44,7 +44,7 @@ public class CarnivalSpawnerShit : MonoBehaviour {
 	void Update () {
 
         // Xenotwister shit
-        twisterTimer += Time.fixedDeltaTime;
+        twisterTimer += Time.deltaTime;
         // While powered and under 20 on the timer the spin and the contact damage ramp up; after
         // that they wind down until the rotator stops.
         if (xenotwisterOn && twisterTimer < 20f) {
@@ -90,12 +90,13 @@ public class CarnivalSpawnerShit : MonoBehaviour {
                     light.gameObject.SetActive(true);
                 }
 
-                // Each time the generator is switched on another shutdown timer starts, and none
-                // is cancelled when it is switched off.
+                // Each time the generator is switched on a shutdown timer starts; switching it off
+                // cancels it.
                 StartCoroutine(GeneratorShutdown());
             }
 
             if (!generatorOn) {
+                StopAllCoroutines();
                 DisableAll();
             }
         }
@@ -146,8 +147,8 @@ public class CarnivalSpawnerShit : MonoBehaviour {
     }
 
     /// <summary>
-    /// Public so it can be called outside the generator timer; it also forces every lever off and
-    /// into a two second cooldown.
+    /// Public so it can be called outside the generator timer; it also forces every lever off, and
+    /// each one that was on into a two second cooldown.
     /// </summary>
     public void DisableAll () {
         generatorOn = false;
@@ -157,9 +158,9 @@ public class CarnivalSpawnerShit : MonoBehaviour {
         xenotwisterOn = false;
 
         AutoMoveAndRotate[] rotators = xenotwister.GetComponentsInChildren<AutoMoveAndRotate>(true);
-        // Zeroing damage leaves the twister's rotators to wind down in Update, which then disables
-        // them.
-        xenotwister.GetComponentInChildren<collisionDamage>().damage = 0;
+        // Disabling the damage, as the twister's own lever does, leaves the rotators to wind down
+        // in Update, which then disables them.
+        xenotwister.GetComponentInChildren<collisionDamage>().enabled = false;
 
         foreach (GameObject light in lights) {
             light.gameObject.SetActive(false);
@@ -168,9 +169,13 @@ public class CarnivalSpawnerShit : MonoBehaviour {
         xenoblaster.GetComponentInChildren<xenoblasterDrop>().enabled = false;
 
         foreach (CarnivalLever lever in levers) {
+            bool wasActive = lever.active;
             lever.active = false;
             lever.mySpawner.leverOn = false;
-            lever.StartCoroutine("ToggleCooldown", 2f);
+            // Only a lever that was on turns back; one already off is not rotated again.
+            if (wasActive) {
+                lever.StartCoroutine("ToggleCooldown", 2f);
+            }
         }
     }
 }

@@ -21,7 +21,7 @@ public class DelayedFade : MonoBehaviour {
 	/// </summary>
 	void Update () {
 		timer -= Time.deltaTime;
-		if(timer <= 0){
+		if(timer <= 0 && timer + Time.deltaTime > 0){
 			img.CrossFadeAlpha(0, 1, false);
 		}
 

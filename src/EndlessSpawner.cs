@@ -100,8 +100,7 @@ public class EndlessSpawner : Spawner {
 
 		for(int i = 0; i < enemyIntroMeters.Length; i ++){
 
-			// Each type joins the pool once. Until one joins, batches spend points without
-			// spawning anything.
+			// Each type joins the pool once. Until one joins, SpawnStuff keeps the points banked.
 			if(quadplacer.totalDistanceTravelled+camScript.transform.position.z > enemyIntroMeters[i].meters && !enemyIntroMeters[i].added){
 				currentEnemies.Add(enemyIntroMeters[i].enemyPrefab);
 				enemyIntroMeters[i].added = true;
@@ -115,7 +114,7 @@ public class EndlessSpawner : Spawner {
 
 	IEnumerator SpawnStuff(){
 
-		while(spawnerPoints > 0){
+		while(spawnerPoints > 0 && currentEnemies.Count > 0){
 			
 			tmp_currentBatch.Clear();
 

@@ -206,7 +206,7 @@ public class ForestcampSpawnerManager : MonoBehaviour {
 
 	IEnumerator SpawnStuff(int spawnerNumber)
 	{
-		while (spawnerPoints[spawnerNumber] > 0)
+		while (spawnerPoints[spawnerNumber] > 0 && currentEnemies.Count > 0)
 		{
 			List<Enemy> currentBatch = new List<Enemy>();
 
@@ -219,7 +219,7 @@ public class ForestcampSpawnerManager : MonoBehaviour {
 			spawnerPoints[spawnerNumber] -= currentBatchSize;
 
 			
-			// Until some enemy is introduced no batch is built, yet the points are still spent.
+			// The loop only runs once some enemy is introduced, so the points wait in the bank.
 			while (currentBatchSize > 0 && currentEnemies.Count > 0)
 			{
 				// One draw in four picks the first introduced enemy, weighting the earliest type.

@@ -184,9 +184,9 @@ public class InGameMenu : MonoBehaviour
 			// Time.timeSinceLevelLoad stops advancing while timeScale is 0, so the shown time
 			// leaves out paused time.
 			float seconds = Mathf.Round(Time.timeSinceLevelLoad);
-			// Round goes up from 30 seconds on, which the decrement below undoes: 150 s gives
-			// round(2.5)=2, then 2 min 30 sec after the decrement.
-			float minutes = Mathf.Round(seconds / 60); // minutes
+			// Rounding goes up from 30 seconds on, which the decrement below undoes: 150 s gives
+			// 3, then 2 min 30 sec after the decrement.
+			float minutes = Mathf.Floor(seconds / 60 + 0.5f); // minutes
 			float secs = seconds % 60;
 			if (secs >= 30)
 			{
@@ -205,7 +205,7 @@ public class InGameMenu : MonoBehaviour
 			gui.P2.gameObject.SetActive(false);
 			Kills.text = gui.ks.killed.ToString();//Player1
 			float seconds = Mathf.Round(Time.timeSinceLevelLoad);
-			float minutes = Mathf.Round(seconds / 60); // minutes
+			float minutes = Mathf.Floor(seconds / 60 + 0.5f); // minutes
 			float secs = seconds % 60;			
 			if (secs >= 30)
 			{

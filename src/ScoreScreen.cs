@@ -57,10 +57,10 @@ public class ScoreScreen : MonoBehaviour {
             }
 
         }
-        else
+        else if (timer > 0)
         {
             // Once caught up, the new value becomes the start point for the next increase to
-            // totalScoreValue.
+            // totalScoreValue. This runs once, on the first frame after a count-up.
             oldVisibleScoreValue = visibleScoreValue;
             timer = 0;
             gui.GetComponent<AudioSource>().loop = false;

@@ -88,6 +88,7 @@ public class SteamLeaderboards : MonoBehaviour
 	{
 		// Reset on every enable, so best scores read 0 until the friends downloads refill them.
 		personalHighscore = new int[5];
+		xenoLeaderboardEntries = new SteamLeaderboardEntries_t[5];
 		// Without Steam, no CallResults are created. Every public entry point therefore repeats
 		// this check before touching them.
 		if (!SteamManager.Initialized)
@@ -150,6 +151,7 @@ public class SteamLeaderboards : MonoBehaviour
 		else
 		{
 			// Next is download entries
+			DownloadAllLeaderboardEntries();
 		}
 	}
 

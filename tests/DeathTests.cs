@@ -69,6 +69,8 @@ namespace Tests
         {
             using var run = new GameRun(steam: true);
             PlayerTests.StartLevel(run);
+            AudioSource hud = GameGUI.current.GetComponent<AudioSource>();
+            hud.volume = 0.5f;   // the HUD's sounds at half
             GameGUI.current.ks.SetScoreInfo(50f, true);   // an enemy's death scores so
             Player(1).TakeDamage(150f, 0.2f, "Zombie(Clone)");
             run.Do("wait 6.1");
@@ -82,6 +84,7 @@ namespace Tests
             Assert.Equal("1x Kill 50|Time bonus 12", Panels());
             Assert.Equal("62", GameRun.Find<Text>("TotalScore").text);
             Assert.Equal("New personal highscore! - 62", GameRun.Find<Text>("Highscore").text);
+            Assert.Equal(0.5f, hud.volume, 3);   // the tally's beep lowered it and gave it back
             run.Do("click ScoreMainMenu");
             run.Do("wait 2");
             Assert.Equal("1. Player 62 (0:06)\n", GameRun.Find<Text>("Scores_Survival_Graveyard").text);

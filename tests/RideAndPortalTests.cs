@@ -67,9 +67,10 @@ namespace Tests
             run.Do("wait 0.5");
             Assert.Equal(10f, rides.ferriswheel.transform.GetChild(0).eulerAngles.z - wheel, 1);
             Assert.Equal(new[] { true, true, true, false }, UnityEngine.Object.FindObjectsOfType<CarnivalLever>().Select(l => l.mySpawner.leverOn));
-            for (int i = 0; i < 900 && manager.spawnerPoints.Sum() > 0; i++) run.Do("frames 1");   // the starting points spent (no enemies yet)
-            for (int i = 0; i < 900 && manager.spawnerPoints.Sum() == 0; i++) run.Do("frames 1");   // the refill at 30 s
-            Assert.Equal(UnityEngine.Object.FindObjectsOfType<CarnivalSpawner>().Select(sp => sp.leverOn ? 6 : 4), manager.spawnerPoints);   // a lever on gives one and a half times 4
+            int[] banked = manager.spawnerPoints.ToArray();
+            Assert.All(banked, p => Assert.Equal(8, p));   // the starting points kept while no enemy type has joined
+            for (int i = 0; i < 900 && manager.spawnerPoints.SequenceEqual(banked); i++) run.Do("frames 1");   // the refill at 30 s
+            Assert.Equal(UnityEngine.Object.FindObjectsOfType<CarnivalSpawner>().Select(sp => 8 + (sp.leverOn ? 6 : 4)), manager.spawnerPoints);   // a lever on gives one and a half times 4
 
             Walk(run, "Horizontal", 1, 0.6f);
             Walk(run, "Vertical", -1, 0.6f);   // the drop ride's, 4 behind; the merry-go-round's switch 4 further
@@ -85,6 +86,31 @@ namespace Tests
             Assert.False(rides.generator.GetComponent<AudioSource>().enabled || rides.generator.GetComponentInChildren<AutoMoveAndRotate>().enabled);
             Assert.False(rides.ferriswheelOn || rides.ferriswheel.GetComponentInChildren<AutoMoveAndRotate>().enabled || rides.lights.Any(l => l.activeSelf));
             Assert.All(UnityEngine.Object.FindObjectsOfType<CarnivalLever>(), l => Assert.False(l.active || l.mySpawner.leverOn));
+            run.Do("wait 4");   // still on the drop ride's lever, which stays off without power
+            Assert.All(UnityEngine.Object.FindObjectsOfType<CarnivalLever>(), l => Assert.False(l.active || l.mySpawner.leverOn));
+        }
+
+        [Fact]
+        public void CuttingTheGeneratorWhileTheTwisterSpinsTurnsOffItsHarm()
+        {
+            using var run = Start("Survival_Carnival");
+            run.Do("wait 1");
+            var rides = UnityEngine.Object.FindObjectOfType<CarnivalSpawnerShit>();
+            Walk(run, "Horizontal", 1, 0.55f);   // the generator's lever, 4 right
+            run.Do("wait 1.7");
+            Walk(run, "Horizontal", -1, 0.57f);
+            Walk(run, "Vertical", 1, 0.6f);   // the twister's, 4 ahead
+            run.Do("wait 1.7");
+            Walk(run, "Vertical", -1, 0.6f);
+            run.Do("wait 5");
+            collisionDamage harm = rides.xenotwister.GetComponentInChildren<collisionDamage>();
+            Assert.True(rides.xenotwisterOn && harm.enabled && harm.damage > 0f);
+            Walk(run, "Horizontal", 1, 0.57f);   // the generator's lever again
+            for (int i = 0; i < 300 && rides.generatorOn; i++) run.Do("frames 1");
+            run.Do("wait 0.5");   // the twister winds down
+            Assert.True(rides.xenotwister.GetComponentInChildren<AutoMoveAndRotate>().enabled);
+            Assert.False(harm.enabled);
+            Assert.True(harm.damage >= 0f);
         }
 
         [Fact]
@@ -92,17 +118,18 @@ namespace Tests
         {
             using var run = Start("Survival_Alienship");
             run.Do("wait 1");
-            AlienshipSpawner portal = OpenPortals().Single();
+            Assert.Equal(2, OpenPortals().Length);   // the maximum at the start
+            AlienshipSpawner portal = OpenPortals()[0];
             Aim(run, portal.transform.position);
             run.Do("hold Fire1");
             for (int i = 0; i < 300 && portal.portalEnabled; i++) run.Do("frames 1");   // shot down
             run.Do("release Fire1");
             Assert.False(portal.portalEnabled || portal.gameObject.activeSelf);
-            Assert.Empty(OpenPortals());
-            run.Do("wait 11.9");   // 10 s and the maximum, 2
-            Assert.Empty(OpenPortals());
-            run.Do("wait 0.2");
             Assert.Single(OpenPortals());
+            run.Do("wait 11.9");   // 10 s and the maximum, 2
+            Assert.Single(OpenPortals());
+            run.Do("wait 0.2");
+            Assert.Equal(2, OpenPortals().Length);
 
             run.Do("wait 45");   // a minute in the zombies come out of the portals
             for (int i = 0; i < 600 && MobileSpawner.current.enemyList.Count == 0; i++) run.Do("frames 1");
@@ -123,16 +150,40 @@ namespace Tests
         }
 
         [Fact]
-        public void OnePortalIsOpenAtTheStartAndOneMoreWithMoreHealthAfterEachOfTheFirstTwoMinutes()
+        public void TwoPortalsAreOpenAtTheStartAndOneMoreWithMoreHealthAfterEachOfTheFirstTwoMinutes()
         {
             using var run = Start("Survival_Alienship");
             UnityEngine.Object.FindObjectOfType<AlienshipSpawnerManager>().enemyIntroTimes = new EnemyIntroTimes[0];   // portals alone
             run.Do("wait 59");
-            Assert.Equal(300f, OpenPortals().Single().GetComponent<Entity>().health);
+            Assert.Equal(new[] { 300f, 300f }, OpenPortals().Select(p => p.GetComponent<Entity>().health));
             run.Do("wait 2");
-            Assert.Equal(new[] { 300f, 350f }, OpenPortals().Select(p => p.GetComponent<Entity>().health).OrderBy(h => h));
+            Assert.Equal(new[] { 300f, 300f, 350f }, OpenPortals().Select(p => p.GetComponent<Entity>().health).OrderBy(h => h));
             run.Do("wait 60");
-            Assert.Equal(new[] { 300f, 350f, 400f }, OpenPortals().Select(p => p.GetComponent<Entity>().health).OrderBy(h => h));
+            Assert.Equal(new[] { 300f, 300f, 350f, 400f }, OpenPortals().Select(p => p.GetComponent<Entity>().health).OrderBy(h => h));
+        }
+
+        [Fact]
+        public void PortalsKeepTheirPointsUntilTheZombiesJoin()
+        {
+            using var run = Start("Survival_Alienship");
+            UnityEngine.Object.FindObjectOfType<Player>().immortal = true;
+            run.Do("wait 89.5");
+            // three portals open by then, each spending its 16 points (8 at the start, 4 at each half minute) on one-point zombies
+            Assert.Equal(48, MobileSpawner.current.enemyList.Count);
+        }
+
+        [Fact]
+        public void ADoorSetPast270DegreesSwingsAQuarterTurnOpenAndStops()
+        {
+            using var run = new GameRun();
+            PlayerTests.StartLevel(run);
+            var door = (Door)UnityEngine.Object.Instantiate(GameRun.Find<Door>("Door"), new Vector3(-8f, 0f, 12f), Quaternion.Euler(0f, 300f, 0f));
+            run.Do("frames 1");
+            door.TakeDamage(40f);
+            run.Do("wait 3");
+            Assert.Equal(30f, door.transform.eulerAngles.y, 0);
+            run.Do("wait 1");
+            Assert.Equal(30f, door.transform.eulerAngles.y, 0);
         }
     }
 }

@@ -81,6 +81,7 @@ public class AI : MonoBehaviour
         inRange = false;
         canAttack = false;
         betrayer = false;
+        isWandering = false;
 
 
         // play a sound on spawn
@@ -293,7 +294,7 @@ public class AI : MonoBehaviour
                             isAggroed = true;
 
                             // Play an aggro sound
-                            if ( enemy.aggroSounds.Length > 0 )
+                            if ( enemy.aggroSounds.Length > 0 && enemy.audioSource )
                             {
                                 int m = Random.Range( 0, enemy.aggroSounds.Length );
                                 enemy.audioSource.PlayOneShot( enemy.aggroSounds[ m ] );
@@ -571,14 +572,16 @@ public class AI : MonoBehaviour
 
         navMeshAgent.Resume(); // this should be in agent.SetDestination > overriden to resume automatically
 
-        Vector3 rndPosWithin = new Vector3( myTransform.position.x + Random.Range( -5f, 5f ), 0f, myTransform.position.z + Random.Range( -5f, 5f ) );
+        Vector3 rndPosWithin = new Vector3( myTransform.position.x + Random.Range( -5f, 5f ), myTransform.position.y, myTransform.position.z + Random.Range( -5f, 5f ) );
         // We always want the AI to move on the navmesh, so we return the closest position on navmesh for the predicted position
 
         NavMeshHit nHit;
-        // On failure nHit holds no sampled position, yet SetDestination below still uses it.
+        // On failure nHit holds no sampled position, so this leg is skipped.
         if ( !NavMesh.SamplePosition( rndPosWithin, out nHit, 10f, 1 ) ) // 1 = walkable only
         {
             Debug.Log( "AI wander samplepos not found" );
+            isWandering = false;
+            yield break;
         }
 
         navMeshAgent.SetDestination( nHit.position );

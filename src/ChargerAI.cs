@@ -54,8 +54,10 @@ public class ChargerAI : AI {
 
     protected override void OnEnable () {
         base.OnEnable();
-        // Cleared on every enable so a pooled enemy does not remember hits from a previous life.
+        // Cleared on every enable so a pooled enemy does not remember hits or a cooldown from a
+        // previous life.
         previousTargets = new List<Transform>();
+        chargeCooling = false;
     }
 	
 	void Update () {
@@ -199,9 +201,8 @@ public class ChargerAI : AI {
         // the last frame.
         while (percent < 1.0f) {
             percent += Time.deltaTime;
-            // Only the charger's own height is flattened to zero, not the target's, so the look
-            // direction can tilt.
-            Quaternion targetRotation = Quaternion.LookRotation(closestPlayer.position - new Vector3(myTransform.position.x, 0, myTransform.position.z));
+            // The target is taken at the charger's own height, so the look direction stays level.
+            Quaternion targetRotation = Quaternion.LookRotation(closestPlayer.position - new Vector3(myTransform.position.x, closestPlayer.position.y, myTransform.position.z));
             myTransform.rotation = Quaternion.Slerp(myTransform.rotation, targetRotation, percent);
 
             yield return null;
@@ -259,9 +260,9 @@ public class ChargerAI : AI {
         impactForce = vel.normalized * 20f;
 
         foreach (Transform previousTarget in previousTargets) {
-            // A destroyed previous target aborts the whole hit, not just that entry.
+            // A destroyed previous target is skipped.
             if (previousTarget == null || target == null) {
-                return;
+                continue;
             }
             
             if ((target == previousTarget) || target.IsChildOf(previousTarget)) {
@@ -420,5 +421,8 @@ public class ChargerAI : AI {
         ChargeState(false);
         StopAllCoroutines();
         chargeCooling = false;
+        if (navMeshAgent.enabled) {
+            navMeshAgent.Resume();
+        }
     }
 }

@@ -110,6 +110,9 @@ public class Enemy : Entity
         isSlowed = false;
         dead = false;
         ai.enabled = true;
+        navMeshAgent.enabled = true;
+        animator.enabled = true;
+        SetColliders (true);
         // Layer 14 is the live layer; Die moves colliders to 15 and Knockback uses 20, so every
         // path back to life has to restore 14.
         SetLayer (14);
@@ -407,6 +410,9 @@ public class Enemy : Entity
             // Turning rate follows speed: speed 5 turns at 500 degrees per second.
             navMeshAgent.angularSpeed = navMeshAgent.speed * 100f;
             isSlowed = false;
+            if (!isDazed && navMeshAgent.enabled && navMeshAgent.isOnNavMesh) {
+                navMeshAgent.Resume ();
+            }
         }
     }
 

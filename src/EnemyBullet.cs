@@ -85,6 +85,7 @@ public class EnemyBullet : MonoBehaviour
     void OnCollisionEnter (Collision hitCollision)
     {
         var hitTransform = hitCollision.transform;
+        hitInfo = new RaycastHit ();
         HitEntity (hitTransform);
     }
 
@@ -116,6 +117,7 @@ public class EnemyBullet : MonoBehaviour
                 myRigidbody.position = hitInfo.point - (movementThisStep / movementMagnitude) * partialExtent;
                 gameObject.SetActive (false);
                 Instantiate (explosion, transform.position, transform.rotation);
+                return;
             }
         }
         // Each hit uses one penetration, and the bullet stops when fewer than one is left.
@@ -124,6 +126,7 @@ public class EnemyBullet : MonoBehaviour
         if (penetrationSoft < 1) {
             gameObject.SetActive (false);
             Instantiate (explosion, transform.position, transform.rotation);
+            return;
         }
         previousTarget = hitTransform;
         // A bullet moving less than √3 per step is spent.

@@ -97,7 +97,13 @@ public class FatZo_AI : AI
     /// </summary>
     public void Puke()
     {
-        closestPlayer = FindClosestPlayer().transform;
+        GameObject tclosestPlayer = FindClosestPlayer();
+        if (null == tclosestPlayer)
+        {
+            StartCoroutine(PukeCooldown(1));
+            return;
+        }
+        closestPlayer = tclosestPlayer.transform;
         dist = Vector3.Distance(closestPlayer.position, myTransform.position);
         Vector3 target = closestPlayer.transform.position;
 

@@ -218,11 +218,13 @@ public class LicheAI : AI
 		Vector3 destination = new Vector3(closestPlayer.position.x + Random.Range(-teleportRange,teleportRange),closestPlayer.position.y,closestPlayer.position.z + Random.Range(-teleportRange,teleportRange));
 		  Vector3 heaven = new Vector3 (transform.position.x, transform.position.y+30, transform.position.z);
 		NavMeshHit nHit;
-		// Area mask 1 limits the sample to the first NavMesh area. On failure porting stays true,
-		// so no later teleport starts.
+		// Area mask 1 limits the sample to the first NavMesh area. On failure the teleport is
+		// dropped and the next one is tried after the cooldown.
 		if(!NavMesh.SamplePosition(destination, out nHit, 555.0f, 1))
 		{
 			Debug.LogWarning("<b>Bad lich teleport destination</b>", gameObject);
+			porting = false;
+			isBusy = false;
 			yield break;
 		}
 		
@@ -281,8 +283,8 @@ public class LicheAI : AI
 	
 	
 	/// <summary>
-	/// This places both targets at a random XZ offset of -3 to 2 from the player, with the Y offset
-	/// being the player's own Y plus 1, then sweeps them back over 1 to 2 seconds.
+	/// This places both targets at a random XZ offset of -3 to 2 from the player, one unit above
+	/// the player, then sweeps them back over 1 to 2 seconds.
 	/// </summary>
 	private IEnumerator moveLaserTarget()
 	{
@@ -290,7 +292,7 @@ public class LicheAI : AI
 		Vector3 targetPos = closestPlayer.position;
 
 		// Random.Range with int arguments excludes the max, so the X and Z offsets are -3 to 2.
-		Vector3 offset = new Vector3(Random.Range(-3,3),targetPos.y+1,Random.Range(-3,3));
+		Vector3 offset = new Vector3(Random.Range(-3,3),1,Random.Range(-3,3));
 		laserTarget.transform.position = closestPlayer.position + offset;
 		laserTarget2.transform.position = closestPlayer.position + offset; 
 		// newSpot removes the XZ offset but keeps the raised Y, so the sweep ends above the

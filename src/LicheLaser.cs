@@ -74,7 +74,7 @@ public class LicheLaser : MonoBehaviour
         if (Physics.Raycast(origin,dir, out hit, MaxLength,maski))
         {
 	        NowLength = hit.distance;
-            _LineRenderer.SetPosition(1, hit.transform.position);
+            _LineRenderer.SetPosition(1, hit.point);
             // Damage is applied at most once every 0.2 seconds, and only while the beam has
             // visible width.
             if (hitTime > 0.2f && CurrentWidth > 0)
@@ -100,9 +100,8 @@ public class LicheLaser : MonoBehaviour
         switch (LaserState)
         {
             case State.Start:
-                    // Start jumps straight to full width, so with the default Width of 1.5 it
-                    // enters Loop on the same frame.
-                    CurrentWidth = 1.5f;
+                    // Start jumps straight to full width, so it enters Loop on the same frame.
+                    CurrentWidth = Width;
                     CurrentStartWidth = 1.0f;
                     _LineRenderer.SetWidth(CurrentStartWidth, CurrentWidth);                                    
                 ChildParticleCheck();

@@ -40,6 +40,7 @@ public class TombRaiser : MonoBehaviour {
 
         switch(tombState) {
             case NOT_EXIST:
+                StopAllCoroutines();
                 instantiatedTomb = CreateTomb();
                 waitRespawn(1);
                 break;

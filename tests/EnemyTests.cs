@@ -172,12 +172,94 @@ namespace Tests
             Assert.False(zombie.gameObject.activeSelf);
 
             Assert.Same(zombie, Spawn("BasicZombie", new Vector3(0f, 0f, -30f)));   // out of aggro range
+            Assert.True(zombie.GetComponent<NavMeshAgent>().enabled && zombie.GetComponent<Collider>().enabled && zombie.GetComponent<Animator>().enabled);   // at once
             run.Do("wait 0.5");
             Assert.Equal((100f, false, 14), (zombie.health, zombie.dead, zombie.gameObject.layer));
             Assert.True(zombie.GetComponent<Rigidbody>().isKinematic);
             Assert.True(zombie.GetComponent<Collider>().enabled);
             Assert.True(zombie.GetComponent<NavMeshAgent>().enabled);
             Assert.Contains(zombie.gameObject, MobileSpawner.current.enemyList);
+        }
+
+        [Fact]
+        public void ADroneBoltThatHitsBurstsOnce()
+        {
+            using var run = new GameRun();
+            StartLevel(run);
+            Player player = Object.FindObjectOfType<Player>();
+            Spawn("Drone", new Vector3(0f, 0f, -7f));
+            for (int i = 0; i < 300 && player.health == 100f; i++) run.Do("frames 1");
+            Assert.Equal((100f - player.health) / 10f, Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "BoltHit(Clone)"));
+        }
+
+        [Fact]
+        public void ASlowedZombieThatIsShotWalksOnAfterTheSlow()
+        {
+            using var run = new GameRun();
+            StartLevel(run);
+            Enemy zombie = Spawn("BasicZombie", new Vector3(0f, 0f, -8f));
+            zombie.StartCoroutine(zombie.Slow());   // as the fire circle slows it
+            run.Do("mouse 960 40");
+            run.Do("press Fire1");
+            run.Do("wait 2.5");
+            Assert.Equal(75f, zombie.health);
+            float z = zombie.transform.position.z;
+            run.Do("wait 0.5");
+            Assert.True(zombie.transform.position.z > z + 1f);
+        }
+
+        [Fact]
+        public void AChargerThatDiedInItsCooldownChargesAgainWhenReused()
+        {
+            using var run = new GameRun();
+            StartLevel(run);
+            Enemy charger = Spawn("Charger", new Vector3(0f, 0f, -15f));
+            while (charger.gameObject.layer != 21) run.Do("frames 1");   // charging
+            run.Do("wait 1");
+            MobileSpawner.current.KillAllZombies();
+            run.Do("wait 12");
+            Assert.False(charger.gameObject.activeSelf);
+
+            Assert.Same(charger, Spawn("Charger", new Vector3(0f, 0f, -15f)));
+            for (int i = 0; i < 180 && charger.gameObject.layer != 21; i++) run.Do("frames 1");   // within 3 s
+            Assert.Equal(21, charger.gameObject.layer);
+        }
+
+        /// <summary>The Graveyard with its ground raised 2, player 1 standing on it.</summary>
+        static Player StartRaised(GameRun run)
+        {
+            StartLevel(run);
+            GameObject.Find("Ground").transform.position = new Vector3(0f, 2f, 0f);
+            Player player = Object.FindObjectOfType<Player>();
+            player.transform.position = new Vector3(0f, 2f, 0f);
+            run.Do("wait 0.5");
+            return player;
+        }
+
+        [Fact]
+        public void OnRaisedGroundAChargerWindsUpLevel()
+        {
+            using var run = new GameRun();
+            StartRaised(run);
+            Enemy charger = Spawn("Charger", new Vector3(0f, 2f, -15f));
+            while (charger.gameObject.layer != 21) run.Do("frames 1");
+            Assert.Equal(0f, charger.transform.forward.y, 3);
+        }
+
+        [Fact]
+        public void OnRaisedGroundALichsBeamsSweepToAMetreAboveThePlayer()
+        {
+            using var run = new GameRun();
+            Player player = StartRaised(run);
+            player.immortal = true;
+            Enemy lich = Spawn("Lich", new Vector3(0f, 2f, -10f));
+            LicheAI ai = lich.GetComponent<LicheAI>();
+            Transform target = ai.laserTarget.transform;
+            System.Func<bool> swept = () => ai.laserEffect1.activeSelf && lich.transform.position.y == 2f
+                && new Vector2(target.position.x - player.transform.position.x, target.position.z - player.transform.position.z).magnitude < 0.01f;
+            for (int i = 0; i < 600 && !swept(); i++) run.Do("frames 1");
+            Assert.True(swept());
+            Assert.Equal(3f, target.position.y, 1);
         }
     }
 }

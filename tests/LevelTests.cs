@@ -44,6 +44,28 @@ namespace Tests
         }
 
         [Fact]
+        public void ATombBrokenWhileRisingComesBackBuriedAndWakesOnlyOnceRisen()
+        {
+            using var run = new GameRun();
+            PlayerTests.StartLevel(run);
+            MobileSpawner.current.spawnForever = false;
+            GameObject tomb = Tomb(16f);
+            while (tomb.transform.position.y < -0.8f) run.Do("frames 1");
+            run.Do("mouse 2456 1569");   // at it
+            run.Do("press Fire1");
+            run.Do("wait 0.3");
+            Assert.False(tomb);
+            GameObject next = Tomb(16f);
+            for (int i = 0; i < 600; i++)
+            {
+                run.Do("frames 1");
+                Assert.False(next.transform.GetChild(0).gameObject.activeSelf && next.transform.position.y < 0f);
+            }
+            Assert.Equal(0f, next.transform.position.y);
+            Assert.True(next.transform.GetChild(0).gameObject.activeSelf);
+        }
+
+        [Fact]
         public void TorchesBurnDownAStoodAtOneRefillsADeadOneDimsTheSunAndRaisesItsWaves()
         {
             using var run = new GameRun();

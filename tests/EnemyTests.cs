@@ -214,7 +214,7 @@ namespace Tests
             using var run = new GameRun();
             StartLevel(run);
             Enemy charger = Spawn("Charger", new Vector3(0f, 0f, -15f));
-            while (charger.gameObject.layer != 21) run.Do("frames 1");   // charging
+            for (int i = 0; i < 600 && charger.gameObject.layer != 21; i++) run.Do("frames 1");   // charging
             run.Do("wait 1");
             MobileSpawner.current.KillAllZombies();
             run.Do("wait 12");
@@ -242,7 +242,7 @@ namespace Tests
             using var run = new GameRun();
             StartRaised(run);
             Enemy charger = Spawn("Charger", new Vector3(0f, 2f, -15f));
-            while (charger.gameObject.layer != 21) run.Do("frames 1");
+            for (int i = 0; i < 600 && charger.gameObject.layer != 21; i++) run.Do("frames 1");
             Assert.Equal(0f, charger.transform.forward.y, 3);
         }
 

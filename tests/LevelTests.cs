@@ -50,7 +50,7 @@ namespace Tests
             PlayerTests.StartLevel(run);
             MobileSpawner.current.spawnForever = false;
             GameObject tomb = Tomb(16f);
-            while (tomb.transform.position.y < -0.8f) run.Do("frames 1");
+            for (int i = 0; i < 600 && tomb.transform.position.y < -0.8f; i++) run.Do("frames 1");
             run.Do("mouse 2456 1569");   // at it
             run.Do("press Fire1");
             run.Do("wait 0.3");

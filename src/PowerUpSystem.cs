@@ -77,15 +77,13 @@ public class PowerUpSystem : MonoBehaviour
                 // Detaching first keeps a reused pooled item from staying under its previous
                 // parent.
                 item.transform.parent = null;
-                // A pooled item keeps its body, so a normal drop after a parented one moves again.
-                item.GetComponentInChildren<Rigidbody>().isKinematic = false;
+                // A pooled item keeps its body: kinematic stops physics from pulling a parented
+                // item off the parent it follows, and a normal drop after a parented one moves again.
+                item.GetComponentInChildren<Rigidbody>().isKinematic = setParent;
 
                 if (setParent)
                 {
                     item.transform.parent = pos;
-                    // A kinematic body stops physics from pulling the item off the parent it now
-                    // follows.
-                    item.GetComponentInChildren<Rigidbody>().isKinematic = true;
                 }
 
                 break;

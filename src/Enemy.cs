@@ -170,7 +170,7 @@ public class Enemy : Entity
 				if (UnityEngine.Random.Range (0, 2) == 1 && (Time.timeSinceLevelLoad / 60) < 1f) {
 					curSpeed *= .5f;
 				}
-				if (Application.loadedLevel == 3 && UnityEngine.Random.Range (0, 3) == 1) {
+				if (Application.loadedLevel == MainMenu.SURVIVAL_LEVEL_3_ENDLESS_CITY && UnityEngine.Random.Range (0, 3) == 1) {
 					curSpeed *= 1.5f;
 				} else if ((Time.timeSinceLevelLoad / 60) > 10f) {
 					curSpeed *= 1.2f + (((Time.timeSinceLevelLoad / 60) - 10f) * 0.1f);

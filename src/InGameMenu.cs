@@ -148,7 +148,7 @@ public class InGameMenu : MonoBehaviour
 
 		Time.timeScale = 1;
 		inGameMenu.SetActive(false);
-		Application.LoadLevel(0);
+		Application.LoadLevel(MainMenu.MAIN_MENU);
 	}
 
 	public void Quit()

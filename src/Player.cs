@@ -302,9 +302,9 @@ public class Player : Entity
 
         yield return new WaitForSeconds(2.5f);
 
-        // Any start type other than the default ends the run through the survival results screen;
-        // the default type reloads the last save and revives in place.
-        if (FindObjectOfType<PlayerStartingPosition>().currentType != default(PlayerStartingPosition.StartType))
+        // Any start type other than CHECKPOINT ends the run through the survival results screen;
+        // CHECKPOINT reloads the last save and revives in place.
+        if (FindObjectOfType<PlayerStartingPosition>().currentType != PlayerStartingPosition.StartType.CHECKPOINT)
         {
             Debug.Log("Deathevent.menu");
             menu.SurvivalComplete(lastAttacker);

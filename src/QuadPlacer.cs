@@ -16,7 +16,7 @@ public class QuadPlacer : MonoBehaviour {
 
 	private List<int> currentPieceNumbers = new List<int>();
 	private List<int> availablePieceNumbers = new List<int>();
-	private Vector3 moveBackAmount = new Vector3(60f, 0f, 0f);
+	private Vector3 moveBackAmount = new Vector3(pieceStep, 0f, 0f);
 	[HideInInspector]
 	public float totalDistanceTravelled = 0f;
 	private float previousDistanceTravelled = 0f;

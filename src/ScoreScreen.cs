@@ -124,23 +124,23 @@ public class ScoreScreen : MonoBehaviour {
 		switch(Application.loadedLevelName) {
 			case("Survival_Graveyard"):
 				map.text = "Map - Hecatomb Havoc";			//Graveyard
-				highscoreVal = leaderboards.getHighscore(0);
+				highscoreVal = leaderboards.getHighscore(SteamLeaderboards.LB_GRAVE);
 				break;
 			case("Survival_ForestCamp"):
 				map.text = "Map - Death On Rails";			//Forestcamp (train level)
-				highscoreVal = leaderboards.getHighscore(1);
+				highscoreVal = leaderboards.getHighscore(SteamLeaderboards.LB_FOREST);
 				break;
 			case("Survival_EndlessCity"):
 				map.text = "Map - Panic In The City"; 		//City
-				highscoreVal = leaderboards.getHighscore(2);
+				highscoreVal = leaderboards.getHighscore(SteamLeaderboards.LB_CITY);
 				break;
 			case("Survival_Carnival"):
 				map.text = "Map - Grind House Carnage"; 		//Carnival
-				highscoreVal = leaderboards.getHighscore(3);
+				highscoreVal = leaderboards.getHighscore(SteamLeaderboards.LB_CARNIVAL);
 				break;
 			case("Survival_Alienship"):
 				map.text = "Map - Alien HQ";				//Alienship
-				highscoreVal = leaderboards.getHighscore(4);
+				highscoreVal = leaderboards.getHighscore(SteamLeaderboards.LB_ALIEN);
 				break;
 		}
 		// totalScoreValue is still counting up here, so ScoreScreenStats rewrites this text after

@@ -200,24 +200,24 @@ public class ScoreScreenStats : MonoBehaviour {
         int leaderboardNumber = 999;
 
         switch(Application.loadedLevel) {
-            case 0:
+            case MainMenu.MAIN_MENU:
                 Debug.LogError("Attempted to update highscore for main menu scene!!!");
                 leaderboardNumber = 999;
                 break;
-            case 1: 
-                leaderboardNumber = 0;
+            case MainMenu.SURVIVAL_LEVEL_1_GRAVEYARD: 
+                leaderboardNumber = SteamLeaderboards.LB_GRAVE;
                 break;
-            case 2:
-                leaderboardNumber = 1;
+            case MainMenu.SURVIVAL_LEVEL_2_FORESTCAMP:
+                leaderboardNumber = SteamLeaderboards.LB_FOREST;
                 break;
-            case 3:
-                leaderboardNumber = 2;
+            case MainMenu.SURVIVAL_LEVEL_3_ENDLESS_CITY:
+                leaderboardNumber = SteamLeaderboards.LB_CITY;
                 break;
-            case 4:
-                leaderboardNumber = 3;
+            case MainMenu.SURVIVAL_LEVEL_4_CARNIVAL:
+                leaderboardNumber = SteamLeaderboards.LB_CARNIVAL;
                 break;
-            case 5:
-                leaderboardNumber = 4;
+            case MainMenu.SURVIVAL_LEVEL_5_ALIENSHIP:
+                leaderboardNumber = SteamLeaderboards.LB_ALIEN;
                 break;
             default:
                 Debug.LogError("SaveManager.cs: Error determining leaderboard from loaded level");

@@ -121,29 +121,29 @@ public class SteamLeaderboards : MonoBehaviour
 		if (!SteamManager.Initialized)
 			return;
 
-		if (xenoLeaderboards[0] == new SteamLeaderboard_t (0))
+		if (xenoLeaderboards[LB_GRAVE] == new SteamLeaderboard_t (0))
 		{
 			// Descending sort means higher scores rank first. This pairs with KeepBest in
 			// UpdateLeaderboardScore.
 			SteamAPICall_t SteamAPICall = SteamUserStats.FindOrCreateLeaderboard("Graveyard", ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNumeric);
 			LeaderboardFindResult.Set(SteamAPICall);
 		}
-		else if (xenoLeaderboards[1] == new SteamLeaderboard_t (0))
+		else if (xenoLeaderboards[LB_FOREST] == new SteamLeaderboard_t (0))
 		{
 			SteamAPICall_t SteamAPICall = SteamUserStats.FindOrCreateLeaderboard("ForestCamp", ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNumeric);
 			LeaderboardFindResult.Set(SteamAPICall);
 		}
-		else if (xenoLeaderboards[2] == new SteamLeaderboard_t (0))
+		else if (xenoLeaderboards[LB_CITY] == new SteamLeaderboard_t (0))
 		{
 			SteamAPICall_t SteamAPICall = SteamUserStats.FindOrCreateLeaderboard("EndlessCity", ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNumeric);
 			LeaderboardFindResult.Set(SteamAPICall);
 		}
-		else if (xenoLeaderboards[3] == new SteamLeaderboard_t (0))
+		else if (xenoLeaderboards[LB_CARNIVAL] == new SteamLeaderboard_t (0))
 		{
 			SteamAPICall_t SteamAPICall = SteamUserStats.FindOrCreateLeaderboard("Carnival", ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNumeric);
 			LeaderboardFindResult.Set(SteamAPICall);
 		}
-		else if (xenoLeaderboards[4] == new SteamLeaderboard_t (0))
+		else if (xenoLeaderboards[LB_ALIEN] == new SteamLeaderboard_t (0))
 		{
 			SteamAPICall_t SteamAPICall = SteamUserStats.FindOrCreateLeaderboard("AlienShip", ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNumeric);
 			LeaderboardFindResult.Set(SteamAPICall);
@@ -180,32 +180,32 @@ public class SteamLeaderboards : MonoBehaviour
 		if (!SteamManager.Initialized)
 			return;
 		
-		if (xenoLeaderboardEntries[0] == new SteamLeaderboardEntries_t (0))
+		if (xenoLeaderboardEntries[LB_GRAVE] == new SteamLeaderboardEntries_t (0))
 		{
-			DownloadLeaderboardEntries(xenoLeaderboards[0], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
+			DownloadLeaderboardEntries(xenoLeaderboards[LB_GRAVE], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
 			// The requestType given here is not used; the friends variant always requests friends
 			// entries.
-			DownloadFriendLeaderboardEntries(xenoLeaderboards[0], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
+			DownloadFriendLeaderboardEntries(xenoLeaderboards[LB_GRAVE], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
 		}
-		else if (xenoLeaderboardEntries[1] == new SteamLeaderboardEntries_t (0))
+		else if (xenoLeaderboardEntries[LB_FOREST] == new SteamLeaderboardEntries_t (0))
 		{
-			DownloadLeaderboardEntries(xenoLeaderboards[1], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
-			DownloadFriendLeaderboardEntries(xenoLeaderboards[1], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
+			DownloadLeaderboardEntries(xenoLeaderboards[LB_FOREST], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
+			DownloadFriendLeaderboardEntries(xenoLeaderboards[LB_FOREST], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
 		}
-		else if (xenoLeaderboardEntries[2] == new SteamLeaderboardEntries_t (0))
+		else if (xenoLeaderboardEntries[LB_CITY] == new SteamLeaderboardEntries_t (0))
 		{
-			DownloadLeaderboardEntries(xenoLeaderboards[2], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
-			DownloadFriendLeaderboardEntries(xenoLeaderboards[2], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
+			DownloadLeaderboardEntries(xenoLeaderboards[LB_CITY], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
+			DownloadFriendLeaderboardEntries(xenoLeaderboards[LB_CITY], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
 		}
-		else if (xenoLeaderboardEntries[3] == new SteamLeaderboardEntries_t (0))
+		else if (xenoLeaderboardEntries[LB_CARNIVAL] == new SteamLeaderboardEntries_t (0))
 		{
-			DownloadLeaderboardEntries(xenoLeaderboards[3], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
-			DownloadFriendLeaderboardEntries(xenoLeaderboards[3], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
+			DownloadLeaderboardEntries(xenoLeaderboards[LB_CARNIVAL], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
+			DownloadFriendLeaderboardEntries(xenoLeaderboards[LB_CARNIVAL], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
 		}
-		else if (xenoLeaderboardEntries[4] == new SteamLeaderboardEntries_t (0))
+		else if (xenoLeaderboardEntries[LB_ALIEN] == new SteamLeaderboardEntries_t (0))
 		{
-			DownloadLeaderboardEntries(xenoLeaderboards[4], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
-			DownloadFriendLeaderboardEntries(xenoLeaderboards[4], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
+			DownloadLeaderboardEntries(xenoLeaderboards[LB_ALIEN], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
+			DownloadFriendLeaderboardEntries(xenoLeaderboards[LB_ALIEN], ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 1, 20);
 		}
 	}
 
@@ -452,12 +452,12 @@ public class SteamLeaderboards : MonoBehaviour
 				}
 			}
 			// The panel is cleared first, so it shows only this download.
-			scorePanels[0].GetComponent<Text>().text = string.Empty;
+			scorePanels[LB_GRAVE].GetComponent<Text>().text = string.Empty;
 			//top 10 scores
 			int counter = 0;
 			foreach(LeaderboardEntry_t leaderboardEntry in LeaderboardEntries)
 			{
-				scorePanels[0].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
+				scorePanels[LB_GRAVE].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
 				counter++;
 				// Only the first 10 of up to 20 downloaded entries are shown.
 				if(counter == 10)
@@ -481,12 +481,12 @@ public class SteamLeaderboards : MonoBehaviour
 					
 				}
 			}
-			scorePanels[1].GetComponent<Text>().text = string.Empty;
+			scorePanels[LB_FOREST].GetComponent<Text>().text = string.Empty;
 			//top 10
 			int counter = 0;
 			foreach(LeaderboardEntry_t leaderboardEntry in LeaderboardEntries)
 			{
-				scorePanels[1].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
+				scorePanels[LB_FOREST].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
 				counter++;
 				if(counter == 10)
 					break;
@@ -509,12 +509,12 @@ public class SteamLeaderboards : MonoBehaviour
 					
 				}
 			}
-			scorePanels[2].GetComponent<Text>().text = string.Empty;
+			scorePanels[LB_CITY].GetComponent<Text>().text = string.Empty;
 			//top 10
 			int counter = 0;
 			foreach(LeaderboardEntry_t leaderboardEntry in LeaderboardEntries)
 			{
-				scorePanels[2].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
+				scorePanels[LB_CITY].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
 				counter++;
 				if(counter == 10)
 					break;
@@ -538,12 +538,12 @@ public class SteamLeaderboards : MonoBehaviour
 					
 				}
 			}
-			scorePanels[3].GetComponent<Text>().text = string.Empty;
+			scorePanels[LB_CARNIVAL].GetComponent<Text>().text = string.Empty;
 			//top 10
 			int counter = 0;
 			foreach(LeaderboardEntry_t leaderboardEntry in LeaderboardEntries)
 			{
-				scorePanels[3].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
+				scorePanels[LB_CARNIVAL].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
 				counter++;
 				if(counter == 10)
 					break;
@@ -567,12 +567,12 @@ public class SteamLeaderboards : MonoBehaviour
 					
 				}
 			}
-			scorePanels[4].GetComponent<Text>().text = string.Empty;
+			scorePanels[LB_ALIEN].GetComponent<Text>().text = string.Empty;
 			//top 10
 			int counter = 0;
 			foreach(LeaderboardEntry_t leaderboardEntry in LeaderboardEntries)
 			{
-				scorePanels[4].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
+				scorePanels[LB_ALIEN].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
 				counter++;
 				if(counter == 10)
 					break;
@@ -625,18 +625,18 @@ public class SteamLeaderboards : MonoBehaviour
 				}
 			}
 			// Each friends entry is listed in full. There is no 10-entry cap here.
-			friendScorePanels[0].GetComponent<Text>().text = string.Empty;
+			friendScorePanels[LB_GRAVE].GetComponent<Text>().text = string.Empty;
 			// get all friend scores
 			foreach(LeaderboardEntry_t leaderboardEntry in LeaderboardEntries)
 			{
-				friendScorePanels[0].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
+				friendScorePanels[LB_GRAVE].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
 				// When the player's own entry appears, it sets the best score and appends "..."
 				// and the player's global rank under the global top list.
 				if(leaderboardEntry.m_steamIDUser == SteamUser.GetSteamID())
 				{
-					personalHighscore[0] = leaderboardEntry.m_nScore;
-					scorePanels[0].GetComponent<Text>().text += "...\n";
-					scorePanels[0].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser);
+					personalHighscore[LB_GRAVE] = leaderboardEntry.m_nScore;
+					scorePanels[LB_GRAVE].GetComponent<Text>().text += "...\n";
+					scorePanels[LB_GRAVE].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser);
 				}
 			}
 		} else if (lbName.Equals ("ForestCamp")) {
@@ -654,14 +654,14 @@ public class SteamLeaderboards : MonoBehaviour
 					
 				}
 			}
-			friendScorePanels[1].GetComponent<Text>().text = string.Empty;
+			friendScorePanels[LB_FOREST].GetComponent<Text>().text = string.Empty;
 			foreach (LeaderboardEntry_t leaderboardEntry in LeaderboardEntries) {
-				friendScorePanels[1].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
+				friendScorePanels[LB_FOREST].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
 				if(leaderboardEntry.m_steamIDUser == SteamUser.GetSteamID())
 				{
-					personalHighscore[1] = leaderboardEntry.m_nScore;
-					scorePanels[1].GetComponent<Text>().text += "...\n";
-					scorePanels[1].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser);
+					personalHighscore[LB_FOREST] = leaderboardEntry.m_nScore;
+					scorePanels[LB_FOREST].GetComponent<Text>().text += "...\n";
+					scorePanels[LB_FOREST].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser);
 				}
 			}
 		} else if (lbName.Equals ("EndlessCity")) {
@@ -679,14 +679,14 @@ public class SteamLeaderboards : MonoBehaviour
 					
 				}
 			}
-			friendScorePanels[2].GetComponent<Text>().text = string.Empty;
+			friendScorePanels[LB_CITY].GetComponent<Text>().text = string.Empty;
 			foreach (LeaderboardEntry_t leaderboardEntry in LeaderboardEntries) {
-				friendScorePanels[2].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
+				friendScorePanels[LB_CITY].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
 				if(leaderboardEntry.m_steamIDUser == SteamUser.GetSteamID())
 				{
-					personalHighscore[2] = leaderboardEntry.m_nScore;
-					scorePanels[2].GetComponent<Text>().text += "...\n";
-					scorePanels[2].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser);
+					personalHighscore[LB_CITY] = leaderboardEntry.m_nScore;
+					scorePanels[LB_CITY].GetComponent<Text>().text += "...\n";
+					scorePanels[LB_CITY].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser);
 				}
 			}
 		} else if (lbName.Equals ("Carnival")) {
@@ -704,14 +704,14 @@ public class SteamLeaderboards : MonoBehaviour
 					
 				}
 			}
-			friendScorePanels[3].GetComponent<Text>().text = string.Empty;
+			friendScorePanels[LB_CARNIVAL].GetComponent<Text>().text = string.Empty;
 			foreach (LeaderboardEntry_t leaderboardEntry in LeaderboardEntries) {
-				friendScorePanels[3].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
+				friendScorePanels[LB_CARNIVAL].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
 				if(leaderboardEntry.m_steamIDUser == SteamUser.GetSteamID())
 				{
-					personalHighscore[3] = leaderboardEntry.m_nScore;
-					scorePanels[3].GetComponent<Text>().text += "...\n";
-					scorePanels[3].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser);
+					personalHighscore[LB_CARNIVAL] = leaderboardEntry.m_nScore;
+					scorePanels[LB_CARNIVAL].GetComponent<Text>().text += "...\n";
+					scorePanels[LB_CARNIVAL].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser);
 				}
 			}
 		} else if (lbName.Equals ("AlienShip")) {
@@ -729,14 +729,14 @@ public class SteamLeaderboards : MonoBehaviour
 					
 				}
 			}
-			friendScorePanels[4].GetComponent<Text>().text = string.Empty;
+			friendScorePanels[LB_ALIEN].GetComponent<Text>().text = string.Empty;
 			foreach (LeaderboardEntry_t leaderboardEntry in LeaderboardEntries) {
-				friendScorePanels[4].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
+				friendScorePanels[LB_ALIEN].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser) + "\n";
 				if(leaderboardEntry.m_steamIDUser == SteamUser.GetSteamID())
 				{
-					personalHighscore[4] = leaderboardEntry.m_nScore;
-					scorePanels[4].GetComponent<Text>().text += "...\n";
-					scorePanels[4].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser);
+					personalHighscore[LB_ALIEN] = leaderboardEntry.m_nScore;
+					scorePanels[LB_ALIEN].GetComponent<Text>().text += "...\n";
+					scorePanels[LB_ALIEN].GetComponent<Text>().text += leaderboardEntry.m_nGlobalRank + ". " + leaderboardEntry.m_nScore + " " + SteamFriends.GetFriendPersonaName(leaderboardEntry.m_steamIDUser);
 				}
 			}
 		} else {

@@ -96,8 +96,8 @@ public class TombRaiser : MonoBehaviour {
 
         yield return new WaitForSeconds(time);
 
-        // The state does not advance if the tomb was found missing (NOT_EXIST) meanwhile.
-        if (tombState != 0) {
+        // The state does not advance if the tomb was found missing meanwhile.
+        if (tombState != NOT_EXIST) {
             tombState = RESPAWNING;
         }
     }
@@ -111,7 +111,7 @@ public class TombRaiser : MonoBehaviour {
 
         yield return new WaitForSeconds(time);
 
-        if (tombState != 0) {
+        if (tombState != NOT_EXIST) {
             tombState = RISEN;
         }
     }

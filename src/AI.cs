@@ -514,17 +514,14 @@ public class AI : MonoBehaviour
 
     void HitPlayer()
     {
-        // Only deal damage if player is still within the range of this attack
+        // Only deal damage if player is still within the range of this attack. The extra 0.2 m of
+        // grace over attackRange lets a swing land while the target steps back slightly.
         if ( dist <= attackRange + 0.2f )
         {
             // Deal damage to our target, and bleed from its position
             Entity enemyStats = closestPlayer.GetComponent<Entity>();
 
             // The enemy's object name is passed on as the attacker name.
-            string name = this.name;
-
-            // The extra 0.2 m of grace over attackRange lets a swing land while the target steps
-            // back slightly.
             enemyStats.TakeDamage( damage, 0.2f, name );
         }
     }

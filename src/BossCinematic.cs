@@ -34,7 +34,7 @@ public class BossCinematic : MonoBehaviour
 			MobileSpawner ms = MobileSpawner.current;
 			ms.KillAllZombies();
 			ms.gameObject.SetActive(false);
-			cam.GetComponent<AudioSource>().GetComponent<AudioSource>().clip = bossMusic;
+			cam.GetComponent<AudioSource>().clip = bossMusic;
 			StartCoroutine(unpauseAudio());
 
 			bossWall.SetActive(true);
@@ -108,7 +108,7 @@ public class BossCinematic : MonoBehaviour
 	IEnumerator unpauseAudio()
 	{
 		yield return new WaitForSeconds(5);
-		cam.GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
+		cam.GetComponent<AudioSource>().Play();
 	}
 	
 }

@@ -157,7 +157,6 @@ public class CarnivalSpawnerShit : MonoBehaviour {
         ferriswheel.GetComponent<AudioSource>().Stop();
         xenotwisterOn = false;
 
-        AutoMoveAndRotate[] rotators = xenotwister.GetComponentsInChildren<AutoMoveAndRotate>(true);
         // Disabling the damage, as the twister's own lever does, leaves the rotators to wind down
         // in Update, which then disables them.
         xenotwister.GetComponentInChildren<collisionDamage>().enabled = false;

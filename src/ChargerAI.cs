@@ -42,7 +42,7 @@ public class ChargerAI : AI {
 
     Vector3 impactForce;
 
-    new void Start () {
+    void Start () {
         activateHash = Animator.StringToHash("Activate");
 
         // Increase damage if playing in campaign

@@ -194,7 +194,7 @@ public class InGameMenu : MonoBehaviour
 			}
 			PlayedTime.text = minutes.ToString() + " min " + secs.ToString() + " sec";
 
-			Score.text = ((Mathf.Round(gui.ks.score))).ToString();
+			Score.text = Mathf.Round(gui.ks.score).ToString();
 
 		}
 		else
@@ -212,10 +212,10 @@ public class InGameMenu : MonoBehaviour
 				minutes--;
 			}
 			PlayedTime.text = minutes.ToString() + " min " + secs.ToString() + " sec";
-			Score.text = ((Mathf.Round(gui.ks.score))).ToString();
+			Score.text = Mathf.Round(gui.ks.score).ToString();
 
 			Kills2.text = gui.ks.killed2.ToString();//Player2	
-			Score2.text = ((Mathf.Round(gui.ks.score2))).ToString();
+			Score2.text = Mathf.Round(gui.ks.score2).ToString();
 		}
 	}
 

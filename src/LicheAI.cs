@@ -172,13 +172,7 @@ public class LicheAI : AI
 	    laserLine2.SetPosition(1, effectPos);
 
 
-	    if(firing)
-		{
-			if(!targetMoving)
-			{
-			}
-		}
-		else
+	    if(!firing)
 		{
 		    // When not firing the beams keep getting a soft stop, so their width fades out over
 		    // the following frames.

@@ -374,7 +374,7 @@ public class SteamLeaderboards : MonoBehaviour
 	/// </summary>
 	private void OnLeaderboardFindResult(LeaderboardFindResult_t pCallback, bool bIOFailure)
 	{
-		if (pCallback.m_bLeaderboardFound != (int)0)
+		if (pCallback.m_bLeaderboardFound != 0)
 		{
 			m_SteamLeaderboard = pCallback.m_hSteamLeaderboard;
 			leaderboardsFound = true;

@@ -11,7 +11,7 @@ public class Streetlight : Entity {
     public override void Die() {
         // Letting physics take over makes the destroyed light fall.
         GetComponent<Rigidbody>().isKinematic = false;
-        ParticleSystem smoke = base.gameObject.GetComponentInChildren<ParticleSystem>();
+        ParticleSystem smoke = gameObject.GetComponentInChildren<ParticleSystem>();
 
         if (smoke) {
             smoke.Stop();

@@ -75,8 +75,7 @@ public class TombRaiser : MonoBehaviour {
         Vector3 tombSpawnPosition = new Vector3(transform.position.x, transform.position.y - 5, transform.position.z);
         
         
-        GameObject instantiatedTomb =   Instantiate(tomb, tombSpawnPosition, tombQuaternion) as GameObject;
-        return instantiatedTomb;
+        return Instantiate(tomb, tombSpawnPosition, tombQuaternion) as GameObject;
 
     }
 

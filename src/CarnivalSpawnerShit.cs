@@ -29,7 +29,7 @@ public class CarnivalSpawnerShit : MonoBehaviour {
     public Transform spawnPoint3;
     public float twisterTimer;
 
-    AutoMoveAndRotate[] arr;
+    AutoMoveAndRotate[] twisterRotators;
     collisionDamage _collisionDamage;
 
     void Start () {
@@ -37,7 +37,7 @@ public class CarnivalSpawnerShit : MonoBehaviour {
         levers = GetComponentsInChildren<CarnivalLever>();
 
         powerUpSystem = PowerUpSystem.current;
-        arr = xenotwister.GetComponentsInChildren<AutoMoveAndRotate>();
+        twisterRotators = xenotwister.GetComponentsInChildren<AutoMoveAndRotate>();
         _collisionDamage = xenotwister.GetComponentInChildren<collisionDamage>();
     }
 	
@@ -48,7 +48,7 @@ public class CarnivalSpawnerShit : MonoBehaviour {
         // While powered and under 20 on the timer the spin and the contact damage ramp up; after
         // that they wind down until the rotator stops.
         if (xenotwisterOn && twisterTimer < 20f) {
-            foreach (AutoMoveAndRotate rotator in arr) {
+            foreach (AutoMoveAndRotate rotator in twisterRotators) {
                 rotator.rotateDegreesPerSecond.value.y += (Time.deltaTime * 10);
                 // Sits inside the rotator loop, so damage grows once per rotator each frame: with
                 // three rotators it rises by 6 per second of deltaTime.
@@ -56,7 +56,7 @@ public class CarnivalSpawnerShit : MonoBehaviour {
             }
         }
         else {
-            foreach (AutoMoveAndRotate rotator in arr) {
+            foreach (AutoMoveAndRotate rotator in twisterRotators) {
                 if (rotator.rotateDegreesPerSecond.value.y > 0) {
                     // Winds down three times faster than it spun up, e.g. 200 degrees per second
                     // reaches zero in about 6.7 seconds.
@@ -125,7 +125,7 @@ public class CarnivalSpawnerShit : MonoBehaviour {
                 // Rotators are only enabled here; turning them off is left to the wind-down in
                 // Update.
                 if (active) {
-                    foreach (AutoMoveAndRotate rotator in arr) {
+                    foreach (AutoMoveAndRotate rotator in twisterRotators) {
                         rotator.enabled = active;
                     }
                 }

@@ -43,7 +43,7 @@ public class DroneAI : AI {
 				
 
 				if(!canAttack){
-					// A float Range(0, 2) rounds to 0, 1 or 2 with odds of 25%, 50% and 25%.
+					// Integer Random.Range excludes the max, so this yields 0 or 1 only.
 					randomNumber = Mathf.Round(Random.Range(0, 2));
 					animator.SetFloat(randomAttackHash, randomNumber);
 					canAttack = true;

@@ -91,12 +91,12 @@ public class Firedamage : MonoBehaviour {
 			fd.immortal = false;
 			// Copies get one second more than the source has left, e.g. 3 s remaining gives 4 s.
 			fd.remainingBurnTime = remainingBurnTime + 1f;
-			Renderer[] re = enem.GetComponentsInChildren<Renderer>();
-			foreach (var t1 in re) {
-				if (t1.material.HasProperty("_Color"))
+			Renderer[] renderers = enem.GetComponentsInChildren<Renderer>();
+			foreach (var rend in renderers) {
+				if (rend.material.HasProperty("_Color"))
 				{
 					// Darkens each material by 0.1 per ignition as a scorch mark.
-					t1.material.color -= new Color(0.1f,0.1f,0.1f,0);
+					rend.material.color -= new Color(0.1f,0.1f,0.1f,0);
 				}
 			}
 		}

@@ -18,11 +18,11 @@ public class Forcefieldscript : MonoBehaviour {
 		// close.
 		if(timer > 5){
 			timer = 0;
-			int[] th = GenerateUniqueRandom(3,0,7);
+			int[] openDoors = GenerateUniqueRandom(3,0,7);
 
 			for(int i=0; i< doors.Length; i++){
 
-				if(System.Array.IndexOf(th, i) != -1){
+				if(System.Array.IndexOf(openDoors, i) != -1){
 					doors[i].SetActive(false);
 				}
 

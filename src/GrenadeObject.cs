@@ -165,7 +165,7 @@ public class GrenadeObject : MonoBehaviour {
 		Transform trans = other.collider.transform;
 		
 		Entity e = trans.GetComponent<Entity>();
-		Enemy m = trans.GetComponent<Enemy>();
+		Enemy enemy = trans.GetComponent<Enemy>();
 		
 		// Walks up the hierarchy so a hit on a child collider still reaches its Entity.
 		while (e == null && trans.parent) {
@@ -177,11 +177,11 @@ public class GrenadeObject : MonoBehaviour {
 
 			// TNT never deals this contact damage; other types deal 1 damage only when the hit
 			// object carries an Enemy component.
-			if (type != GrenadeType.TNT && !e.dead && m != null) {
+			if (type != GrenadeType.TNT && !e.dead && enemy != null) {
 				e.TakeDamage(1f, 0.5f, string.Empty, true);
 			}
 
-			if (m && m.dead) {
+			if (enemy && enemy.dead) {
 				trans.GetComponent<Enemy>().updateScore(player1, 1 , false);
 				Debug.Log("grenade score for " + player1);
 			}

@@ -423,13 +423,13 @@ public class Gun : MonoBehaviour
                     if (i % 2 == 1)
                     {
                         // Odd rounds go to the negative side. The angle grows as i nears
-                        // roundsPerShot. Example: with 5 rounds and i = 1, xx = 5/4 = 1.25, which
+                        // roundsPerShot. Example: with 5 rounds and i = 1, spreadDivisor = 5/4 = 1.25, which
                         // gives -0.8 * spread, scaled by a random 0.5 to 1.5.
-                        float xx = roundsPerShot / (roundsPerShot - i);
+                        float spreadDivisor = roundsPerShot / (roundsPerShot - i);
                         if (i == roundsPerShot)
                             angleDifference = -spread;
                         else
-                            angleDifference = -spread / xx;
+                            angleDifference = -spread / spreadDivisor;
 
                         temp.transform.Rotate(Random.Range(0f, 2f), angleDifference * Random.Range(0.5f, 1.5f), 0);
                     }
@@ -438,11 +438,11 @@ public class Gun : MonoBehaviour
                         // Even rounds after the first go to the positive side, with no random
                         // scaling of the angle. Example: with 5 rounds and i = 4, the round is the
                         // last one, so the angle is exactly spread.
-                        float yy = roundsPerShot / (roundsPerShot - i);
+                        float spreadDivisor = roundsPerShot / (roundsPerShot - i);
                         if (i + 1 == roundsPerShot)
                             angleDifference = spread;
                         else
-                            angleDifference = spread / yy;
+                            angleDifference = spread / spreadDivisor;
 
                         temp.transform.Rotate(Random.Range(0f, 2f), angleDifference, 0);
                     }

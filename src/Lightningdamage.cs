@@ -96,12 +96,12 @@ public class Lightningdamage : MonoBehaviour
 		if(enemy && ! enemy.GetComponentInChildren<Lightningdamage>())
 		{
 			enemy.TakeDamage(lightningDamage,stunDuration, string.Empty, true);
-			GameObject flame = Instantiate(sparks, enemy.transform.position, enemy.transform.rotation) as GameObject;
-			flame.transform.parent = enemy.transform;
-			flame.GetComponentInChildren<Lightningdamage>().looping = true;
+			GameObject spark = Instantiate(sparks, enemy.transform.position, enemy.transform.rotation) as GameObject;
+			spark.transform.parent = enemy.transform;
+			spark.GetComponentInChildren<Lightningdamage>().looping = true;
 			// The spark particles stop looping, while the damage keeps repeating until the
 			// component is destroyed after 5 seconds.
-			flame.GetComponent<ParticleSystem>().loop = false;
+			spark.GetComponent<ParticleSystem>().loop = false;
 			GetComponent<AudioSource>().Play();
 		}
 	}

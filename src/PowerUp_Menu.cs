@@ -34,7 +34,7 @@ public class PowerUp_Menu : MonoBehaviour {
     public GameObject T1, T2, T3;
 
     string powerupName;
-    int j = 0;
+    int selectedSlot = 0;
     public int tier = 0;
 
     void Start()
@@ -54,7 +54,7 @@ public class PowerUp_Menu : MonoBehaviour {
     /// </summary>
     public void SelectSlot(int i)
     {
-        j = i;
+        selectedSlot = i;
         Debug.Log("Slot " + i);
     }
 
@@ -147,9 +147,9 @@ public class PowerUp_Menu : MonoBehaviour {
     public void SelectPowerUp(GameObject powerup)
     {
         powerupName = powerup.GetComponent<Image>().mainTexture.name;
-        Sprite i = powerup.GetComponent<Image>().sprite;
-        Debug.Log("Powerup name: " + powerupName + " slot " + j + " tier " + tier);
-        ChangePowerUp(i, powerupName, j, tier);
+        Sprite sprite = powerup.GetComponent<Image>().sprite;
+        Debug.Log("Powerup name: " + powerupName + " slot " + selectedSlot + " tier " + tier);
+        ChangePowerUp(sprite, powerupName, selectedSlot, tier);
     }
 
     /// <summary>
@@ -279,10 +279,10 @@ public class PowerUp_Menu : MonoBehaviour {
 
     public void ResetImages(int t)
     {
-        // Clearing tier and j means the next button press needs a fresh SelectTier/SelectSlot;
+        // Clearing tier and selectedSlot means the next button press needs a fresh SelectTier/SelectSlot;
         // until then it writes to slot 0 of no tier.
         tier = 0;
-        j = 0;
+        selectedSlot = 0;
 
         if (t == 1)
         {

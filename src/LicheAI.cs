@@ -30,7 +30,6 @@ public class LicheAI : AI
 	
 	public GameObject laserTarget;
     public GameObject laserTarget2;
-    private bool targetMoving = false;
 
     public AudioClip teleportClip;
     public AudioClip landingClip;
@@ -282,7 +281,6 @@ public class LicheAI : AI
 	/// </summary>
 	private IEnumerator moveLaserTarget()
 	{
-		targetMoving = true;
 		Vector3 targetPos = closestPlayer.position;
 
 		// Random.Range with int arguments excludes the max, so the X and Z offsets are -3 to 2.
@@ -299,7 +297,6 @@ public class LicheAI : AI
 		// After 2 seconds the target is parked on the lich, so a stray beam points at itself, and
 		// hits on LicheAI objects are ignored.
 		laserTarget.transform.position = transform.position;
-		targetMoving = false;
 	}
 	
 	
